@@ -532,6 +532,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             sb.Append("NewLineAfterUses=" + NewLineAfterUses + FormatterService.SEPARATOR[0]);
             sb.Append("NewLineForEachLabelElement=" + NewLineForEachLabelElement + FormatterService.SEPARATOR[0]);
             sb.Append("NewLineBeforeBeginInControlBlock=" + NewLineBeforeBeginInControlBlock + FormatterService.SEPARATOR[0]);
+            sb.Append("NewLineBeforeSimpleInstructionInControlBlock=" + NewLineBeforeSimpleInstructionInControlBlock + FormatterService.SEPARATOR[0]);
             sb.Append("NewLineBeforeSimpleInstructionInTryCatchBlock="+NewLineBeforeSimpleInstructionInTryCatchBlock+FormatterService.SEPARATOR[0]);
             sb.Append("NewLineAfterBeginInMethodDefinition=" + NewLineAfterBeginInMethodDefinition + FormatterService.SEPARATOR[0]);
             sb.Append("NewLineAfterBeginInControlBlock=" + NewLineAfterBeginInControlBlock + FormatterService.SEPARATOR[0]);

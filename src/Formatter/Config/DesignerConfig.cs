@@ -109,7 +109,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
                 if (!Branetec.Standalone.Formatter.Standalone.silent) {
                     Branetec.Standalone.Formatter.Standalone.callMessageBox(Branetec.Standalone.Formatter.Standalone.getFormatString("$loadConfigOptionsError", ex.Message));
                 }
-                if (Branetec.Standalone.Formatter.Standalone.logFile != null) {
+                else {
                     Branetec.Standalone.Formatter.Standalone.writeLog(Branetec.Standalone.Formatter.Standalone.getFormatString("$loadConfigOptionsError", ex.Message));
                 }
                 Environment.Exit(1);
@@ -510,7 +510,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
                 if (!Branetec.Standalone.Formatter.Standalone.silent) {
                     Branetec.Standalone.Formatter.Standalone.callMessageBox(Branetec.Standalone.Formatter.Standalone.getString("$cannotLoadConfig", ": " + e.Message));
                 }
-                if (Branetec.Standalone.Formatter.Standalone.logFile != null) {
+                else {
                     Branetec.Standalone.Formatter.Standalone.writeLog(Branetec.Standalone.Formatter.Standalone.getString("$cannotLoadConfig", ": " + e.Message));
                 }
                 System.Environment.Exit(1);

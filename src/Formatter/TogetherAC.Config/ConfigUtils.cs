@@ -158,3 +158,99 @@ namespace Elrevia.Together.OpenAPI3.Config
         WESTERN_EUROPEAN__WINDOWS = 1252
     }
 }
+
+namespace Elrevia.Together.OpenAPI3.Config
+{
+    public enum LF_CASE
+    {
+        Yes,
+        No,
+        AsIs
+    }
+
+    public enum USE_SPACE_EX
+    {
+        None,
+        BeforeOnly,
+        AfterOnly,
+        BeforeAndAfter,
+        AsIs
+    }
+
+    public enum UNINDENT
+    {
+        ToOneIndent,
+        None,
+        ToLeftMargin
+    }
+
+    public enum SPACE_AFTER
+    {
+        Yes,
+        No
+    }
+
+    public enum INNER_OUTER_SPACE
+    {
+        None,
+        Inner,
+        Outer,
+        InnerAndOuter
+    }
+
+    public enum SPACE_CONFLICT
+    {
+        Space,
+        NoSpace,
+        AsIs
+    }
+
+    public enum LF_TYPE
+    {
+        SystemDefault,
+        Windows,
+        Unix,
+        Mac
+    }
+
+    public enum LF_CASE_EX_CPP
+    {
+        No,
+        Yes,
+        AsIs
+    }
+
+    public enum LF_CASE_EX_DELPHI
+    {
+        No,
+        Yes,
+        AsIs
+    }
+
+    public enum LF_ARRAY_CASE
+    {
+        Yes,
+        No,
+        AsIs
+    }
+
+    public enum INDENT_COMMENTS
+    {
+        Yes,
+        WithAdditionalIndent,
+        No
+    }
+
+    public enum SHORT_FUNC_BODY
+    {
+        Normal,
+        OneLine,
+        AsIs
+    }
+
+    public enum FORCE_BRACES
+    {
+        No,
+        Yes
+    }
+}

@@ -1,0 +1,16 @@
+namespace Branetec.Modeling.Formatter.Cpp {
+	public enum TokenType {
+		WORD,
+		OPERATOR,
+		COMMA,
+		SEMICOLON,
+		COLON,
+		ELLIPSE,
+		OPENING_BRACKET,
+		CLOSING_BRACKET,
+		OPENING_SQBRACKET,
+		CLOSING_SQBRACKET,
+		OPENING_BRACE,
+		CLOSING_BRACE
+	}
+}
