@@ -22,12 +22,13 @@ namespace Branetec.Standalone.Formatter
             Label label = new Label();
             label.AutoSize = true;
             label.Text = text;
+            label.Font = new Font(FontFamily.GenericMonospace, 9);
             label.Location = new Point(12, 12);
+            this.Controls.Add(label);
             Button ok = new Button();
             ok.Text = "OK";
             ok.DialogResult = DialogResult.OK;
-            ok.Location = new Point(12, label.PreferredHeight + 24);
-            this.Controls.Add(label);
+            ok.Location = new Point(12, label.Bottom + 12);
             this.Controls.Add(ok);
             this.AcceptButton = ok;
             this.CancelButton = ok;
