@@ -31,11 +31,12 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         protected override string formatText(string source, int level)
         {
-            return source;
+            return DelphiEngine.formatSource(source, level);
         }
 
         protected override void extendRange(string source, ref int start, ref int finish)
         {
+            DelphiEngine.extendRange(source, ref start, ref finish);
         }
     }
 }

@@ -17,6 +17,8 @@ namespace Branetec.Modeling.Formatter.Delphi
         OPENING_SQBRACKET,
         CLOSING_SQBRACKET,
         DIRECTIVE_START,
-        DIRECTIVE_FINISH
+        DIRECTIVE_FINISH,
+        COMMENT,
+        DOT
     }
 }
