@@ -269,7 +269,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     return t.role == Role.GlueParen ? SN : WN;
                 case TokenType.CLOSING_BRACKET: return !before ? N : Options.BracketSpaces ? SY : SN;
                 case TokenType.OPENING_SQBRACKET: return before ? WN : Options.SquareBracketSpaces ? SY : SN;
-                case TokenType.CLOSING_SQBRACKET: return !before ? N : Options.SquareBracketSpaces ? SY : SN;
+                case TokenType.CLOSING_SQBRACKET: return !before ? WY : Options.SquareBracketSpaces ? SY : SN;
                 case TokenType.DOT:
                 case TokenType.ELLIPSE: return SN;
                 default: return N;
@@ -523,7 +523,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         Line l = lines[j];
                         if (block.Count > 0)
                             unaligned += l.blank;
-                        bool ok = anchor(l, kind) > 0 && (block.Count == 0 || kind == DelphiParser.AL_COMMENT || l.indent == block[0].indent);
+                        bool ok = anchor(l, kind) > 0 && (block.Count == 0 || kind != DelphiParser.AL_ASSIGN || l.indent == block[0].indent);
                         if (ok && unaligned <= Options.AlignMaxUnalignedLines)
                         {
                             block.Add(l);

@@ -21,6 +21,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         private static readonly HashSet<string> DIRECTIVES = new HashSet<string>(("abstract assembler cdecl deprecated dispid dynamic "
             + "experimental export external far final forward inline library local message near overload override pascal platform "
             + "register reintroduce safecall static stdcall unsafe varargs virtual winapi delayed").Split(' '));
+        private static readonly HashSet<string> COMPOUND = new HashSet<string>("if case for while with repeat try begin asm".Split(' '));
         private static readonly HashSet<string> BODY_STARTS = new HashSet<string>("begin asm var const type label threadvar resourcestring".Split(' '));
 
         private readonly List<Tok> code = new List<Tok>();
@@ -202,7 +203,10 @@ namespace Branetec.Modeling.Formatter.Delphi
                     if (ist(TokenType.DOT))
                         take();
                     else
+                    {
                         err = true;
+                        semicolon(0);
+                    }
                 }
                 else if (ist(TokenType.OPENING_SQBRACKET))
                 {
@@ -440,7 +444,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 if (isw("for"))
                 {
                     kw();
-                    while (ist(TokenType.WORD) || ist(TokenType.DOT))
+                    while ((ist(TokenType.WORD) && !cur.isKw) || ist(TokenType.DOT))
                         take();
                 }
             }
@@ -753,7 +757,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     semicolon(level);
                     continue;
                 }
-                brk(level, isFirst ? first : Options.NewLineAfterSemicolon ? 1 : 2);
+                brk(level, isFirst ? first : Options.NewLineAfterSemicolon || (cur.isKw && COMPOUND.Contains(cur.low)) ? 1 : 2);
                 isFirst = false;
                 statement(level);
                 if (ist(TokenType.SEMICOLON))
