@@ -11,6 +11,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         public int indent;
         public int blank;
         public int baseCol, basePd, baseSd;
+        public bool structural, cont;
         public List<Tok> toks = new List<Tok>();
         public List<string> gaps = new List<string>();
 
@@ -343,7 +344,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 return true;
             if (t.type == TokenType.DIRECTIVE_FINISH)
                 return false;
-            if (userEols || (Options.KeepUserLinebreaks && t.nl > 0) || t.isComment || prev.isComment)
+            if (userEols || (Options.KeepUserLinebreaks && t.nl > 0) || t.isComment || (prev.isComment && t.nl > 0))
                 return t.nl > 0;
             return t.brk == 1 || (t.brk == 2 && t.nl > 0);
         }
@@ -376,6 +377,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             for (int i = 0; i < toks.Count; i++)
             {
                 Tok t = toks[i];
+                t.home = t.isComment ? commentCol(toks, i, baseCol, level) : levelCol(t, level);
                 if (line != null && !breaks(prev, t, userEols))
                 {
                     line.toks.Add(t);
@@ -388,20 +390,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     line.blank = Math.Max(Math.Min(Math.Max(0, t.nl - 1), Options.MaxNumOfEmptyLines), t.blank);
                 bool structural = t.brk == 1 || (t.brk == 2 && t.nl > 0);
                 if (t.isComment)
-                {
-                    Tok next = null;
-                    for (int j = i + 1; j < toks.Count && next == null; j++)
-                        if (!toks[j].isComment)
-                            next = toks[j];
-                    int col = next == null ? baseCol : next.brk != 0 ? levelCol(next, level) + (next.ci ? Options.ContinuationIndent : 0)
-                        : baseCol + Options.ContinuationIndent;
-                    if (t.type == TokenType.DIRECTIVE_START)
-                        line.indent = Options.IndentCompilerDirectives ? col : 0;
-                    else if (Options.IndentComments == INDENT_COMMENTS.No)
-                        line.indent = t.col;
-                    else
-                        line.indent = cap(col + (Options.IndentComments == INDENT_COMMENTS.WithAdditionalIndent ? Options.IndentSize : 0));
-                }
+                    line.indent = t.home;
                 else if (structural)
                 {
                     baseCol = levelCol(t, level);
@@ -411,6 +400,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 else
                     line.indent = contCol(baseCol, basePd, baseSd, t);
+                line.structural = structural && !t.isComment;
+                line.cont = !structural && !t.isComment;
                 line.baseCol = baseCol;
                 line.basePd = basePd;
                 line.baseSd = baseSd;
@@ -424,6 +415,22 @@ namespace Branetec.Modeling.Formatter.Delphi
                     if (l.toks.Count > 1 && l.toks[l.toks.Count - 1].type == TokenType.COMMENT)
                         l.toks[l.toks.Count - 1].align = DelphiParser.AL_COMMENT;
             return lines;
+        }
+
+        // The column of a comment or directive that starts a line: from the code after it
+        private static int commentCol(List<Tok> toks, int i, int baseCol, int level)
+        {
+            Tok t = toks[i], next = null;
+            for (int j = i + 1; j < toks.Count && next == null; j++)
+                if (!toks[j].isComment)
+                    next = toks[j];
+            int col = next == null ? baseCol : next.brk != 0 ? levelCol(next, level) + (next.ci ? Options.ContinuationIndent : 0)
+                : baseCol + Options.ContinuationIndent;
+            if (t.type != TokenType.COMMENT)
+                return Options.IndentCompilerDirectives ? col : 0;
+            if (Options.IndentComments == INDENT_COMMENTS.No)
+                return t.col;
+            return cap(col + (Options.IndentComments == INDENT_COMMENTS.WithAdditionalIndent ? Options.IndentSize : 0));
         }
 
         private static int contCol(int baseCol, int basePd, int baseSd, Tok t)
@@ -454,11 +461,17 @@ namespace Branetec.Modeling.Formatter.Delphi
             return best;
         }
 
+        // Wraps long lines; continuation lines are indented from the last line that starts a construct
         private static void wrap(List<Line> lines)
         {
+            Line run = lines[0];
             for (int li = 0; li < lines.Count; li++)
             {
                 Line l = lines[li];
+                if (l.structural)
+                    run = l;
+                else if (l.cont)
+                    l.indent = contCol(run.baseCol, run.basePd, run.baseSd, l.toks[0]);
                 int width = l.width();
                 if (width <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
                     continue;
@@ -487,10 +500,13 @@ namespace Branetec.Modeling.Formatter.Delphi
                 if (best < 0)
                     continue;
                 Line n = new Line();
-                n.baseCol = l.baseCol;
-                n.basePd = l.basePd;
-                n.baseSd = l.baseSd;
-                n.indent = contCol(l.baseCol, l.basePd, l.baseSd, l.toks[best]);
+                Tok t = l.toks[best];
+                n.structural = t.brk != 0 && !t.isComment;
+                n.cont = t.brk == 0 && !t.isComment;
+                n.baseCol = t.home;
+                n.basePd = t.pd;
+                n.baseSd = t.sd;
+                n.indent = t.isComment ? t.home : cap(t.home + (t.ci ? Options.ContinuationIndent : 0));
                 n.toks.AddRange(l.toks.GetRange(best, l.toks.Count - best));
                 n.gaps.AddRange(l.gaps.GetRange(best, l.gaps.Count - best));
                 n.gaps[0] = "";

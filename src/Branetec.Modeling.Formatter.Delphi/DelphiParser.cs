@@ -25,6 +25,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         private static readonly HashSet<string> BODY_STARTS = new HashSet<string>("begin asm var const type label threadvar resourcestring".Split(' '));
 
         private readonly List<Tok> code = new List<Tok>();
+        private readonly List<Tok> all;
         private readonly Tok eof = new Tok();
         private int p;
         private int lvl;
@@ -35,6 +36,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         public DelphiParser(List<Tok> tokens)
         {
+            all = tokens;
             foreach (Tok t in tokens)
                 if (!t.isComment)
                     code.Add(t);
@@ -131,6 +133,25 @@ namespace Branetec.Modeling.Formatter.Delphi
         private bool isClose(Tok t)
         {
             return t.type == TokenType.CLOSING_BRACKET || t.type == TokenType.CLOSING_SQBRACKET;
+        }
+
+        // '>=' closing generic parameters before '=' (TList<T>=class) is two tokens
+        private void splitGreaterEquals()
+        {
+            Tok t = cur, e = new Tok();
+            e.type = TokenType.EQUALS;
+            e.text = e.low = "=";
+            e.pos = t.pos + 1;
+            e.end = t.end;
+            e.trail = t.trail;
+            e.pd = t.pd;
+            e.sd = t.sd;
+            t.text = t.low = ">";
+            t.type = TokenType.OPERATOR;
+            t.end = e.pos;
+            t.trail = "";
+            code.Insert(p + 1, e);
+            all.Insert(all.IndexOf(t) + 1, e);
         }
 
         // Takes a bracketed group whole
@@ -326,7 +347,11 @@ namespace Branetec.Modeling.Formatter.Delphi
         private void typeDecl(int d)
         {
             while (more && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            {
+                if (cur.text == ">=")
+                    splitGreaterEquals();
                 take();
+            }
             if (ist(TokenType.EQUALS))
             {
                 cur.role = Role.DeclEq;
@@ -431,6 +456,12 @@ namespace Branetec.Modeling.Formatter.Delphi
                     }
                     if (isw("reference") || isw("to") || isw("object"))
                         cur.isKw = true;
+                    if (cur.text == ">=")
+                    {
+                        splitGreaterEquals();
+                        take();
+                        break;
+                    }
                     take();
                 }
             }

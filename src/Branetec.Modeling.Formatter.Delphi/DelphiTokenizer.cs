@@ -30,6 +30,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         public int ind;
         public Role role;
         public int align;
+        public int home;
 
         public bool isComment
         {
@@ -126,6 +127,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                         j++;
                     int e = s.IndexOf(close, j, StringComparison.Ordinal);
                     e = e < 0 ? n : e + close.Length;
+                    while (e > j && char.IsWhiteSpace(s[e - 1]))
+                        e--;
                     list.Add(make(s, TokenType.DIRECTIVE_START, i, j, nl, space, i - lineStart));
                     list.Add(make(s, TokenType.DIRECTIVE_FINISH, j, e, 0, false, 0));
                     i = e;
@@ -147,6 +150,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                         string close = c == '{' ? "}" : "*)";
                         int e = s.IndexOf(close, i + (c == '{' ? 1 : 2), StringComparison.Ordinal);
                         i = e < 0 ? n : e + close.Length;
+                        while (e < 0 && char.IsWhiteSpace(s[i - 1]))
+                            i--;
                     }
                 }
                 else if (c == '\'')
