@@ -370,6 +370,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                     t.blank = 0;
                 }
             }
+            Tok[] next = new Tok[toks.Count];
+            for (int i = toks.Count - 2; i >= 0; i--)
+                next[i] = toks[i + 1].isComment ? next[i + 1] : toks[i + 1];
             List<Line> lines = new List<Line>();
             Line line = null;
             Tok prev = null;
@@ -377,7 +380,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             for (int i = 0; i < toks.Count; i++)
             {
                 Tok t = toks[i];
-                t.home = t.isComment ? commentCol(toks, i, baseCol, level) : levelCol(t, level);
+                t.home = t.isComment ? commentCol(t, next[i], baseCol, level) : levelCol(t, level);
                 if (line != null && !breaks(prev, t, userEols))
                 {
                     line.toks.Add(t);
@@ -387,7 +390,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 line = new Line();
                 if (lines.Count > 0)
-                    line.blank = Math.Max(Math.Min(Math.Max(0, t.nl - 1), Options.MaxNumOfEmptyLines), t.blank);
+                    line.blank = Math.Min(Math.Max(t.nl - 1, t.blank), Math.Max(0, Options.MaxNumOfEmptyLines));
                 bool structural = t.brk == 1 || (t.brk == 2 && t.nl > 0);
                 if (t.isComment)
                     line.indent = t.home;
@@ -418,12 +421,8 @@ namespace Branetec.Modeling.Formatter.Delphi
         }
 
         // The column of a comment or directive that starts a line: from the code after it
-        private static int commentCol(List<Tok> toks, int i, int baseCol, int level)
+        private static int commentCol(Tok t, Tok next, int baseCol, int level)
         {
-            Tok t = toks[i], next = null;
-            for (int j = i + 1; j < toks.Count && next == null; j++)
-                if (!toks[j].isComment)
-                    next = toks[j];
             int col = next == null ? baseCol : next.brk != 0 ? levelCol(next, level) + (next.ci ? Options.ContinuationIndent : 0)
                 : baseCol + Options.ContinuationIndent;
             if (t.type != TokenType.COMMENT)

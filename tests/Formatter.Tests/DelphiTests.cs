@@ -198,7 +198,7 @@ end.
         [InlineData("MaxNumOfEmptyLines=2;NumOfEmptyLinesAroundSectionKeyword=0;NumOfEmptyLinesBeforeTypeKeyword=2;NumOfEmptyLinesBeforeSubsection=0",
             "unit U; interface type T=Integer; var X:T;\n\n\n\nconst C=1; implementation end.",
             "unit U;|interface|||type|  T = Integer;|var|  X: T;|||const|  C = 1;|implementation|end.")]
-        [InlineData("NumOfEmptyLinesAsSeparatorInInterfaceSection=0;NumOfEmptyLinesAsSeparatorInImplementationSection=2;NumOfEmptyLinesBeforeVisibility=1;NumOfEmptyLinesAroundCompilerDirectives=1",
+        [InlineData("MaxNumOfEmptyLines=2;NumOfEmptyLinesAsSeparatorInInterfaceSection=0;NumOfEmptyLinesAsSeparatorInImplementationSection=2;NumOfEmptyLinesBeforeVisibility=1;NumOfEmptyLinesAroundCompilerDirectives=1",
             "unit U; interface type T=class F:Integer; public G:Integer; end; procedure A; procedure B; implementation\n{$R *.res}\nprocedure A;begin end; procedure B;begin end; end.",
             "unit U;||interface||type|  T = class|    F: Integer;||  public|    G: Integer;|  end;|procedure A;|procedure B;||implementation||{$R *.res}|||procedure A;|begin|end;|||procedure B;|begin|end;|end.")]
         public void emptyLines(string options, string source, string expected)
