@@ -38,6 +38,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         private const int N = 0, WN = 1, WY = 2, SN = 3, SY = 4, SRC = 5;
         private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array".Split(' '));
         private static readonly HashSet<string> HAZARDS = new HashSet<string>(":= <> <= >= .. (* *) // (. .) {".Split(' '));
+        private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
         private static readonly HashSet<string> GENERIC_WORDS = new HashSet<string>("string class record constructor array of interface".Split(' '));
 
         public static string formatSource(string source, int level)
@@ -425,6 +426,8 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             int col = next == null ? baseCol : next.brk != 0 ? levelCol(next, level) + (next.ci ? Options.ContinuationIndent : 0)
                 : baseCol + Options.ContinuationIndent;
+            if (next != null && next.brk != 0 && next.isKw && CLOSERS.Contains(next.low))
+                col += Options.IndentSize;
             if (t.type != TokenType.COMMENT)
                 return Options.IndentCompilerDirectives ? col : 0;
             if (Options.IndentComments == INDENT_COMMENTS.No)

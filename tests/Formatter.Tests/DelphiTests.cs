@@ -132,7 +132,7 @@ end.
         [InlineData("IndentAfterSections=True", "unit U; interface var X:Integer; implementation end.",
             "unit U;||interface||  var|    X: Integer;||implementation||end.")]
         [InlineData("IndentComments=WithAdditionalIndent;IndentCompilerDirectives=True", "procedure P;begin\n{c}\n{$IFDEF D}\nX:=1;\n{$ENDIF}\nend;",
-            "procedure P;|begin|    { c }|  {$IFDEF D}|  X := 1;|{$ENDIF}|end;")]
+            "procedure P;|begin|    { c }|  {$IFDEF D}|  X := 1;|  {$ENDIF}|end;")]
         [InlineData("IndentComments=No", "procedure P;begin\n      {c}\nX:=1;\nend;", "procedure P;|begin|      { c }|  X := 1;|end;")]
         [InlineData("DecreaseLabelsIndent=ToLeftMargin;IndentAsm=False", "procedure P;begin begin L1: X:=1; asm MOV EAX,1 end; end; end;",
             "procedure P;|begin|  begin|L1:|    X := 1;|    asm|    MOV EAX,1|    end;|  end;|end;")]
