@@ -234,6 +234,12 @@ namespace Branetec.Modeling.Formatter.Delphi
                     brk(sec, 1);
                     attribute();
                 }
+                else if (fragment && (VISIBILITY.Contains(w) || w == "property"))
+                {
+                    bool e = err;
+                    classBody(sec - (Options.IndentClassDefinitionBody ? 1 : 0), false);
+                    err = more ? err : e;
+                }
                 else
                 {
                     err |= !fragment;
@@ -385,7 +391,8 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             while (more && !ist(TokenType.COLON) && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
                 take();
-            bool typed = ist(TokenType.COLON);
+            Tok colon = ist(TokenType.COLON) ? cur : null;
+            bool typed = colon != null;
             if (typed)
             {
                 typeName(cur);
@@ -394,6 +401,8 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
             if (ist(TokenType.EQUALS))
             {
+                if (typed && !isConst && Options.AlignInitializations && Options.AlignTypeColon)
+                    colon.align = AL_TYPENAME;
                 cur.role = Role.DeclEq;
                 cur.align = isConst ? (Options.AlignConst ? AL_CONST : 0) : (Options.AlignInitializations ? AL_INIT : 0);
                 take();

@@ -224,7 +224,7 @@ end.
             "procedure P;|begin|  X      := 1; // a|  Longer := 2;|  Foo;         // b|  Y      := 3;|end;")]
         [InlineData("AlignConst=True;AlignTypeDefs=True", "type T=Integer; LongT=Byte; const C=1; LongC=2;",
             "type|  T     = Integer;|  LongT = Byte;||const|  C     = 1;|  LongC = 2;")]
-        [InlineData("AlignInitializations=True;AlignTypeNames=True", "var X:Integer=1; Long:Byte=2;", "var|  X:    Integer = 1;|  Long: Byte    = 2;")]
+        [InlineData("AlignInitializations=True;AlignTypeColon=True", "var X:Integer=1; Long:Byte=2;", "var|  X   : Integer = 1;|  Long: Byte    = 2;")]
         [InlineData("AlignTypeNames=True;AlignMaxColumn=8", "var X:Integer; Long:Byte; VeryLong:Byte;", "var|  X:    Integer;|  Long: Byte;|  VeryLong: Byte;")]
         [InlineData("AlignTypeNames=True;AlignTypeColon=True;AlignParameterTypes=True;NewLineParamTypesInFunction=Yes",
             "type R=record A:Integer; Long:Byte; end; procedure P(A:Integer;Long:Byte);",
