@@ -294,8 +294,10 @@ namespace Branetec.Modeling.Formatter.Delphi
             semicolon(level + 1);
         }
 
+        // [attributes] stay on their line as in the source; an interface GUID gets a line of its own
         private void attribute()
         {
+            bool guid = peek(1).type == TokenType.STRING_TYPE;
             int depth = 0;
             do
             {
@@ -304,7 +306,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 take();
             }
             while (more && depth > 0 && !isStop(cur));
-            attrJoin = true;
+            attrJoin = !guid;
         }
 
         // var/const/type/... sections; local ones (in routines and classes) get no separator lines
@@ -484,7 +486,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 if (isw("for"))
                 {
                     kw();
-                    while ((ist(TokenType.WORD) && !cur.isKw) || ist(TokenType.DOT))
+                    while ((ist(TokenType.WORD) && (!cur.isKw || isw("string"))) || ist(TokenType.DOT))
                         take();
                 }
             }

@@ -25,10 +25,17 @@ type
   function Area:Double;virtual;abstract;
   property Name:string read FName write FName;
   end;
+  IShape=interface['{8D2F5A10-0000-4000-8000-000000000001}'] function Area:Double; end;
+  TList2<T:class>=class(TInterfacedObject,IShape) strict private class var FCount:Integer; [Weak] FOwner:T;
+  public class function Make:TList2<T>;static; end;
+  TStrHelper=record helper for string function Twice:string; end;
+  TVar=packed record case Kind:Byte of 0:(I:Integer); 1:(D:Double); end;
 const Names:array[0..1] of string=('a','b');
+resourcestring SHello='Hello';
+threadvar TV:Integer;
 implementation
 constructor TShape.Create(AName:string;ASize:Integer);
-var I:Integer;
+label L1; var I:Integer;
   procedure Inner;begin Writeln(AName:10) end;
 begin
   inherited Create;FName:=AName;FSize:=ASize;
@@ -42,6 +49,7 @@ if A>B then X:=1 else begin Y:=2;Z:=3 end;
   try X:=-1; except on E:Exception do raise Exception.Create('x'#13#10'y'); end;
   try Foo; finally Bar; end;
   with Self do FName:=AName; {comment}
+  for var S in List do Writeln(S);
   FProc:=procedure(A:Integer) begin Writeln(A) end;
   Result := VeryLongFunctionNameNumberOne(ArgumentNumberOne, ArgumentNumberTwo) + VeryLongFunctionNameNumberTwo(ArgumentNumberThree, ArgumentNumberFour);
   goto L1; L1: Foo;
@@ -94,7 +102,8 @@ end.
                 "  TShape = class(TObject)|  private|    FName: string;|    FSize: Integer;|  public|",
                 "  case I of|    1:|      Writeln('one');|    2, 3:|    begin|      Writeln('two')|    end;|  else|    Writeln('other');|  end;",
                 "  try|    X := -1;|  except|    on E: Exception do|      raise Exception.Create('x'#13#10'y');|  end;",
-                "var|  I: Integer;|  procedure Inner;|  begin|    Writeln(AName:10)|  end;|begin|",
+                "label|  L1;|var|  I: Integer;|  procedure Inner;|  begin|    Writeln(AName:10)|  end;|begin|",
+                "  TList2<T: class> = class(TInterfacedObject, IShape)|  strict private|  class var|    FCount: Integer;|    [Weak] FOwner: T;|  public|",
                 "  goto L1;|L1:|  Foo;|  asm|    MOV EAX,1|  end;|end;||initialization|  Counter := 1;|end.");
             Assert.Equal(result, runOn(dir, "sample.pas", "-silent", "-delphi"));
             foreach (string name in new[] { "byext.pas", "byext.dpr" })
