@@ -146,18 +146,16 @@ namespace Branetec.Modeling.Formatter.Delphi
             for (int j = i; j < code.Count && j < i + 40; j++)
             {
                 Tok t = code[j];
-                if (t.text == "<") depth++;
+                if (t.text == "<")
+                    depth++;
                 else if (t.text == ">")
                 {
-                    if (--depth == 0)
-                    {
-                        for (int k = i; k <= j; k++)
-                        {
-                            if (code[k].text == "<") code[k].role = Role.TplOpen;
-                            if (code[k].text == ">") code[k].role = Role.TplClose;
-                        }
-                        return true;
-                    }
+                    if (--depth > 0)
+                        continue;
+                    for (int k = i; k <= j; k++)
+                        if (code[k].text == "<" || code[k].text == ">")
+                            code[k].role = code[k].text == "<" ? Role.TplOpen : Role.TplClose;
+                    return true;
                 }
                 else if (!(t.isWord && (!t.isKw || GENERIC_WORDS.Contains(t.low))) && t.type != TokenType.COMMA
                     && t.type != TokenType.DOT && t.type != TokenType.COLON)

@@ -125,6 +125,12 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
         }
 
+        // +1 for an opening bracket, -1 for a closing one
+        private int nest(Tok t)
+        {
+            return isOpen(t) ? 1 : isClose(t) ? -1 : 0;
+        }
+
         private bool isOpen(Tok t)
         {
             return t.type == TokenType.OPENING_BRACKET || t.type == TokenType.OPENING_SQBRACKET;
@@ -160,10 +166,12 @@ namespace Branetec.Modeling.Formatter.Delphi
             int depth = 0;
             do
             {
-                if (isOpen(cur)) depth++;
-                else if (isClose(cur)) depth--;
-                else if (isw("end") || isw("begin")) { err = true; return; }
-                take();
+                if (isw("end") || isw("begin"))
+                {
+                    err = true;
+                    return;
+                }
+                depth += nest(take());
             }
             while (more && depth > 0);
         }
@@ -301,9 +309,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             int depth = 0;
             do
             {
-                if (ist(TokenType.OPENING_SQBRACKET)) depth++;
-                if (ist(TokenType.CLOSING_SQBRACKET)) depth--;
-                take();
+                depth += nest(take());
             }
             while (more && depth > 0 && !isStop(cur));
             attrJoin = !guid;
@@ -427,8 +433,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && depth > 0 && !isStop(cur))
             {
                 Tok t = take();
-                if (isOpen(t)) depth++;
-                else if (isClose(t)) depth--;
+                depth += nest(t);
                 if (depth == 1 && (t.type == TokenType.COMMA || t.type == TokenType.SEMICOLON) && !isClose(cur))
                     brk(d + 1, b);
             }
@@ -457,8 +462,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     if (depth == 0 && (ist(TokenType.SEMICOLON) || ist(TokenType.EQUALS) || (inParams && ist(TokenType.CLOSING_BRACKET))))
                         break;
-                    if (isOpen(cur)) depth++;
-                    if (isClose(cur)) depth--;
+                    depth += nest(cur);
                     if (isw("record"))
                     {
                         kw();
@@ -708,9 +712,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     int depth = 0;
                     while (more && !isStop(cur) && !(depth == 0 && (ist(TokenType.SEMICOLON) || ist(TokenType.CLOSING_BRACKET))))
                     {
-                        if (isOpen(cur)) depth++;
-                        if (isClose(cur)) depth--;
-                        take();
+                        depth += nest(take());
                     }
                 }
                 if (ist(TokenType.SEMICOLON))

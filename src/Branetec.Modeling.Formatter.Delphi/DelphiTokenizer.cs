@@ -48,6 +48,11 @@ namespace Branetec.Modeling.Formatter.Delphi
         // The keyword table: reserved words, directives and the property specifiers of Options.propertyKeywords
         public static readonly Dictionary<string, int> keywords = new Dictionary<string, int>();
         public const int FIRST_DIRECTIVE = 100;
+        private static readonly string[] PAIRS = { ":=", "<=", ">=", "<>", ".." };
+        private static readonly TokenType[] PAIR_TYPES = { TokenType.ASSIGN, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.ELLIPSE };
+        private const string SINGLES = ":=,;.()[]";
+        private static readonly TokenType[] SINGLE_TYPES = { TokenType.COLON, TokenType.EQUALS, TokenType.COMMA, TokenType.SEMICOLON, TokenType.DOT,
+            TokenType.OPENING_BRACKET, TokenType.CLOSING_BRACKET, TokenType.OPENING_SQBRACKET, TokenType.CLOSING_SQBRACKET };
 
         static DelphiTokenizer()
         {
@@ -216,19 +221,18 @@ namespace Branetec.Modeling.Formatter.Delphi
                 else
                 {
                     string two = s.Substring(i, Math.Min(2, n - i));
-                    i++;
-                    if (two == ":=") { type = TokenType.ASSIGN; i++; }
-                    else if (two == "<=" || two == ">=" || two == "<>") i++;
-                    else if (two == "..") { type = TokenType.ELLIPSE; i++; }
-                    else if (c == ':') type = TokenType.COLON;
-                    else if (c == '=') type = TokenType.EQUALS;
-                    else if (c == ',') type = TokenType.COMMA;
-                    else if (c == ';') type = TokenType.SEMICOLON;
-                    else if (c == '.') type = TokenType.DOT;
-                    else if (c == '(') type = TokenType.OPENING_BRACKET;
-                    else if (c == ')') type = TokenType.CLOSING_BRACKET;
-                    else if (c == '[') type = TokenType.OPENING_SQBRACKET;
-                    else if (c == ']') type = TokenType.CLOSING_SQBRACKET;
+                    int k = Array.IndexOf(PAIRS, two);
+                    if (k >= 0)
+                    {
+                        type = PAIR_TYPES[k];
+                        i += 2;
+                    }
+                    else
+                    {
+                        k = SINGLES.IndexOf(c);
+                        type = k >= 0 ? SINGLE_TYPES[k] : TokenType.OPERATOR;
+                        i++;
+                    }
                 }
                 Tok t = make(s, type, start, i, nl, space, start - lineStart);
                 if (type == TokenType.WORD && t.text[0] != '&')
