@@ -633,8 +633,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                         brk(m, 1);
                         cur.ci = true;
                     }
-                    if (Options.AlignProperties)
-                        (nl ? peek(1) : cur).align = AL_PROP;
+                    if (nl && Options.AlignProperties)
+                        peek(1).align = AL_PROP;
                     cur.isKw = true;
                 }
                 take();

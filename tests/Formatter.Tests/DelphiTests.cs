@@ -238,8 +238,8 @@ end.
         [InlineData("AlignTypeNames=True;AlignTypeColon=True;AlignParameterTypes=True;NewLineParamTypesInFunction=Yes",
             "type R=record A:Integer; Long:Byte; end; procedure P(A:Integer;Long:Byte);",
             "type|  R = record|    A   : Integer;|    Long: Byte;|  end;||procedure P(A: Integer;|  Long       : Byte);")]
-        [InlineData("AlignProperties=True", "type T=class property X:Integer read FX; property Longer:Integer read FL; end;",
-            "type|  T = class|    property X: Integer      read FX;|    property Longer: Integer read FL;|  end;")]
+        [InlineData("AlignProperties=True;NewLineInPropertyDeclaration=True", "type T=class property X:Integer read FX write SetX default 0; end;",
+            "type|  T = class|    property X: Integer|      read    FX|      write   SetX|      default 0;|  end;")]
         public void align(string options, string source, string expected)
         {
             check(options, source, expected);
