@@ -700,7 +700,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     take();
                 if (ist(TokenType.COLON))
                 {
-                    if (Options.AlignParameterTypes)
+                    if (Options.AlignParameterTypes && b != 0)
                         (Options.AlignTypeColon ? cur : peek(1)).align = AL_PARAM;
                     take();
                     typeExpr(level, true);
@@ -856,7 +856,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     break;
                 case "repeat":
                     kw();
-                    stmts(level + 1, 1);
+                    stmts(level + 1, lf(Options.NewLineBeforeSimpleInstructionInControlBlock));
                     if (isw("until"))
                     {
                         brk(level, 1);

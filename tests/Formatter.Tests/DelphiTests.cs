@@ -171,8 +171,8 @@ end.
         [InlineData("NewLineAfterSemicolon=False;NewLineBeforeThen=True;NewLineBetweenElseAndIf=True", "procedure P;begin X:=1;Y:=2; if A then B else if C then D; end;",
             "procedure P;|begin|  X := 1; Y := 2;|  if A|  then|    B|  else|    if C|    then|      D;|end;")]
         [InlineData("NewLineBeforeBeginInControlBlock=No;NewLineAfterBeginInControlBlock=No;NewLineBeforeSimpleInstructionInControlBlock=No;NewLineBeforeSimpleInstructionInTryCatchBlock=No",
-            "procedure P;begin if A then begin X:=1 end; while B do Y; try Z finally W end; end;",
-            "procedure P;|begin|  if A then begin X := 1|  end;|  while B do Y;|  try Z|  finally W|  end;|end;")]
+            "procedure P;begin if A then begin X:=1 end; while B do Y; repeat Y until B; try Z finally W end; end;",
+            "procedure P;|begin|  if A then begin X := 1|  end;|  while B do Y;|  repeat Y|  until B;|  try Z|  finally W|  end;|end;")]
         [InlineData("RemoveNewLinesInEndElseBegin=True;RemoveNewLinesInEndElseIf=True", "procedure P;begin if A then begin X end else begin Y end; if A then begin X end else if B then Y; end;",
             "procedure P;|begin|  if A then|  begin|    X|  end else begin|    Y|  end;|  if A then|  begin|    X|  end else if B then|    Y;|end;")]
         [InlineData("NewLineAfterBeginInMethodDefinition=No;NewLineAfterOtherBegin=No;NewLineAfterLabel=No", "procedure P;begin X; begin Y end; L1: Z; end;",
