@@ -288,7 +288,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private static string gap(Tok a, Tok b)
         {
-            if (a.role == Role.Asm || b.role == Role.Asm || b.type == TokenType.DIRECTIVE_FINISH)
+            if (a.role == Role.Asm || b.role == Role.Asm || b.type == TokenType.DIRECTIVE_FINISH || a.text.Length == 0)
                 return sp(b.space && b.type != TokenType.DIRECTIVE_FINISH);
             char x = a.text[a.text.Length - 1], y = b.text[0];
             bool strA = a.type == TokenType.STRING_TYPE || (a.type == TokenType.NUMBER && a.text[0] == '#');

@@ -223,7 +223,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     brk(0, 1);
                     block(0, Options.NewLineAfterOtherBegin);
-                    take();
+                    if (ist(TokenType.DOT))
+                        take();
+                    semicolon(0);
                 }
                 else if (w == "end")
                 {
@@ -1032,6 +1034,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             int depth = 0;
             int level = lvl;
+            Tok first = cur;
             List<bool> calls = new List<bool>();
             int pb = lf(Options.NewLineParamValuesInFunction);
             while (more && !isStop(cur))
@@ -1046,7 +1049,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if (statement && depth == 0 && t.type == TokenType.ASSIGN && Options.AlignAssignments)
                     t.align = AL_ASSIGN;
-                if (isw("at") || isw("on"))
+                if (isw("at") && isw(first, "raise"))
                     t.isKw = true;
                 take();
                 if (isOpen(t))
