@@ -215,7 +215,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 else if (w == "uses" || w == "requires" || w == "contains" || w == "exports")
                     uses(sec);
                 else if (SECTIONS.Contains(w))
-                    declSection(sec, false);
+                    declSection(sec, false, true);
                 else if (isRoutineStart())
                     routine(sec, intf ? Options.NumOfEmptyLinesAsSeparatorInInterfaceSection
                         : Options.NumOfEmptyLinesAsSeparatorInImplementationSection);
@@ -317,13 +317,13 @@ namespace Branetec.Modeling.Formatter.Delphi
             attrJoin = !guid;
         }
 
-        // var/const/type/... sections; local ones (in routines and classes) get no separator lines
-        private void declSection(int level, bool local)
+        // var/const/type/... sections; separated from what precedes them unless they open a class body part or a routine
+        private void declSection(int level, bool local, bool separate)
         {
             string w = isw("class") ? peek(1).low : cur.low;
             int k = level + (Options.IndentBeforeSubSections ? 1 : 0);
             int d = k + (Options.IndentAfterSubSections ? 1 : 0);
-            int blank = local ? 0 : w == "type" ? Options.NumOfEmptyLinesBeforeTypeKeyword : Options.NumOfEmptyLinesBeforeSubsection;
+            int blank = !separate ? 0 : w == "type" ? Options.NumOfEmptyLinesBeforeTypeKeyword : Options.NumOfEmptyLinesBeforeSubsection;
             brk(k, 1, blank);
             if (isw("class"))
                 kw();
@@ -569,7 +569,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     property(m);
                 else if (SECTIONS.Contains(cur.low) || (isw("class") && SECTIONS.Contains(peek(1).low)))
                 {
-                    declSection(v, true);
+                    declSection(v, true, false);
                     m = v + 1;
                 }
                 else if (record && isw("case"))
@@ -746,10 +746,10 @@ namespace Branetec.Modeling.Formatter.Delphi
                 return;
             int b = level + (Options.IndentFunctionImplementationBody ? 1 : 0);
             int nested = b + (Options.IndentInnerFunctionImplementation ? 1 : 0);
-            while (more)
+            for (bool first = true; more; first = false)
             {
                 if (SECTIONS.Contains(cur.low) && cur.isKw)
-                    declSection(b, true);
+                    declSection(b, true, !first);
                 else if (isRoutineStart())
                     routine(nested, 0);
                 else
@@ -1091,7 +1091,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
             int bl = Options.NewLineFunctionAnonym2 ? l : l + 1;
             while (more && SECTIONS.Contains(cur.low) && cur.isKw)
-                declSection(bl, true);
+                declSection(bl, true, false);
             if (isw("begin"))
             {
                 brk(bl, 1);
