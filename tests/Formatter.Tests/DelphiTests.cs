@@ -102,7 +102,7 @@ end.
                 "  TShape = class(TObject)|  private|    FName: string;|    FSize: Integer;|  public|",
                 "  case I of|    1:|      Writeln('one');|    2, 3:|    begin|      Writeln('two')|    end;|  else|    Writeln('other');|  end;",
                 "  try|    X := -1;|  except|    on E: Exception do|      raise Exception.Create('x'#13#10'y');|  end;",
-                "label|  L1;|var|  I: Integer;|  procedure Inner;|  begin|    Writeln(AName:10)|  end;|begin|",
+                "label|  L1;||var|  I: Integer;|  procedure Inner;|  begin|    Writeln(AName:10)|  end;|begin|",
                 "  TList2<T: class> = class(TInterfacedObject, IShape)|  strict private|  class var|    FCount: Integer;|    [Weak] FOwner: T;|  public|",
                 "  goto L1;|L1:|  Foo;|  asm|    MOV EAX,1|  end;|end;||initialization|  Counter := 1;|end.");
             Assert.Equal(result, runOn(dir, "sample.pas", "-silent", "-delphi"));
