@@ -952,7 +952,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     cur.role = Role.CaseColon;
                     take();
                 }
-                controlled(cl, cc, false, false, -1);
+                controlled(cc, cc, false, false, -1);
                 semicolon(cl);
                 if (p == save)
                 {

@@ -100,7 +100,7 @@ end.
             string result = runOn(dir, "sample.pas", "-silent", "-delphi");
             isFormatted(result, 80, "  if A > B then|    X := 1|  else|  begin|    Y := 2;|    Z := 3|  end;",
                 "  TShape = class(TObject)|  private|    FName: string;|    FSize: Integer;|  public|",
-                "  case I of|    1:|      Writeln('one');|    2, 3:|    begin|      Writeln('two')|    end;|  else|    Writeln('other');|  end;",
+                "  case I of|    1:|      Writeln('one');|    2, 3:|      begin|        Writeln('two')|      end;|  else|    Writeln('other');|  end;",
                 "  try|    X := -1;|  except|    on E: Exception do|      raise Exception.Create('x'#13#10'y');|  end;",
                 "label|  L1;||var|  I: Integer;|  procedure Inner;|  begin|    Writeln(AName:10)|  end;|begin|",
                 "  TList2<T: class> = class(TInterfacedObject, IShape)|  strict private|  class var|    FCount: Integer;|    [Weak] FOwner: T;|  public|",
