@@ -477,7 +477,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     continue;
                 int best = -1, bestPri = 0;
                 int col = l.indent + l.toks[0].text.Length;
-                for (int k = 1; k < l.toks.Count; k++)
+                for (int k = 1; k < l.toks.Count && (best < 0 || col <= Options.RightMargin); k++)
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;

@@ -275,7 +275,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             t.nl = nl;
             t.space = space || start == 0;
             int c = 0;
-            for (int k = start - col; k < start; k++)
+            for (int k = type == TokenType.COMMENT ? start - col : start; k < start; k++)
                 c = s[k] == '\t' ? (c / Math.Max(1, Options.TabSize) + 1) * Math.Max(1, Options.TabSize) : c + 1;
             t.col = c;
             return t;
