@@ -501,6 +501,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     continue;
                 Line n = new Line();
                 Tok t = l.toks[best];
+                n.blank = Math.Min(t.blank, Math.Max(0, Options.MaxNumOfEmptyLines));
                 n.structural = t.brk != 0 && !t.isComment;
                 n.cont = t.brk == 0 && !t.isComment;
                 n.baseCol = t.home;
