@@ -601,14 +601,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     sb.Append(l.gaps[k]);
                     string text = l.toks[k].text;
-                    if (text.IndexOf('\n') >= 0 || text.IndexOf('\r') >= 0)
-                    {
-                        string[] parts = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
-                        for (int p = 0; p < parts.Length; p++)
-                            parts[p] = trim ? parts[p].TrimEnd() : parts[p];
-                        text = string.Join(eol, parts);
-                    }
-                    sb.Append(text);
+                    sb.Append(text.Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", eol));
                 }
             }
             Tok lastTok = toks[toks.Count - 1];
