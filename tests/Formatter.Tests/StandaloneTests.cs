@@ -43,8 +43,11 @@ namespace Formatter.Tests
         }
 
         [Fact]
-        public void unknownEncodingOpensTheEncodingDialog()
+        public void unknownEncodingOpensTheEncodingDialogAndUsesWhatItPicks()
         {
+            string file = Path.Combine(Run.newDir(), "a.pas");
+            byte[] cyrillic = Encoding.GetEncoding(1251).GetBytes(Run.format("delphi", "unit a; { Привет } interface implementation end.\n"));
+            File.WriteAllBytes(file, cyrillic);
             int items = 0;
             bool laidOut = false;
             whenShown<StandaloneDialog>(dialog =>
@@ -54,14 +57,21 @@ namespace Formatter.Tests
                 Label label = dialog.Controls.OfType<Label>().Single();
                 items = list.Items.Count;
                 laidOut = ok.Width > 0 && list.Width > 100 && list.Top > label.Top && label.Text.Contains("nosuchname") && ok.Text == "OK";
-                list.SelectedIndex = 0;
+                list.SelectedItem = list.Items.Cast<string>().First(item => item.Contains("CodePage1251,"));
                 ok.PerformClick();
             });
-            Standalone.extractParametersAndRun(new string[] { "-e", "nosuchname" });
+            try
+            {
+                Standalone.extractParametersAndRun(new string[] { "-e", "nosuchname", file });
+            }
+            finally
+            {
+                Standalone.encoding = null;
+                Standalone.fileInfo = null;
+            }
             Assert.True(laidOut);
             Assert.Equal(Encoding.GetEncodings().Length, items);
-            Assert.NotNull(Standalone.encoding);
-            Standalone.encoding = null;
+            Assert.Equal(cyrillic, File.ReadAllBytes(file));
         }
 
         [Theory]
