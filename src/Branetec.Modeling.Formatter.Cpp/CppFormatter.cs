@@ -31,11 +31,33 @@ namespace Branetec.Modeling.Formatter.Cpp
 
         protected override string formatText(string source, int level)
         {
-            return source;
+            return new CppEngine().format(source, level);
         }
 
+        // Statements end at ';', '{' or '}' outside brackets, and at directives
         protected override void extendRange(string source, ref int start, ref int finish)
         {
+            int from = 0, to = source.Length, depth = 0;
+            foreach (Tok t in CppTokenizer.tokenize(source))
+            {
+                if (t.type == TokenType.OPENING_BRACKET || t.type == TokenType.OPENING_SQBRACKET)
+                    depth++;
+                else if ((t.type == TokenType.CLOSING_BRACKET || t.type == TokenType.CLOSING_SQBRACKET) && depth > 0)
+                    depth--;
+                bool bound = t.type == TokenType.PREPROCESSOR || depth == 0 && (t.type == TokenType.SEMICOLON || t.type == TokenType.OPENING_BRACE || t.type == TokenType.CLOSING_BRACE);
+                int end = t.pos + t.text.Length;
+                if (!bound)
+                    continue;
+                if (end <= start)
+                    from = end;
+                else if (end >= finish)
+                {
+                    to = end;
+                    break;
+                }
+            }
+            start = Math.Min(start, from);
+            finish = Math.Max(finish, to);
         }
     }
 }
