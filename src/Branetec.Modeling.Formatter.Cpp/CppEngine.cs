@@ -328,10 +328,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (cur, -1, 0);
 				p++;
 			} else if (Options.ForceBraces == FORCE_BRACES.Yes) {
-				int bl = lvl + (Options.IndentBraces ? 1 : 0), cl = bl + (Options.IndentBracesContents ? 1 : 0);
 				Tok o = new Tok (TokenType.OPENING_BRACE, "{"), c = new Tok (TokenType.CLOSING_BRACE, "}");
 				o.pos = c.pos = -1;
-				put (o, lf (Options.NewLineBeforeOpeningBrace, o), L (bl));
+				int nl = lf (Options.NewLineBeforeOpeningBrace, o);
+				int bl = lvl + (Options.IndentBraces && nl >= 0 ? 1 : 0), cl = bl + (Options.IndentBracesContents ? 1 : 0);
+				put (o, nl, L (bl));
 				if (lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
 				string access = null;
@@ -346,8 +347,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		// A '{' block: the brace, the statements and the closing brace
 		void block (int lvl, int ctx, int inner, bool indentBraces, bool header) {
-			int bl = lvl + (indentBraces && Options.IndentBraces ? 1 : 0);
-			put (cur, header ? lf (Options.NewLineBeforeOpeningBrace, cur) : 0, L (bl));
+			int nl = header ? lf (Options.NewLineBeforeOpeningBrace, cur) : 0;
+			int bl = lvl + (indentBraces && Options.IndentBraces && nl >= 0 ? 1 : 0);
+			put (cur, nl, L (bl));
 			p++;
 			contents (bl, bl + inner, ctx);
 		}
@@ -360,12 +362,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (cur, -1, 0);
 				p++;
 			} else {
-				if (lf (Options.NewLineAfterOpeningBrace, cur) < 0)
+				if (ctx >= BLOCK && lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
 				statements (cl, ctx, null);
 				if (at ("}")) {
 					stmtInd = L (bl);
-					put (cur, lf (Options.NewLineBeforeClosingBrace, cur), L (bl), L (cl));
+					put (cur, ctx >= BLOCK ? lf (Options.NewLineBeforeClosingBrace, cur) : 0, L (bl), L (cl));
 					p++;
 				}
 			}
@@ -423,8 +425,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				classify (p);
 				int nl = prev == null ? 0 : -1;
-				if (depth == 0 && x == ":" && t.role == Role.None) {
-					t.role = Role.Colon;
+				if (depth == 0 && t.type == TokenType.COLON && t.role == Role.Colon) {
 					if (sawClass && !sawParen && !classBody) {
 						inherit = true;
 						nl = lf (Options.NewLineInClassInheritances, t);
@@ -454,7 +455,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					tpl++;
 				else if (t.role == Role.TplClose)
 					tpl = Math.Max (0, tpl - (x == ">>" ? 2 : 1));
-				if (depth == 0 && x == "=" && eq == null && tpl == 0) {
+				if (depth == 0 && t.role == Role.Assign && eq == null && tpl == 0) {
 					eq = t;
 					t.align = sawClass ? 0 : decl ? A_INIT : A_ASSIGN;
 				}
@@ -526,7 +527,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					return;
 				}
 			}
-			block (lvl, BLOCK, Options.IndentBracesContents ? 1 : 0, true, true);
+			block (lvl, BLOCK, Options.IndentBracesContents ? 1 : 0, false, true);
 		}
 
 		// Brace initializers (and enum bodies): one element a line as FormatArrayInitialization says

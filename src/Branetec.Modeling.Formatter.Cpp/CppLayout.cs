@@ -162,6 +162,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		static int space (Tok a, Tok b) {
 			if (glued (a, b))
 				return 1;
+			if (a.role == Role.Ptr && b.role == Role.Ptr)
+				return 0;
 			int l = after (a, b), r = before (a, b);
 			if (l < 0 && r < 0) {
 				if (a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_SQBRACKET || b.type == TokenType.CLOSING_BRACKET || b.type == TokenType.CLOSING_SQBRACKET
