@@ -56,6 +56,8 @@ namespace Branetec.Modeling.Formatter.Cpp
                     break;
                 }
             }
+            while (from < start && char.IsWhiteSpace(source[from]))
+                from++;
             start = Math.Min(start, from);
             finish = Math.Max(finish, to);
         }

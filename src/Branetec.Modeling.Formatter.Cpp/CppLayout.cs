@@ -25,7 +25,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (t.type == TokenType.WORD) {
 				if (b.text == "(" && control.Contains (x))
 					t.role = Role.Control;
-				else if (b.text == "(" && (!keywords.Contains (x) || x == "operator" || x == "sizeof"))
+				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof"))
 					t.role = Role.Func;
 			} else if (t.type == TokenType.COLON)
 				t.role = Role.Colon;
@@ -162,7 +162,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		static int space (Tok a, Tok b) {
 			if (glued (a, b))
 				return 1;
-			if (a.role == Role.Ptr && b.role == Role.Ptr)
+			if (a.role == Role.Ptr && b.role == Role.Ptr || b.type == TokenType.SEMICOLON && (a.type == TokenType.SEMICOLON || a.type == TokenType.OPENING_BRACKET)
+				|| a.type == TokenType.SEMICOLON && b.type == TokenType.CLOSING_BRACKET)
 				return 0;
 			int l = after (a, b), r = before (a, b);
 			if (l < 0 && r < 0) {
@@ -385,7 +386,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				foreach (Tok t in outL)
 					if (t.pos >= 0)
 						from = Math.Max (from, t.pos + t.text.Length);
-				sb.Append (source.Substring (Math.Min (from, source.Length)));
+				sb.Append (lines (source.Substring (Math.Min (from, source.Length)), eol));
 			}
 			return sb.ToString ();
 		}
