@@ -117,8 +117,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					starts.Add (start);
 				}
 			}
-			for (int i = 1; i < kinds.Count; i++)
-				outL[starts[i]].sep = separator (kinds, i, ctx);
+			for (int i = 1; i < kinds.Count; i++) {
+				int st = starts[i];
+				while (st + 1 < outL.Count && outL[st].brk < 0 && outL[st].type == TokenType.COMMENT)
+					st++;	// a comment that ends the line before
+				outL[st].sep = separator (kinds, i, ctx);
+			}
 		}
 
 		static int norm (int k) {
@@ -327,11 +331,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			else if (at (";")) {
 				put (cur, -1, 0);
 				p++;
-			} else if (Options.ForceBraces == FORCE_BRACES.Yes) {
+			} else if (Options.ForceBraces == FORCE_BRACES.Yes && cur.type != TokenType.EOF) {
 				Tok o = new Tok (TokenType.OPENING_BRACE, "{"), c = new Tok (TokenType.CLOSING_BRACE, "}");
 				o.pos = c.pos = -1;
 				int nl = lf (Options.NewLineBeforeOpeningBrace, o);
 				int bl = lvl + (Options.IndentBraces && nl >= 0 ? 1 : 0), cl = bl + (Options.IndentBracesContents ? 1 : 0);
+				o.opensBlock = true;
 				put (o, nl, L (bl));
 				if (lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
@@ -349,6 +354,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		void block (int lvl, int ctx, int inner, bool indentBraces, bool header) {
 			int nl = header ? lf (Options.NewLineBeforeOpeningBrace, cur) : 0;
 			int bl = lvl + (indentBraces && Options.IndentBraces && nl >= 0 ? 1 : 0);
+			cur.opensBlock = true;
 			put (cur, nl, L (bl));
 			p++;
 			contents (bl, bl + inner, ctx);
@@ -409,7 +415,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							list (lvl, true);
 						else
 							block (lvl, CLASS, 1, false, true);
-					} else if (prev != null && prev.text == ")" && (depth > 0 || eq != null)) {
+					} else if (isLambda ()) {
 						put (t, -1, 0);
 						p++;
 						contents (lvl, lvl + 1, BLOCK);
@@ -499,6 +505,31 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			return kind;
 		}
 
+		// Does the '{' at p open a lambda's body: [...](...) specifiers -> type { or [...] {
+		bool isLambda () {
+			int j = p - 1;
+			while (j > 0 && (s[j].type == TokenType.WORD && !keywords.Contains (s[j].text) || s[j].text == "mutable" || s[j].text == "->" || s[j].text == "::"
+				|| s[j].role == Role.TplClose || s[j].role == Role.TplOpen || s[j].role == Role.Ptr))
+				j--;
+			string close = s[j].text;
+			if (j <= 0 || close != ")" && close != "]")
+				return false;
+			j = opening (j);
+			return j > 0 && (close == ")" ? s[j - 1].text == "]" : !isValue (s[j - 1]));
+		}
+
+		// The '(' or '[' that the bracket at j closes
+		int opening (int j) {
+			string close = s[j].text, open = close == ")" ? "(" : "[";
+			for (int d = 0; j > 0; j--) {
+				if (s[j].text == close)
+					d++;
+				else if (s[j].text == open && --d == 0)
+					break;
+			}
+			return j;
+		}
+
 		void paramName (Tok t) {
 			int i = outL.LastIndexOf (t);
 			if (t.type == TokenType.WORD && !keywords.Contains (t.text) && i > 0 && (outL[i - 1].type == TokenType.WORD || outL[i - 1].role == Role.Ptr || outL[i - 1].role == Role.TplClose))
@@ -534,13 +565,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		void list (int lvl, bool isEnum) {
 			LF_ARRAY_CASE mode = isEnum ? LF_ARRAY_CASE.Yes : FormatArrayInitializationAt ();
 			int bi = isEnum ? L (lvl) : stmtInd;
-			put (cur, isEnum ? lf (Options.NewLineBeforeOpeningBrace, cur) : -1, bi);
+			int nl = isEnum ? lf (Options.NewLineBeforeOpeningBrace, cur) : -1;
+			put (cur, nl, nl >= 0 ? bi : stmtInd + Options.ContinuationIndent);
 			Tok open = cur;
 			p++;
 			int d = 0;
 			Tok prev = open;
 			while (cur.type != TokenType.EOF && !(d == 0 && (at ("}") || at (";")))) {
-				int nl = -1;
+				nl = -1;
 				if (d == 0 && (prev == open || prev.text == ","))
 					nl = mode == LF_ARRAY_CASE.Yes || mode == LF_ARRAY_CASE.AsIs && firstNl (cur) > 0 ? 0 : -1;
 				if (at ("{") || at ("(") || at ("["))

@@ -14,7 +14,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		static bool isValue (Tok a) {
 			return a != null && (a.type == TokenType.NUMBER || a.type == TokenType.STRING || a.type == TokenType.WORD && !nonValue.Contains (a.text)
-				|| a.text == ")" || a.text == "]" || a.role == Role.TplClose || a.role == Role.Postfix);
+				|| a.text == ")" && a.role != Role.Cast || a.text == "]" || a.role == Role.TplClose || a.role == Role.Postfix);
 		}
 
 		void classify (int i) {
@@ -27,12 +27,18 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					t.role = Role.Control;
 				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof"))
 					t.role = Role.Func;
-			} else if (t.type == TokenType.COLON)
+			} else if (x == ")" && isCast (i))
+				t.role = Role.Cast;
+			else if (t.type == TokenType.COLON)
 				t.role = Role.Colon;
 			else if (t.type != TokenType.OPERATOR)
 				return;
 			else if (a != null && a.text == "operator")
 				t.role = Role.OpName;
+			else if (x == "=" && a != null && a.text == "[")
+				t.role = Role.Prefix;
+			else if (x == "->" && a != null && (a.text == "mutable" || a.text == "noexcept" || a.text == ")" && (!inBody || opening (i - 1) > 0 && s[opening (i - 1) - 1].text == "]")))
+				t.role = Role.Binary;
 			else if (x == "." || x == "->" || x == ".*" || x == "->*" || x == "::")
 				t.role = Role.Member;
 			else if (x == "<" && tplEnd[i] > 0)
@@ -53,6 +59,22 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				t.role = isValue (a) ? Role.Binary : Role.Prefix;
 			else
 				t.role = Role.Binary;
+		}
+
+		// Does the ')' at i close a C cast: (type *) x
+		bool isCast (int i) {
+			int k = opening (i);
+			Tok b = s[i + 1];
+			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func
+				|| !(b.isWordish || b.text == "(" || b.text == "&" || b.text == "*" || b.text == "-" || b.text == "!" || b.text == "~"))
+				return false;
+			bool type = s[i - 1].text == "*" || s[i - 1].text == "&";
+			for (int j = k + 1; j < i; j++) {
+				if (!(s[j].type == TokenType.WORD || s[j].text == "*" || s[j].text == "&" || s[j].text == "::" || s[j].role == Role.TplOpen || s[j].role == Role.TplClose))
+					return false;
+				type |= typeWords.Contains (s[j].text);
+			}
+			return type;
 		}
 
 		// Is the '*' or '&' at i part of a declaration's type?
@@ -114,6 +136,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				case Role.TplClose: return b.text == "(" ? yes (Options.SpaceAfterFunction) : outer (Options.TemplateBracketSpaces) ? 1 : -1;
 				case Role.Control: return b.text == "(" ? yes (Options.SpaceAfterControlKeyword) : -1;
 				case Role.Func: return b.text == "(" ? yes (Options.SpaceAfterFunction) : -1;
+				case Role.Cast: return 0;
 			}
 			switch (a.type) {
 				case TokenType.COMMA: return ux (Options.CommaSpaces, false, b);
@@ -129,6 +152,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		// Spaces wanted before b
 		static int before (Tok a, Tok b) {
+			if (b.role == Role.Prefix && a.type == TokenType.WORD)
+				return 1;
 			int r = opSpace (b.role, true, b);
 			if (r >= 0)
 				return b.text == "::" && !(a.type == TokenType.WORD || a.role == Role.TplClose) ? -1 : r;
@@ -313,7 +338,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				Tok f = l.toks[best];
 				Line nl = new Line ();
 				nl.baseInd = l.baseInd;
-				nl.ind = Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
+				nl.ind = f.opensBlock ? l.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
 					+ (Options.IndentBrackets ? f.depth * Options.IndentSize : 0) + (Options.IndentSqBrackets ? f.sqDepth * Options.IndentSize : 0)));
 				nl.toks = l.toks.GetRange (best, n - best);
 				l.toks.RemoveRange (best, n - best);

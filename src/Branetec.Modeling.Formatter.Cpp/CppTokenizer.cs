@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Cpp {
 	// Roles decide the spaces around a token
-	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func }
+	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast }
 
 	class Tok {
 		public TokenType type;
@@ -25,7 +25,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int spc;				// spaces before it on its line
 		public int pad;				// alignment spaces before it
 		public int align;			// alignment point kind
-		public bool noBlank;		// no empty lines before it
+		public bool opensBlock;		// a '{' of statements or members
 
 		public Tok (TokenType type, string text) {
 			this.type = type;
@@ -152,6 +152,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 							default: type = TokenType.OPERATOR; break;
 						}
 					}
+					while (i == n && char.IsWhiteSpace (s[i - 1]))
+						i--;	// an unterminated literal or comment ends with the text
 					t = new Tok (type, s.Substring (b, i - b));
 					t.pos = b;
 				}
