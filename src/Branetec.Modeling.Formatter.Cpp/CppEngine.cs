@@ -112,6 +112,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					joinNext = true;
 				int start = outL.Count;
 				int kind = statement (lvl, ctx, ref access);
+				if (kind != VIS)
+					access = null;	// a label is a duplicate only with nothing after the one before
 				if (outL.Count > start) {
 					kinds.Add (kind);
 					starts.Add (start);
@@ -175,6 +177,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			string x = t.text;
 			int ind = L (lvl);
 			stmtInd = ind;
+			t.startsStmt = true;
 			if (t.type == TokenType.STRING) {
 			} else if (x == "{") {
 				block (lvl, BLOCK, Options.IndentBracesContents ? 1 : 0, true, false);
@@ -187,6 +190,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, 0, ind);
 				p++;
 				parens ();
+				last.role = Role.CondEnd;
 				body (lvl, x == "switch");
 				if (x == "if" && at ("else")) {
 					stmtInd = ind;
@@ -381,6 +385,21 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			nest--;
 		}
 
+		// A name in capitals is taken for a macro: one alone on its line needs no ';'
+		internal static bool isCaps (string x) {
+			bool letter = false;
+			foreach (char c in x) {
+				if (char.IsLower (c) || !char.IsLetterOrDigit (c) && c != '_')
+					return false;
+				letter |= char.IsLetter (c);
+			}
+			return letter && x.Length > 1;
+		}
+
+		static bool endsMacro (Tok next) {
+			return firstNl (next) > 0 && (next.type == TokenType.WORD || next.type == TokenType.CLOSING_BRACE || next.type == TokenType.EOF) && !keywords.Contains (next.text);
+		}
+
 		bool isMacro (string x) {
 			foreach (string m in Options.MACRO_TABLE)
 				if (x.StartsWith (m))
@@ -397,6 +416,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true;
 			bool other = set ("typedef using friend static_assert").Contains (first.text);
 			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && isMacro (first.text);
+			if (isCaps (first.text) && endsMacro (peek (1))) {
+				put (first, 0, ind);
+				p++;
+				return OTHER;
+			}
 			Stack<int> lists = new Stack<int> ();
 			while (cur.type != TokenType.EOF) {
 				Tok t = cur;

@@ -14,7 +14,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		static bool isValue (Tok a) {
 			return a != null && (a.type == TokenType.NUMBER || a.type == TokenType.STRING || a.type == TokenType.WORD && !nonValue.Contains (a.text)
-				|| a.text == ")" && a.role != Role.Cast || a.text == "]" || a.role == Role.TplClose || a.role == Role.Postfix);
+				|| a.text == ")" && a.role != Role.Cast && a.role != Role.CondEnd || a.text == "]" || a.role == Role.TplClose || a.role == Role.Postfix);
 		}
 
 		void classify (int i) {
@@ -242,6 +242,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					r.Add (l);
 				} else
 					t.spc = space (prev, t);
+				if (t.type == TokenType.COMMENT)
+					t.text = comment (t.text);
 				r[r.Count - 1].toks.Add (t);
 				prev = t;
 			}
@@ -294,7 +296,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		static int priority (Tok a, Tok b) {
 			if (b.type == TokenType.COMMENT || b.type == TokenType.COMMA || b.type == TokenType.SEMICOLON || b.type == TokenType.CLOSING_BRACKET || b.type == TokenType.CLOSING_SQBRACKET
-				|| b.role == Role.Member || b.role == Role.TplClose || b.role == Role.Postfix || a.role == Role.Member || a.role == Role.Prefix || a.role == Role.TplOpen
+				|| b.role == Role.Member || b.role == Role.TplClose || b.role == Role.Postfix || a.role == Role.Member || a.role == Role.Prefix || a.role == Role.TplOpen || a.role == Role.Ptr
 				|| (a.role == Role.Func || a.role == Role.Control) && b.type == TokenType.OPENING_BRACKET || a.type == TokenType.PREPROCESSOR)
 				return 0;
 			int best = 0;
@@ -318,8 +320,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				double score = -1;
 				for (int k = 1; k < n; k++) {
 					Tok a = l.toks[k - 1], b = l.toks[k];
-					int pr = priority (a, b);
+					bool ws = b.wsBefore;
+					b.wsBefore = true;	// the break must not change the spaces a second run gives
+					int pr = space (a, b) == b.spc ? priority (a, b) : 0;
+					b.wsBefore = ws;
 					int end = c[k - 1] + len (a);
+					if (k == 1 && isCaps (a.text))
+						pr = 0;		// would read as a macro alone on its line
 					if (pr <= 0 || end - l.ind < Options.MinPartForLineBreak || c[n] - c[k] < Options.MinPartToWrap)
 						continue;
 					if (end <= Options.RightMargin) {
@@ -337,8 +344,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					continue;
 				Tok f = l.toks[best];
 				Line nl = new Line ();
-				nl.baseInd = l.baseInd;
-				nl.ind = f.opensBlock ? l.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
+				nl.baseInd = f.startsStmt ? f.sind : l.baseInd;
+				nl.ind = f.opensBlock || f.startsStmt ? nl.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
 					+ (Options.IndentBrackets ? f.depth * Options.IndentSize : 0) + (Options.IndentSqBrackets ? f.sqDepth * Options.IndentSize : 0)));
 				nl.toks = l.toks.GetRange (best, n - best);
 				l.toks.RemoveRange (best, n - best);
@@ -401,7 +408,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					Tok t = l.toks[k];
 					if (k > 0)
 						sb.Append (' ', t.spc + t.pad);
-					sb.Append (t.type == TokenType.COMMENT ? lines (comment (t.text), eol) : t.type == TokenType.PREPROCESSOR ? lines (t.text, eol) : t.text);
+					sb.Append (t.type == TokenType.COMMENT ? lines (t.text, eol) : t.type == TokenType.PREPROCESSOR ? lines (t.text, eol) : t.text);
 				}
 			}
 			if (Options.TrimSource)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Cpp {
 	// Roles decide the spaces around a token
-	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast }
+	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast, CondEnd }
 
 	class Tok {
 		public TokenType type;
@@ -26,6 +26,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int pad;				// alignment spaces before it
 		public int align;			// alignment point kind
 		public bool opensBlock;		// a '{' of statements or members
+		public bool startsStmt;		// the first token of a statement
 
 		public Tok (TokenType type, string text) {
 			this.type = type;

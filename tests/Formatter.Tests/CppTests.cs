@@ -110,7 +110,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             string path = Path.Combine(dir, file), source = File.ReadAllText(path), output;
             Assert.Equal(0, Run.formatter(dir, out output, args.Concat(new[] { file }).ToArray()));
             string result = File.ReadAllText(path);
-            Assert.Equal(nonBlank(source).Replace("public:intsize", "intsize").Replace("private:unsigned", "unsigned").Replace("{data_[i]=value;}", "data_[i]=value;")
+            Assert.Equal(nonBlank(source).Replace("private:unsigned", "unsigned").Replace("{data_[i]=value;}", "data_[i]=value;")
                 .Replace("{result=c;}", "result=c;").Replace("{result+=i*2;}", "result+=i*2;").Replace("{result/=2;}", "result/=2;").Replace("{gotodone;}", "gotodone;"),
                 nonBlank(result).Replace("{data_[i]=value;}", "data_[i]=value;").Replace("{result=c;}", "result=c;").Replace("{result+=i*2;}", "result+=i*2;")
                 .Replace("{result/=2;}", "result/=2;").Replace("{gotodone;}", "gotodone;"));
@@ -275,8 +275,8 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("RightMargin=40;!MinPartForLineBreak=30", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult = computeSomething(firstArgument,\n\t\tsecondArgument) + computeOther(\n\t\tthirdArgument, fourth);\n}\n")]
         [InlineData("RightMargin=40;!MinPartToWrap=40", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument,\n\t\tsecondArgument) + computeOther(thirdArgument, fourth);\n}\n")]
         [InlineData("ForceBraces=Yes", "void f(){if(a)b();else c();for(;;)d();while(x)e();do g();while(y);}", "void f() {\n\tif (a) {\n\t\tb();\n\t}\n\telse {\n\t\tc();\n\t}\n\tfor (;;) {\n\t\td();\n\t}\n\twhile (x) {\n\t\te();\n\t}\n\tdo {\n\t\tg();\n\t} while (y);\n}\n")]
-        [InlineData("", "class A{public:int a;public:int b;};", "class A {\npublic:\n\tint a;\n\tint b;\n};\n")]
-        [InlineData("!removeDuplicateVisibilityLabels=False", "class A{public:int a;public:int b;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n};\n")]
+        [InlineData("", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\tint c;\n};\n")]
+        [InlineData("!removeDuplicateVisibilityLabels=False", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("", "class A{DECLARE_DYNAMIC(A)\nint x;BEGIN_INTERFACE\nvirtual void f()=0;\nEND_INTERFACE\n};extern \"C\"{int g();}", "class A {\n\tDECLARE_DYNAMIC(A)\n\n\tint x;\n\n\tBEGIN_INTERFACE\n\t\tvirtual void f() = 0;\n\tEND_INTERFACE\n};\n\nextern \"C\" {\n\tint g();\n}\n")]
         public void wrappingBracesAndLabels(string options, string source, string expected)
         {
