@@ -375,11 +375,19 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		}
 
 		// Text with the line breaks written as EOL
-		static string lines (string x, string eol) {
+		// Text with the line breaks written as EOL; the lines after the first move by shift columns
+		static string lines (string x, string eol, int shift = 0) {
 			string[] parts = x.Replace ("\r\n", "\n").Replace ('\r', '\n').Split ('\n');
-			if (Options.TrimSource)
-				for (int i = 0; i < parts.Length - 1; i++)
+			for (int i = 0; i < parts.Length; i++) {
+				if (Options.TrimSource && i < parts.Length - 1)
 					parts[i] = parts[i].TrimEnd (' ', '\t');
+				if (i > 0 && shift > 0 && parts[i].Length > 0)
+					parts[i] = new string (' ', shift) + parts[i];
+				int k = 0;
+				for (int col = 0; i > 0 && k < parts[i].Length && (parts[i][k] == ' ' || parts[i][k] == '\t') && col < -shift; k++)
+					col += parts[i][k] == '\t' ? Options.TabSize : 1;
+				parts[i] = parts[i].Substring (k);
+			}
 			return string.Join (eol, parts);
 		}
 
@@ -408,7 +416,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					Tok t = l.toks[k];
 					if (k > 0)
 						sb.Append (' ', t.spc + t.pad);
-					sb.Append (t.type == TokenType.COMMENT ? lines (t.text, eol) : t.type == TokenType.PREPROCESSOR ? lines (t.text, eol) : t.text);
+					sb.Append (t.type == TokenType.COMMENT ? lines (t.text, eol, k == 0 && t.pos >= 0 ? l.ind - t.srcCol : 0) : t.type == TokenType.PREPROCESSOR ? lines (t.text, eol) : t.text);
 				}
 			}
 			if (Options.TrimSource)
