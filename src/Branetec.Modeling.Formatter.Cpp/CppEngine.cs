@@ -539,7 +539,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (j <= 0 || close != ")" && close != "]")
 				return false;
 			j = opening (j);
-			return j > 0 && (close == ")" ? s[j - 1].text == "]" : !isValue (s[j - 1]));
+			if (close == ")" && j > 0 && s[j - 1].text == "]")
+				j = opening (j - 1);
+			else if (close == ")")
+				return false;
+			return j > 0 && !isValue (s[j - 1]);
 		}
 
 		// The '(' or '[' that the bracket at j closes

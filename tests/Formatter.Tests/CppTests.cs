@@ -133,6 +133,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             Assert.Contains("\n\tswitch (a) {\n\tcase 1:\n\t\tresult = 1;\n\t\tbreak;\n", result);
             Assert.Contains("\n\tclass Vec : public Base<T>, protected Other {\n\tpublic:\n\t\tVec() : data_(0), size_(N) {}\n", result);
             Assert.Contains("\n\tdo {\n\t\tresult--;\n\t} while (result > 50);\n", result);
+            Assert.Contains("\n\t\tT&operator[](int i) {\n\t\t\treturn data_[i];\n\t\t}\n", result);
             Assert.Contains("\n\tenum Color {\n\t\tRED,\n", result);
             Assert.Contains("\n}\n\nstatic int table[] = {1, 2, 3, 4, 5, 6, 7, 8};\n", result);
             Assert.Contains("#define LONG_MACRO(x) \\\n    do { x++; } \\\n", result);
