@@ -108,7 +108,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				if (endMacro != null && cur.text == endMacro)
 					break;
-				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && firstNl (cur) == 0 && last.text == ";")
+				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && lf (LF_CASE.AsIs, cur) < 0)
 					joinNext = true;
 				int start = outL.Count;
 				int kind = statement (lvl, ctx, ref access);
@@ -161,7 +161,10 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		// -1 keeps the token on the line, 0 starts a line
 		static int lf (LF_CASE c, Tok t) {
-			return c == LF_CASE.Yes || c == LF_CASE.AsIs && (t.pos < 0 ? t.text == "}" : firstNl (t) > 0) ? 0 : -1;
+			if (c != LF_CASE.AsIs)
+				return c == LF_CASE.Yes ? 0 : -1;
+			t.keepJoined |= firstNl (t) == 0;	// kept on the line as in the source: no wrapping there
+			return (t.pos < 0 ? t.text == "}" : firstNl (t) > 0) ? 0 : -1;
 		}
 
 		static int lf (LF_CASE_EX_CPP c, Tok t) {
@@ -257,7 +260,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (lf (Options.NewLineAfterLabel, cur) < 0 && !at ("}"))
 					joinNext = true;
 				return OTHER;
-			} else if (x == "namespace" && (nx.text == "{" || peek (2).text == "{") || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
+			} else if (x == "namespace" && peek (nameEnd (1)).text == "{" || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
 				put (t, 0, ind);
 				p++;
 				while (!at ("{")) {
@@ -291,6 +294,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				return OTHER;
 			}
 			return simple (lvl, ctx);
+		}
+
+		// The offset of the token after a (qualified) name that starts at offset k
+		int nameEnd (int k) {
+			while (peek (k).type == TokenType.WORD || peek (k).text == "::")
+				k++;
+			return k;
 		}
 
 		void macroTail () {
@@ -340,13 +350,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				o.pos = c.pos = -1;
 				int nl = lf (Options.NewLineBeforeOpeningBrace, o);
 				int bl = lvl + (Options.IndentBraces && nl >= 0 ? 1 : 0), cl = bl + (Options.IndentBracesContents ? 1 : 0);
-				o.opensBlock = true;
+				o.blockBrace = true;
 				put (o, nl, L (bl));
 				if (lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
 				string access = null;
 				statement (cl, BLOCK, ref access);
 				stmtInd = L (bl);
+				c.blockBrace = true;
 				put (c, lf (Options.NewLineBeforeClosingBrace, c), L (bl), L (cl));
 			} else {
 				string access = null;
@@ -358,7 +369,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		void block (int lvl, int ctx, int inner, bool indentBraces, bool header) {
 			int nl = header ? lf (Options.NewLineBeforeOpeningBrace, cur) : 0;
 			int bl = lvl + (indentBraces && Options.IndentBraces && nl >= 0 ? 1 : 0);
-			cur.opensBlock = true;
+			cur.blockBrace = true;
 			put (cur, nl, L (bl));
 			p++;
 			contents (bl, bl + inner, ctx);
@@ -377,6 +388,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				statements (cl, ctx, null);
 				if (at ("}")) {
 					stmtInd = L (bl);
+					cur.blockBrace = true;
 					put (cur, ctx >= BLOCK ? lf (Options.NewLineBeforeClosingBrace, cur) : 0, L (bl), L (cl));
 					p++;
 				}
@@ -413,7 +425,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			stmtInd = ind;
 			Tok first = cur, prev = null, name = null, eq = null;
 			int depth = 0, sq = 0, tpl = 0;
-			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true;
+			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true, fnPtr = false;
 			bool other = set ("typedef using friend static_assert").Contains (first.text);
 			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && isMacro (first.text);
 			if (isCaps (first.text) && endsMacro (peek (1))) {
@@ -500,12 +512,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						sq = Math.Max (0, sq - 1);
 				} else if (x == "," && lists.Count > 0 && lists.Peek () == 1 && tpl == 0)
 					paramName (prev);
-				t.depth = depth - sq;
+				t.depth = depth - sq + tpl;
 				t.sqDepth = sq;
 				put (t, nl, nl >= 0 && prev == null ? ind : contInd (depth - sq, sq));
 				p++;
 				if (x == "(" || x == "[") {
 					if (x == "(" && depth == 0 && eq == null && !sawClass)
+						fnPtr |= !sawParen && (at ("*") || at ("&"));	// (*name)(...) declares a pointer
+					if (x == "(" && depth == 0 && eq == null && !sawClass && !fnPtr)
 						sawParen = true;
 					bool call = prev != null && (prev.role == Role.Func || prev.role == Role.TplClose || prev.role == Role.OpName);
 					lists.Push (x == "[" || !call ? 0 : ctx < BLOCK && depth == 0 && eq == null ? 1 : 2);
@@ -602,7 +616,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			while (cur.type != TokenType.EOF && !(d == 0 && (at ("}") || at (";")))) {
 				nl = -1;
 				if (d == 0 && (prev == open || prev.text == ","))
-					nl = mode == LF_ARRAY_CASE.Yes || mode == LF_ARRAY_CASE.AsIs && firstNl (cur) > 0 ? 0 : -1;
+					nl = mode == LF_ARRAY_CASE.Yes ? 0 : mode == LF_ARRAY_CASE.AsIs ? lf (LF_CASE.AsIs, cur) : -1;
 				if (at ("{") || at ("(") || at ("["))
 					d++;
 				else if (at ("}") || at (")") || at ("]"))
@@ -612,7 +626,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				p++;
 			}
 			if (at ("}")) {
-				put (cur, mode == LF_ARRAY_CASE.Yes || mode == LF_ARRAY_CASE.AsIs && firstNl (cur) > 0 ? 0 : -1, bi, bi + Options.IndentSize);
+				nl = mode == LF_ARRAY_CASE.Yes ? 0 : mode == LF_ARRAY_CASE.AsIs ? lf (LF_CASE.AsIs, cur) : -1;
+				put (cur, nl, nl >= 0 ? bi : stmtInd + Options.ContinuationIndent, bi + Options.IndentSize);
 				p++;
 			}
 		}
@@ -650,7 +665,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (nl < 0 && l != null && (l.isLineComment || l.type == TokenType.PREPROCESSOR || Options.KeepUserLinebreaks && t.nlBefore > 0)) {
 				nl = 0;
 				if (ind <= 0)
-					ind = t.type == TokenType.OPENING_BRACE || t.type == TokenType.CLOSING_BRACE ? stmtInd : stmtInd + Options.ContinuationIndent;
+					ind = t.blockBrace ? stmtInd : stmtInd + Options.ContinuationIndent;
 			}
 			if (l == null)
 				nl = 0;

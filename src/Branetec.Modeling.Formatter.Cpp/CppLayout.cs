@@ -193,7 +193,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			int l = after (a, b), r = before (a, b);
 			if (l < 0 && r < 0) {
 				if (a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_SQBRACKET || b.type == TokenType.CLOSING_BRACKET || b.type == TokenType.CLOSING_SQBRACKET
-					|| b.type == TokenType.COMMA || b.type == TokenType.SEMICOLON || b.type == TokenType.OPENING_BRACKET && isValue (a))
+					|| b.type == TokenType.COMMA || b.type == TokenType.SEMICOLON || b.type == TokenType.OPENING_BRACKET && isValue (a) && !typeWords.Contains (a.text))
 					return 0;
 				if (b.type == TokenType.ELLIPSE && (a.type == TokenType.WORD || a.role == Role.TplClose || a.text == ")"))
 					return 0;
@@ -297,7 +297,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		static int priority (Tok a, Tok b) {
 			if (b.type == TokenType.COMMENT || b.type == TokenType.COMMA || b.type == TokenType.SEMICOLON || b.type == TokenType.CLOSING_BRACKET || b.type == TokenType.CLOSING_SQBRACKET
 				|| b.role == Role.Member || b.role == Role.TplClose || b.role == Role.Postfix || a.role == Role.Member || a.role == Role.Prefix || a.role == Role.TplOpen || a.role == Role.Ptr
-				|| (a.role == Role.Func || a.role == Role.Control) && b.type == TokenType.OPENING_BRACKET || a.type == TokenType.PREPROCESSOR)
+				|| (a.role == Role.Func || a.role == Role.Control || a.role == Role.TplClose) && b.type == TokenType.OPENING_BRACKET || a.type == TokenType.PREPROCESSOR || a.type == TokenType.OPENING_BRACE && b.type == TokenType.CLOSING_BRACE)
 				return 0;
 			int best = 0;
 			foreach (Options.BreakPriority bp in Options.lineBreakPriority) {
@@ -325,7 +325,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					int pr = space (a, b) == b.spc ? priority (a, b) : 0;
 					b.wsBefore = ws;
 					int end = c[k - 1] + len (a);
-					if (k == 1 && isCaps (a.text))
+					if (k == 1 && isCaps (a.text) || b.keepJoined)
 						pr = 0;		// would read as a macro alone on its line
 					if (pr <= 0 || end - l.ind < Options.MinPartForLineBreak || c[n] - c[k] < Options.MinPartToWrap)
 						continue;
@@ -344,8 +344,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					continue;
 				Tok f = l.toks[best];
 				Line nl = new Line ();
-				nl.baseInd = f.startsStmt ? f.sind : l.baseInd;
-				nl.ind = f.opensBlock || f.startsStmt ? nl.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
+				nl.baseInd = f.startsStmt || f.blockBrace ? f.sind : l.baseInd;
+				nl.ind = f.blockBrace || f.startsStmt ? nl.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
 					+ (Options.IndentBrackets ? f.depth * Options.IndentSize : 0) + (Options.IndentSqBrackets ? f.sqDepth * Options.IndentSize : 0)));
 				nl.toks = l.toks.GetRange (best, n - best);
 				l.toks.RemoveRange (best, n - best);

@@ -25,8 +25,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int spc;				// spaces before it on its line
 		public int pad;				// alignment spaces before it
 		public int align;			// alignment point kind
-		public bool opensBlock;		// a '{' of statements or members
+		public bool blockBrace;		// a brace of statements or members
 		public bool startsStmt;		// the first token of a statement
+		public bool keepJoined;		// an AsIs option keeps it on the line
 
 		public Tok (TokenType type, string text) {
 			this.type = type;
