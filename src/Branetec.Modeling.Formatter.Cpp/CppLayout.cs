@@ -8,7 +8,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 	// Roles and spaces, then lines: alignment, wrapping at the right margin and the text
 	partial class CppEngine {
 		class Line {
-			public int ind, baseInd, blank;
+			public int ind, blank;
 			public List<Tok> toks = new List<Tok> ();
 		}
 
@@ -235,7 +235,6 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			foreach (Tok t in outL) {
 				if (r.Count == 0 || t.brk >= 0) {
 					Line l = new Line ();
-					l.baseInd = t.sind;
 					l.ind = t.ind > t.sind ? Math.Max (t.sind, Math.Min (t.ind, Options.DoNotIndentAfterPos)) : t.ind;
 					int b = Math.Max (t.pos >= 0 ? Math.Min (t.srcBlank, Options.MaxNumOfEmptyLines) : 0, t.sep);
 					l.blank = prev == null || prev.text == "{" || t.text == "}" && t.type == TokenType.CLOSING_BRACE ? 0 : b;
@@ -344,8 +343,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					continue;
 				Tok f = l.toks[best];
 				Line nl = new Line ();
-				nl.baseInd = f.startsStmt || f.blockBrace ? f.sind : l.baseInd;
-				nl.ind = f.blockBrace || f.startsStmt ? nl.baseInd : Math.Max (l.baseInd, Math.Min (Options.DoNotIndentAfterPos, l.baseInd + Options.ContinuationIndent
+				nl.ind = f.blockBrace || f.startsStmt ? f.sind : Math.Max (f.sind, Math.Min (Options.DoNotIndentAfterPos, f.sind + Options.ContinuationIndent
 					+ (Options.IndentBrackets ? f.depth * Options.IndentSize : 0) + (Options.IndentSqBrackets ? f.sqDepth * Options.IndentSize : 0)));
 				nl.toks = l.toks.GetRange (best, n - best);
 				l.toks.RemoveRange (best, n - best);
