@@ -405,7 +405,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (i > 0)
 					for (int b = 0; b <= l.blank; b++)
 						sb.Append (eol);
-				int ind = l.ind;
+				int ind = Math.Max (0, l.ind);
 				if (Options.UseTabs && Options.TabSize > 0)
 					sb.Append ('\t', ind / Options.TabSize).Append (' ', ind % Options.TabSize);
 				else

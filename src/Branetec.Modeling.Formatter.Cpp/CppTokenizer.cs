@@ -166,7 +166,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					t.pos = n;
 				t.srcCol = 0;
 				for (int k = lineStart; k < t.pos && k < n; k++)
-					t.srcCol = s[k] == '\t' ? (t.srcCol / Options.TabSize + 1) * Options.TabSize : t.srcCol + 1;
+					t.srcCol = s[k] == '\t' ? (t.srcCol / Math.Max (1, Options.TabSize) + 1) * Math.Max (1, Options.TabSize) : t.srcCol + 1;
 				r.Add (t);
 				if (t.type == TokenType.EOF)
 					return r;
