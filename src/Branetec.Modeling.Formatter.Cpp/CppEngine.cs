@@ -328,6 +328,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		// A bracketed group kept on the line
 		void parens () {
 			int d = 0;
+			if (!at ("("))
+				return;
 			do {
 				if (at ("(") || at ("["))
 					d++;
@@ -594,6 +596,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					ok = q.pre.Count == 0 && q.type != TokenType.OPENING_BRACE && q.type != TokenType.EOF && !control.Contains (q.text) && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || q.nlBefore == 0);
 				}
 				if (ok && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
+					cur.blockBrace = true;
 					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, L (lvl));
 					for (p++; p <= e; p++)
 						put (cur, -1, 0);

@@ -364,7 +364,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					return "//" + x.Substring (2).TrimStart (' ', '\t');
 				return x;
 			}
-			if (x.Length < 5 || x.IndexOfAny (new char[] { '\r', '\n' }) >= 0)
+			if (x.Length < 5 || !x.EndsWith ("*/") || x.IndexOfAny (new char[] { '\r', '\n' }) >= 0)
 				return x;
 			string tr = x.Substring (2, x.Length - 4).Trim (' ', '\t');
 			if (tr.Length == 0 || !char.IsLetterOrDigit (tr[0]) || tr[tr.Length - 1] == '*')

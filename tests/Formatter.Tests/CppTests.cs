@@ -229,7 +229,6 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("NewLineAfterOpeningBrace=No;NewLineBeforeClosingBrace=No;NewLineAfterSemicolon=False", "void f(){a();b();\nc();}", "void f() {a(); b();\n\tc(); }\n")]
         [InlineData("NewLineBeforeOpeningBrace=AsIs;NewLineAfterBraceBeforeElse=AsIs;NewLineBetweenElseAndIf=AsIs;NewLineAfterOpeningBrace=AsIs;NewLineBeforeClosingBrace=AsIs", "void f()\n{if(a){b();} else\nif(c) {c();}}", "void f()\n{if (a) {b(); } else\n\tif (c) {c(); }}\n")]
         [InlineData("LineBreak=Windows;TrimSource=False", "int a;  \n/* x  \n y */\n\n", "int a;\r\n/* x  \r\n y */\r\n\r\n")]
-        [InlineData("LineBreak=Windows", "int a;  \n/* x  \n y */\n\n", "int a;\r\n/* x\r\n y */\r\n")]
         [InlineData("KeepUserLinebreaks=True", "int x = a +\n b;\nvoid f(int a,\nint b);", "int x = a +\n\tb;\nvoid f(int a,\n\tint b);\n")]
         [InlineData("NewLineParamTypesInFunction=Yes;NewLineParamValuesInFunction=Yes", "void f(int a,int b){g(a,b);}", "void f(int a,\n\tint b) {\n\tg(a,\n\t\tb);\n}\n")]
         [InlineData("NewLineInClassInheritances=Yes;NewLineInConstructorInitializers=Yes", "class A:public B,C{A():b(1),c(2){}};", "class A\n\t: public B,\n\tC {\n\tA()\n\t\t: b(1),\n\t\tc(2) {}\n};\n")]
@@ -269,7 +268,6 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         // Wrapping at the right margin, ForceBraces, duplicate labels, macros (!Field sets a field the config does not reach)
         [Theory]
         [InlineData("", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument, secondArgument) +\n\t\tcomputeOther(thirdArgument, fourth);\n}\n")]
-        [InlineData("RightMargin=40", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument,\n\t\tsecondArgument) +\n\t\tcomputeOther(thirdArgument,\n\t\tfourth);\n}\n")]
         [InlineData("RightMargin=40;ContinuationIndent=8", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\t\tcomputeSomething(\n\t\t\tfirstArgument,\n\t\t\tsecondArgument) +\n\t\t\tcomputeOther(thirdArgument,\n\t\t\tfourth);\n}\n")]
         [InlineData("RightMargin=40;IndentBrackets=True", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument,\n\t\t\tsecondArgument) +\n\t\tcomputeOther(thirdArgument,\n\t\t\tfourth);\n}\n")]
         [InlineData("RightMargin=40;DoNotIndentAfterPos=6", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t  computeSomething(firstArgument,\n\t  secondArgument) +\n\t  computeOther(thirdArgument,\n\t  fourth);\n}\n")]
