@@ -382,7 +382,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			inBody = ctx >= BLOCK;
 			nest++;
 			if (at ("}") && cur.pre.Count == 0) {
-				put (cur, -1, 0);
+				cur.blockBrace = true;
+				put (cur, -1, L (bl));
 				p++;
 			} else {
 				if (ctx >= BLOCK && lf (Options.NewLineAfterOpeningBrace, cur) < 0)
