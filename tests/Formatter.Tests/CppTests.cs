@@ -99,21 +99,20 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
 <Option Name=""CppFormatter.RightMargin"" Type=""System.Int32"" Value=""60""/>
 </TgConfig>";
 
-        static string nonBlank(string text)
+        // The text without blanks; with forced braces, without braces too
+        static string nonBlank(string text, bool forced = false)
         {
-            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
+            return new string(text.Where(c => !char.IsWhiteSpace(c) && !(forced && (c == '{' || c == '}'))).ToArray());
         }
 
-        // Formats file in dir as a user does and checks what holds for any options
-        static string runOn(string dir, string file, int margin, params string[] args)
+        // Formats file in dir as a user does and checks what holds for any options:
+        // only blanks change (but braces ForceBraces adds and a repeated label), lines fit, a second run changes nothing
+        static string runOn(string dir, string file, int margin, bool forced, params string[] args)
         {
             string path = Path.Combine(dir, file), source = File.ReadAllText(path), output;
             Assert.Equal(0, Run.formatter(dir, out output, args.Concat(new[] { file }).ToArray()));
             string result = File.ReadAllText(path);
-            Assert.Equal(nonBlank(source).Replace("private:unsigned", "unsigned").Replace("{data_[i]=value;}", "data_[i]=value;")
-                .Replace("{result=c;}", "result=c;").Replace("{result+=i*2;}", "result+=i*2;").Replace("{result/=2;}", "result/=2;").Replace("{gotodone;}", "gotodone;"),
-                nonBlank(result).Replace("{data_[i]=value;}", "data_[i]=value;").Replace("{result=c;}", "result=c;").Replace("{result+=i*2;}", "result+=i*2;")
-                .Replace("{result/=2;}", "result/=2;").Replace("{gotodone;}", "gotodone;"));
+            Assert.Equal(nonBlank(source, forced).Replace("private:private:", "private:"), nonBlank(result, forced));
             Assert.DoesNotContain("\n\n\n", result);
             Assert.All(result.Split('\n'), line => Assert.True(line.Replace("\t", "    ").Length <= margin, line));
             Assert.Equal(0, Run.formatter(dir, out output, args.Concat(new[] { file }).ToArray()));
@@ -128,7 +127,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             File.WriteAllText(Path.Combine(dir, "sample.cpp"), sample);
             File.WriteAllText(Path.Combine(dir, "other.cpp"), sample);
             File.WriteAllText(Path.Combine(dir, "my.config"), config);
-            string result = runOn(dir, "sample.cpp", 80, "-silent", "-cpp");
+            string result = runOn(dir, "sample.cpp", 80, false, "-silent", "-cpp");
             Assert.Contains("\n\tif (a > b) {\n\t\tresult = a;\n\t}\n\telse if (a < b) {\n", result);
             Assert.Contains("\n\tswitch (a) {\n\tcase 1:\n\t\tresult = 1;\n\t\tbreak;\n", result);
             Assert.Contains("\n\tclass Vec : public Base<T>, protected Other {\n\tpublic:\n\t\tVec() : data_(0), size_(N) {}\n", result);
@@ -139,7 +138,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             Assert.Contains("#define LONG_MACRO(x) \\\n    do { x++; } \\\n", result);
             Assert.Contains("\nint veryLongFunctionName(int firstParameter, int secondParameter,\n\tint thirdParameter", result);
 
-            result = runOn(dir, "other.cpp", 60, "-silent", "-cpp", "-config", "my.config");
+            result = runOn(dir, "other.cpp", 60, true, "-silent", "-cpp", "-config", "my.config");
             Assert.DoesNotContain("\t", result);
             Assert.Contains("\n  if(a>b)\n  {\n    result = a;\n  }\n  else if(a<b)\n  {\n", result);
             Assert.Contains("\n  else\n  {\n    result = c;\n  }\n  for(i = 0; i<10; i++)\n  {\n", result);
@@ -164,13 +163,22 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         public void formatsFragmentsAndModifiedRanges()
         {
             var formatter = Run.getFormatter("cpp");
-            formatter.setOptions("LineBreak=Unix");
-            formatter.setLevel(2);
-            Assert.Equal("\t\tx = 1;\n\t\tif (a)\n\t\t\tb();\n", formatter.formatSource("x=1;if(a)b();"));
-            formatter.setLevel(0);
-            string source = "void f(){\nx=1;\ny=g(1,\n2);\n}\n";
-            formatter.setModified(source.IndexOf("y="), source.IndexOf("y=") + 1);
-            Assert.Equal("void f(){\nx=1;\n\ty = g(1, 2);\n}\n", formatter.formatSource(source, true));
+            string saved = formatter.getOptions();
+            try
+            {
+                formatter.setOptions("LineBreak=Unix");
+                formatter.setLevel(2);
+                Assert.Equal("\t\tx = 1;\n\t\tif (a)\n\t\t\tb();\n", formatter.formatSource("x=1;if(a)b();"));
+                formatter.setLevel(0);
+                string source = "void f(){\nx=1;\ny=g(1,\n2);\n}\n";
+                formatter.setModified(source.IndexOf("y="), source.IndexOf("y=") + 1);
+                Assert.Equal("void f(){\nx=1;\n\ty = g(1, 2);\n}\n", formatter.formatSource(source, true));
+            }
+            finally
+            {
+                formatter.setLevel(0);
+                formatter.setOptions(saved);
+            }
         }
 
         // Checks the result and that formatting it again changes nothing
