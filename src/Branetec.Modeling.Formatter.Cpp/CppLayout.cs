@@ -271,7 +271,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					continue;
 				}
 				List<int> group = new List<int> { i };
-				for (int j = i + 1, miss = 0; j < ls.Count && ls[j].blank == 0; j++) {
+				for (int j = i + 1, miss = 0; j < ls.Count && ls[j].blank == 0 && !(kind == A_PARAM && ls[j].toks[0].startsStmt); j++) {
 					if (point (ls[j], kind) >= 0) {
 						group.Add (j);
 						miss = 0;
