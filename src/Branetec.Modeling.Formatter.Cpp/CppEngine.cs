@@ -31,10 +31,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		int stmtInd;
 		bool inBody, joinNext;
 		int nest;
+		int limit = int.MaxValue;	// tokens from here on read as the end (an #else branch parsed alone)
+		int[] islandEnd, branchOf, lvlAt;
 
-		Tok cur { get { return s[p]; } }
-		Tok peek (int k) { return s[Math.Min (p + k, s.Count - 1)]; }
-		bool at (string x) { return s[p].text == x && s[p].type != TokenType.STRING; }
+		Tok tok (int i) { return s[i < limit ? Math.Min (i, s.Count - 1) : s.Count - 1]; }
+		Tok cur { get { return tok (p); } }
+		Tok peek (int k) { return tok (p + k); }
+		bool at (string x) { return cur.text == x && cur.type != TokenType.STRING; }
 		Tok last { get { return outL.Count > 0 ? outL[outL.Count - 1] : null; } }
 		static int L (int lvl) { return Math.Max (0, lvl) * Options.IndentSize; }
 
@@ -50,6 +53,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 			}
 			markTemplates ();
+			markIslands ();
 			statements (level, level == 0 ? FILE : BLOCK, null);
 			foreach (Tok c in cur.pre)
 				putTrivia (c, L (level));
@@ -94,6 +98,41 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 		}
 
+		// #if branches that open or close braces alike: the branches after the first are laid out
+		// alone, at the level of the first, which alone goes into the structure
+		void markIslands () {
+			islandEnd = new int[s.Count];
+			branchOf = new int[s.Count];
+			lvlAt = new int[s.Count];
+			Stack<List<int>> groups = new Stack<List<int>> ();
+			for (int i = 0; i < s.Count; i++)
+				foreach (Tok c in s[i].pre) {
+					string d = c.type == TokenType.PREPROCESSOR ? c.text.Substring (1).TrimStart () : "";
+					if (d.StartsWith ("if"))
+						groups.Push (new List<int> { i });
+					else if (groups.Count > 0 && (d.StartsWith ("el") || d.StartsWith ("endif"))) {
+						List<int> g = groups.Peek ();
+						g.Add (i);
+						if (!d.StartsWith ("endif"))
+							continue;
+						groups.Pop ();
+						int first = braces (g[0], g[1]);
+						for (int b = 1; b + 1 < g.Count; b++)
+							if (first != 0 && braces (g[b], g[b + 1]) == first && g[b] < g[b + 1]) {
+								islandEnd[g[b]] = g[b + 1];
+								branchOf[g[b]] = g[0];
+							}
+					}
+				}
+		}
+
+		int braces (int from, int to) {
+			int d = 0;
+			for (int i = from; i < to; i++)
+				d += s[i].type == TokenType.OPENING_BRACE ? 1 : s[i].type == TokenType.CLOSING_BRACE ? -1 : 0;
+			return d;
+		}
+
 		// Statements up to the '}' that closes them (or the end macro)
 		void statements (int lvl, int ctx, string endMacro) {
 			List<int> kinds = new List<int> (), starts = new List<int> ();
@@ -108,6 +147,21 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				if (endMacro != null && cur.text == endMacro)
 					break;
+				lvlAt[p] = lvl;
+				if (islandEnd[p] > 0 && islandEnd[p] <= limit) {
+					int saved = limit, il = lvlAt[branchOf[p]];
+					limit = islandEnd[p];
+					islandEnd[p] = 0;
+					while (p < limit) {
+						statements (il, ctx, null);
+						if (p < limit) {
+							put (cur, 0, L (il - 1));	// a '}' closing what the first branch opened
+							p++;
+						}
+					}
+					limit = saved;
+					continue;
+				}
 				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && lf (LF_CASE.AsIs, cur) < 0)
 					joinNext = true;
 				int start = outL.Count;
@@ -269,7 +323,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				block (lvl, FILE, Options.IndentNamespaceContents ? 1 : 0, false, true);
 				return NSDEF;
-			} else if (x == "template" && nx.text == "<" && tplEnd[p + 1] > 0) {
+			} else if (x == "template" && nx.text == "<" && p + 1 < limit && tplEnd[p + 1] > 0) {
 				put (t, 0, ind);
 				int e = tplEnd[++p];
 				while (p <= e) {
@@ -347,7 +401,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			else if (at (";")) {
 				put (cur, -1, 0);
 				p++;
-			} else if (Options.ForceBraces == FORCE_BRACES.Yes && cur.type != TokenType.EOF) {
+			} else if (Options.ForceBraces == FORCE_BRACES.Yes && cur.type != TokenType.EOF && !cur.pre.Exists (c => c.type == TokenType.PREPROCESSOR)) {
 				Tok o = new Tok (TokenType.OPENING_BRACE, "{"), c = new Tok (TokenType.CLOSING_BRACE, "}");
 				o.pos = c.pos = -1;
 				int nl = lf (Options.NewLineBeforeOpeningBrace, o);
@@ -590,13 +644,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (Options.NewLinesInShortFunction != SHORT_FUNC_BODY.Normal) {
 				int e = p + 1, semis = 0;
 				bool ok = true;
-				for (; e < s.Count && ok && !(s[e].text == "}" && s[e].type == TokenType.CLOSING_BRACE); e++) {
+				for (; e < Math.Min (s.Count, limit) && ok && !(s[e].text == "}" && s[e].type == TokenType.CLOSING_BRACE); e++) {
 					Tok q = s[e];
 					if (q.type == TokenType.SEMICOLON)
 						semis++;
 					ok = q.pre.Count == 0 && q.type != TokenType.OPENING_BRACE && q.type != TokenType.EOF && !control.Contains (q.text) && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || q.nlBefore == 0);
 				}
-				if (ok && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
+				if (ok && e < Math.Min (s.Count, limit) && s[e].type == TokenType.CLOSING_BRACE && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
 					cur.blockBrace = true;
 					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, L (lvl));
 					for (p++; p <= e; p++)
@@ -644,7 +698,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		// Places a significant token after the comments and directives before it.
 		// nl: -1 on the line, otherwise the token starts a line indented by ind.
 		void put (Tok t, int nl, int ind, int cind = -1) {
-			if (p < s.Count && s[p] == t)
+			if (p < s.Count && cur == t)
 				classify (p);
 			foreach (Tok c in t.pre)
 				putTrivia (c, cind >= 0 ? cind : nl >= 0 ? ind : stmtInd + Options.ContinuationIndent);
