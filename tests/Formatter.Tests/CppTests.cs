@@ -201,7 +201,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             }
         }
 
-        // Indentation: levels, tabs, braces, labels, directives, comments, templates
+        // Indentation: levels, tabs, braces, labels, directives (#else branches alike), comments, templates
         [Theory]
         [InlineData("", "namespace n{class A:B{public:int x;void f(){switch(x){case 1:break;}l:x++;}};}", "namespace n {\n\tclass A : B {\n\tpublic:\n\t\tint x;\n\n\t\tvoid f() {\n\t\t\tswitch (x) {\n\t\t\tcase 1:\n\t\t\t\tbreak;\n\t\t\t}\n\t\tl:\n\t\t\tx++;\n\t\t}\n\t};\n}\n")]
         [InlineData("indentSize=2;useTabs=False;IndentNamespaceContents=False;DecreaseVisibilityLabels=None;DecreaseCaseLabelsIndent=ToLeftMargin;DecreaseLabelsIndent=None", "namespace n{class A:B{public:int x;void f(){switch(x){case 1:break;}l:x++;}};}", "namespace n {\nclass A : B {\n  public:\n  int x;\n\n  void f() {\n    switch (x) {\ncase 1:\n      break;\n    }\n    l:\n    x++;\n  }\n};\n}\n")]
@@ -211,6 +211,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("IndentCompilerDirectives=True;IndentComments=WithAdditionalIndent", "void f(){\n#ifdef A\n// c\nx();\n#endif\n}", "void f() {\n\t#ifdef A\n\t\t// c\n\tx();\n\t#endif\n}\n")]
         [InlineData("IndentComments=No", "void f(){\n      // c\nx();\n}", "void f() {\n\t  // c\n\tx();\n}\n")]
         [InlineData("AdditionalIndentTemplate=True", "template<class T>\nclass X{T t;};", "template<class T>\n\tclass X {\n\t\tT t;\n\t};\n")]
+        [InlineData("", "void f(){\n#ifdef X\nif(a){\n#else\nif(b){\n#endif\nfoo();}}", "void f() {\n#ifdef X\n\tif (a) {\n#else\n\tif (b) {\n#endif\n\t\tfoo();\n\t}\n}\n")]
         public void indentation(string options, string source, string expected)
         {
             check(options, source, expected);
