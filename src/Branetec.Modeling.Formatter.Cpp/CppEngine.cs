@@ -9,7 +9,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		// statement contexts
 		const int FILE = 0, CLASS = 1, BLOCK = 2, SWITCH = 3;
 		// member kinds (empty line separators)
-		const int OTHER = 0, ATTR = 1, METHOD = 2, CLASSDEF = 3, VIS = 4, FUNCDEF = 5, NSDEF = 6;
+		const int OTHER = 0, ATTR = 1, METHOD = 2, CLASSDEF = 3, VIS = 4, FUNCDEF = 5, NSDEF = 6, PREFIX = 7;
 		// alignment points
 		const int A_PARAM = 1, A_ATTR = 2, A_TYPEDEF = 3, A_NAME = 4, A_INIT = 5, A_ASSIGN = 6, A_COMMENT = 7;
 
@@ -188,8 +188,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		// Empty lines the structure asks for between statement i - 1 and i
 		static int separator (List<int> kinds, int i, int ctx) {
 			int a = kinds[i - 1], b = kinds[i];
+			if (a == PREFIX)
+				return 0;	// a macro alone on its line belongs to what follows
+			for (int j = i + 1; b == PREFIX && j < kinds.Count; j++)
+				b = kinds[j];
 			if (ctx == FILE)
-				return a >= FUNCDEF || b >= FUNCDEF || a == CLASSDEF || b == CLASSDEF ? Options.NumOfEmptyLinesAsSeparatorBetweenDefinitions : 0;
+				return a == FUNCDEF || b == FUNCDEF || a == NSDEF || b == NSDEF || a == CLASSDEF || b == CLASSDEF ? Options.NumOfEmptyLinesAsSeparatorBetweenDefinitions : 0;
 			if (ctx != CLASS)
 				return 0;
 			if (b == VIS)
@@ -243,9 +247,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, 0, ind);
 				p++;
 				return OTHER;
-			} else if (control.Contains (x) && x != "catch" && nx.text == "(") {
+			} else if (control.Contains (x) && x != "catch" && (nx.text == "(" || x == "if" && nx.text == "constexpr" && peek (2).text == "(")) {
 				put (t, 0, ind);
 				p++;
+				if (at ("constexpr")) {
+					cur.role = Role.Control;
+					put (cur, -1, 0);
+					p++;
+				}
 				parens ();
 				last.role = Role.CondEnd;
 				body (lvl, x == "switch");
@@ -488,7 +497,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (isCaps (first.text) && endsMacro (peek (1))) {
 				put (first, 0, ind);
 				p++;
-				return OTHER;
+				return PREFIX;
 			}
 			Stack<int> lists = new Stack<int> ();
 			while (cur.type != TokenType.EOF) {
