@@ -235,8 +235,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			foreach (Tok t in outL) {
 				if (r.Count == 0 || t.brk >= 0) {
 					Line l = new Line ();
-					l.ind = t.ind > t.sind ? Math.Max (t.sind, Math.Min (t.ind, Options.DoNotIndentAfterPos)) : t.ind;
-					int b = Math.Max (t.pos >= 0 ? Math.Min (t.srcBlank, Options.MaxNumOfEmptyLines) : 0, t.sep);
+					bool kept = t.type == TokenType.COMMENT && Options.IndentComments == INDENT_COMMENTS.No;
+					l.ind = kept ? t.ind : Math.Min (t.ind, Options.DoNotIndentAfterPos);
+					int b = Math.Min (Math.Max (t.pos >= 0 ? t.srcBlank : 0, t.sep), Options.MaxNumOfEmptyLines);
 					l.blank = prev == null || prev.text == "{" || t.text == "}" && t.type == TokenType.CLOSING_BRACE ? 0 : b;
 					r.Add (l);
 				} else
@@ -343,7 +344,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					continue;
 				Tok f = l.toks[best];
 				Line nl = new Line ();
-				nl.ind = f.blockBrace || f.startsStmt ? f.sind : Math.Max (f.sind, Math.Min (Options.DoNotIndentAfterPos, f.sind + Options.ContinuationIndent
+				nl.ind = Math.Min (Options.DoNotIndentAfterPos, f.blockBrace || f.startsStmt ? f.sind : (f.sind + Options.ContinuationIndent
 					+ (Options.IndentBrackets ? f.depth * Options.IndentSize : 0) + (Options.IndentSqBrackets ? f.sqDepth * Options.IndentSize : 0)));
 				nl.toks = l.toks.GetRange (best, n - best);
 				l.toks.RemoveRange (best, n - best);
