@@ -34,6 +34,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		int nest;
 		int limit = int.MaxValue;	// tokens from here on read as the end (an #else branch parsed alone)
 		int[] islandEnd, branchOf, lvlAt;
+		List<int[]> marks;	// each output token: the source position it stands for, its start and end in the output
 
 		Tok tok (int i) { return s[i < limit ? Math.Min (i, s.Count - 1) : s.Count - 1]; }
 		Tok cur { get { return tok (p); } }
@@ -42,7 +43,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		Tok last { get { return outL.Count > 0 ? outL[outL.Count - 1] : null; } }
 		static int L (int lvl) { return Math.Max (0, lvl) * Options.IndentSize; }
 
-		public string format (string source, int level) {
+		public string format (string source, int level, List<int[]> marks) {
+			this.marks = marks;
 			List<Tok> pending = new List<Tok> ();
 			foreach (Tok t in CppTokenizer.tokenize (source)) {
 				if (t.type == TokenType.COMMENT || t.type == TokenType.PREPROCESSOR)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Cpp
 {
@@ -29,9 +30,9 @@ namespace Branetec.Modeling.Formatter.Cpp
             get { return Options.RecallIndentsInModifications; }
         }
 
-        protected override string formatText(string source, int level)
+        protected override string formatText(string source, int level, List<int[]> marks)
         {
-            return new CppEngine().format(source, level);
+            return new CppEngine().format(source, level, marks);
         }
 
         // Statements end at ';', '{' or '}' outside brackets, and at directives

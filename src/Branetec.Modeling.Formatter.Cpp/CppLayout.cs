@@ -415,7 +415,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					Tok t = l.toks[k];
 					if (k > 0)
 						sb.Append (' ', t.spc + t.pad);
+					int at = sb.Length;
 					sb.Append (t.type == TokenType.COMMENT ? lines (t.text, eol, k == 0 && t.pos >= 0 ? l.ind - t.srcCol : 0) : t.type == TokenType.PREPROCESSOR ? lines (t.text, eol) : t.text);
+					marks.Add (new int[] { t.pos >= 0 || marks.Count == 0 ? t.pos : marks[marks.Count - 1][0], at, sb.Length });
 				}
 			}
 			if (Options.TrimSource)

@@ -41,7 +41,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
         private static readonly HashSet<string> GENERIC_WORDS = new HashSet<string>("string class record constructor array of interface".Split(' '));
 
-        public static string formatSource(string source, int level)
+        public static string formatSource(string source, int level, List<int[]> marks)
         {
             List<Tok> toks = DelphiTokenizer.tokenize(source);
             if (toks.Count == 0)
@@ -56,7 +56,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             List<Line> lines = layout(toks, level, parser.err && Options.SaveUserEOLs);
             wrap(lines);
             align(lines);
-            return output(lines, toks, source);
+            return output(lines, toks, source, marks);
         }
 
         public static void extendRange(string source, ref int start, ref int finish)
@@ -580,7 +580,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             return new string('\t', col / Options.TabSize) + new string(' ', col % Options.TabSize);
         }
 
-        private static string output(List<Line> lines, List<Tok> toks, string source)
+        private static string output(List<Line> lines, List<Tok> toks, string source, List<int[]> marks)
         {
             string eol = Options.EOL;
             bool trim = Options.TrimSource;
@@ -601,7 +601,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     sb.Append(l.gaps[k]);
                     string text = l.toks[k].text;
+                    int at = sb.Length;
                     sb.Append(text.Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", eol));
+                    marks.Add(new int[] { l.toks[k].pos, at, sb.Length });
                 }
             }
             Tok lastTok = toks[toks.Count - 1];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Delphi
 {
@@ -29,9 +30,9 @@ namespace Branetec.Modeling.Formatter.Delphi
             get { return Options.RecallIndentsInModifications; }
         }
 
-        protected override string formatText(string source, int level)
+        protected override string formatText(string source, int level, List<int[]> marks)
         {
-            return DelphiEngine.formatSource(source, level);
+            return DelphiEngine.formatSource(source, level, marks);
         }
 
         protected override void extendRange(string source, ref int start, ref int finish)

@@ -1,5 +1,5 @@
 using System;
-using System.Text;
+using System.Collections.Generic;
 using Elrevia.Together.InternalAPI.IDEInterop;
 
 namespace Branetec.Modeling.Formatter
@@ -21,8 +21,10 @@ namespace Branetec.Modeling.Formatter
         public abstract string getOptions();
         public abstract string getFormatterName();
 
-        // Formats a whole source whose code starts at the given indentation level
-        protected abstract string formatText(string source, int level);
+        // Formats a whole source whose code starts at the given indentation level; marks receives, for each
+        // token of the result, the source position it stands for (one the formatter adds stands for the
+        // token before it), and its start and end in the result
+        protected abstract string formatText(string source, int level, List<int[]> marks);
         // Widens [start, finish) to the whole statements or declarations it touches
         protected abstract void extendRange(string source, ref int start, ref int finish);
         protected abstract bool recallIndents { get; }
@@ -60,10 +62,12 @@ namespace Branetec.Modeling.Formatter
             int start = modifiedStart;
             int finish = modifiedFinish;
             modifiedStart = modifiedFinish = -1;
+            List<int[]> marks = new List<int[]>();
             string result;
             int markStart = 0, markFinish = source.Length;
+            int lineStart = 0, lineEnd = source.Length;
             if (start < 0)
-                result = formatText(source, level);
+                result = formatText(source, level, marks);
             else
             {
                 start = Math.Max(0, Math.Min(start, source.Length));
@@ -74,18 +78,20 @@ namespace Branetec.Modeling.Formatter
                     extendRange(source, ref start, ref finish);
                 if (bookMarksExtend)
                     extendRange(source, ref markStart, ref markFinish);
-                int lineStart = source.LastIndexOfAny(new char[] { '\r', '\n' }, Math.Max(0, start - 1)) + 1;
+                lineStart = source.LastIndexOfAny(new char[] { '\r', '\n' }, Math.Max(0, start - 1)) + 1;
                 if (start == 0)
                     lineStart = 0;
-                int lineEnd = source.IndexOfAny(new char[] { '\r', '\n' }, finish > start ? finish - 1 : finish);
+                lineEnd = source.IndexOfAny(new char[] { '\r', '\n' }, finish > start ? finish - 1 : finish);
                 if (lineEnd < 0)
                     lineEnd = source.Length;
                 string block;
                 if (recallIndents)
                 {
-                    string whole = formatText(source, level);
-                    int from = positionOf(whole, countNonBlank(source, lineStart));
-                    int to = Math.Max(from, endOf(whole, countNonBlank(source, lineEnd)));
+                    string whole = formatText(source, level, marks);
+                    // the tokens of the lines, laid out as in the whole text, with their line's indentation
+                    marks = marks.FindAll(m => m[0] >= lineStart && m[0] < lineEnd);
+                    int from = marks.Count > 0 ? marks[0][1] : 0;
+                    int to = marks.Count > 0 ? marks[marks.Count - 1][2] : 0;
                     int wholeLineStart = whole.LastIndexOfAny(new char[] { '\r', '\n' }, Math.Max(0, from - 1)) + 1;
                     if (from == 0)
                         wholeLineStart = 0;
@@ -93,43 +99,42 @@ namespace Branetec.Modeling.Formatter
                     while (indentEnd < from && (whole[indentEnd] == ' ' || whole[indentEnd] == '\t'))
                         indentEnd++;
                     block = whole.Substring(wholeLineStart, indentEnd - wholeLineStart) + whole.Substring(from, to - from);
+                    foreach (int[] m in marks)
+                        for (int k = 1; k < 3; k++)
+                            m[k] += lineStart + indentEnd - wholeLineStart - from;
                 }
                 else
-                    block = formatText(source.Substring(lineStart, lineEnd - lineStart), level).TrimEnd();
+                {
+                    block = formatText(source.Substring(lineStart, lineEnd - lineStart), level, marks).TrimEnd();
+                    foreach (int[] m in marks)
+                        for (int k = 0; k < 3; k++)
+                            m[k] += lineStart;
+                }
                 result = source.Substring(0, lineStart) + block + source.Substring(lineEnd);
             }
             if (bookMarksSaved)
             {
-                bookMarkStart = positionOf(result, countNonBlank(source, markStart));
-                bookMarkFinish = endOf(result, countNonBlank(source, markFinish));
+                int shift = result.Length - source.Length;
+                bookMarkStart = positionOf(marks, markStart, false, lineStart, lineEnd, shift);
+                bookMarkFinish = positionOf(marks, markFinish, true, lineStart, lineEnd, shift);
                 bookMarksSaved = false;
             }
             return result;
         }
 
-        // The number of non-blank characters before pos: formatting keeps them in order
-        private static int countNonBlank(string text, int pos)
+        // The position in the result of a source position: where the first token at or after it starts, or for
+        // an end, where the last token before it ends; outside the formatted lines the result holds the source
+        private static int positionOf(List<int[]> marks, int pos, bool isEnd, int lineStart, int lineEnd, int shift)
         {
-            int count = 0;
-            for (int i = 0; i < pos && i < text.Length; i++)
-                if (!char.IsWhiteSpace(text[i]))
-                    count++;
-            return count;
-        }
-
-        // The position of the non-blank character that has count others before it
-        private static int positionOf(string text, int count)
-        {
-            for (int i = 0; i < text.Length; i++)
-                if (!char.IsWhiteSpace(text[i]) && count-- == 0)
-                    return i;
-            return text.Length;
-        }
-
-        // The position just after the non-blank character that has count - 1 others before it
-        private static int endOf(string text, int count)
-        {
-            return count == 0 ? 0 : positionOf(text, count - 1) + 1;
+            if (pos < lineStart || pos > lineEnd)
+                return pos < lineStart ? pos : pos + shift;
+            int at = isEnd ? lineStart : lineEnd + shift;
+            foreach (int[] m in marks)
+                if (isEnd && m[0] < pos)
+                    at = m[2];
+                else if (!isEnd && m[0] >= pos)
+                    return m[1];
+            return at;
         }
     }
 }

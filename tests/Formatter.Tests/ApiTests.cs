@@ -61,12 +61,14 @@ namespace Formatter.Tests
             Assert.Equal(saved.Replace("FreezeParameters=False", "FreezeParameters=True"), frozen);
         }
 
+        // Formatting that removes or adds code before or in the lines (duplicate labels, forced braces)
         [Theory]
-        [InlineData("delphi", "procedure P;\nbegin\nX:=1;\nY:=2;\nend;\n", "Y:=2", "procedure P;\nbegin\nX:=1;\n  Y := 2;\nend;\n")]
-        [InlineData("cpp", "void f() {\nx=1;\ny=2;\n}\n", "y=2", "void f() {\nx=1;\n\ty = 2;\n}\n")]
-        public void setModifiedLaysOutOnlyItsLines(string language, string source, string text, string expected)
+        [InlineData("delphi", "", "procedure P;\nbegin\nX:=1;\nY:=2;\nend;\n", "Y:=2", "procedure P;\nbegin\nX:=1;\n  Y := 2;\nend;\n")]
+        [InlineData("cpp", "", "class A{\npublic:\npublic:\nint b;\nint c;\nint d;\n};\n", "int c", "class A{\npublic:\npublic:\nint b;\n\tint c;\nint d;\n};\n")]
+        [InlineData("cpp", "ForceBraces=Yes", "void f(){\nif(a)b();\nx=1;\ny=2;\n}\n", "y=2", "void f(){\nif(a)b();\nx=1;\n\ty = 2;\n}\n")]
+        public void setModifiedLaysOutOnlyItsLines(string language, string options, string source, string text, string expected)
         {
-            Assert.Equal(expected, format(language, source, modified(source, text)));
+            Assert.Equal(expected, format(language, source, f => { f.setOptions(options); modified(source, text)(f); }));
         }
 
         [Theory]
@@ -85,15 +87,17 @@ namespace Formatter.Tests
             Assert.Equal(expected, format(language, source, f => f.setLevel(2)));
         }
 
-        [Fact]
-        public void bookMarksFollowTheBlockIntoTheFormattedText()
+        // The block is disturbed again, keeping its length, and formatted through the bookmarks
+        [Theory]
+        [InlineData("delphi", "", "procedure P;\nbegin\nX:=1;\nY:=2;\nZ:=3;\nend;\n", "Y:=2", false, "procedure P;\nbegin\nX:=1;\n  Y := 2;\nZ:=3;\nend;\n", "  Y := 2;")]
+        [InlineData("cpp", "ForceBraces=Yes", "void f(){\nx=1;\nif(a)\nb();\ny=2;\n}\n", "b()", true, "void f(){\nx=1;\n\tif (a) {\n\t\tb();\n\t}\ny=2;\n}\n", "\tif (a) {\n\t\tb();\n\t}")]
+        public void bookMarksFollowTheBlockIntoTheFormattedText(string language, string options, string source, string text, bool extendBlock, string expected, string block)
         {
-            IFormatter formatter = Run.getFormatter("delphi");
-            string source = "procedure P;\nbegin\nX:=1;\nY:=2;\nZ:=3;\nend;\n";
-            string once = format("delphi", source, f => { modified(source, "Y:=2")(f); f.saveBookMarks(false); });
-            Assert.Equal("procedure P;\nbegin\nX:=1;\n  Y := 2;\nZ:=3;\nend;\n", once);
-            formatter.restoreBookMarks(false);
-            Assert.Equal(once, format("delphi", once.Replace("  Y := 2;", "Y:=2;    "), f => { }));
+            string once = format(language, source, f => { f.setOptions(options); modified(source, text)(f); f.saveBookMarks(extendBlock); }, extendBlock);
+            Assert.Equal(expected, once);
+            Run.getFormatter(language).restoreBookMarks(extendBlock);
+            string disturbed = block.Replace(" ", "").Replace("\t", "").PadRight(block.Length);
+            Assert.Equal(once, format(language, once.Replace(block, disturbed), f => f.setOptions(options)));
         }
     }
 }
