@@ -1,13 +1,13 @@
-using System;
-
 namespace Elrevia.Studio.ToolsAPI;
 
-/// <summary>A character position in an edit buffer: line and character index.</summary>
+// Plain stand-ins for the IDE's own types, with no members, so that the Open Tools API declarations compile.
+
+/// <summary>The IDE's character position in an edit buffer.</summary>
 public struct OTACharPos
 {
 }
 
-/// <summary>A cursor position in an edit view: line and column.</summary>
+/// <summary>The IDE's cursor position in an edit view.</summary>
 public struct OTAEditPos
 {
 }
@@ -23,6 +23,6 @@ public interface IOTAHelpTrait
 }
 
 /// <summary>The IDE's environment options.</summary>
-public interface IOTAEnvironmentOptions : IOTAOptions
+public interface IOTAEnvironmentOptions
 {
 }

@@ -157,10 +157,7 @@ namespace Elrevia.Together.OpenAPI3.Config
         WESTERN_EUROPEAN__MAC = 10000,
         WESTERN_EUROPEAN__WINDOWS = 1252
     }
-}
 
-namespace Elrevia.Together.OpenAPI3.Config
-{
     public enum LF_CASE
     {
         Yes,
