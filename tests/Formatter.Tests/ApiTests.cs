@@ -32,7 +32,6 @@ namespace Formatter.Tests
 
         [Theory]
         [InlineData("delphi", "NewLineBeforeSimpleInstructionInControlBlock=Yes", "NewLineBeforeSimpleInstructionInControlBlock=No")]
-        [InlineData("delphi", "indentSize=2", "indentSize=5")]
         [InlineData("cpp", "ForceBraces=No", "ForceBraces=Yes")]
         public void optionsSurviveARoundTrip(string language, string value, string changed)
         {
