@@ -718,7 +718,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		void putTrivia (Tok c, int cind) {
 			if (c.type == TokenType.PREPROCESSOR) {
 				joinNext = false;
-				place (c, 0, Options.IndentCompilerDirectives ? cind : 0);
+				place (c, c.nlBefore == 0 && outL.Count > 0 ? -1 : 0, Options.IndentCompilerDirectives ? cind : 0);	// after a comment that starts its line
 			} else if (c.nlBefore > 0 || outL.Count == 0)
 				place (c, 0, Options.IndentComments == INDENT_COMMENTS.Yes ? cind : Options.IndentComments == INDENT_COMMENTS.No ? c.srcCol : cind + Options.IndentSize);
 			else

@@ -60,6 +60,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public static List<Tok> tokenize (string s) {
 			List<Tok> r = new List<Tok> ();
 			int i = 0, n = s.Length, lineStart = 0;
+			bool code = false;	// a token other than a comment on the line so far
 			while (true) {
 				int nls = 0, blank = 0, st = i;
 				bool lineEmpty = true;
@@ -73,6 +74,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					}
 					i++;
 				}
+				if (nls > 0)
+					code = false;
 				Tok t;
 				if (i >= n) {
 					t = new Tok (TokenType.EOF, "");
@@ -81,7 +84,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					char c = s[i];
 					char d = i + 1 < n ? s[i + 1] : '\0';
 					TokenType type;
-					if (c == '#' && (nls > 0 || r.Count == 0)) {
+					if (c == '#' && !code) {
 						type = TokenType.PREPROCESSOR;
 						while (i < n && s[i] != '\n' && s[i] != '\r') {
 							if (s[i] == '\\' && i + 1 < n && (s[i + 1] == '\n' || s[i + 1] == '\r')) {
@@ -168,6 +171,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				for (int k = lineStart; k < t.pos && k < n; k++)
 					t.srcCol = s[k] == '\t' ? (t.srcCol / Math.Max (1, Options.TabSize) + 1) * Math.Max (1, Options.TabSize) : t.srcCol + 1;
 				r.Add (t);
+				code |= t.type != TokenType.COMMENT;
 				if (t.type == TokenType.EOF)
 					return r;
 			}
