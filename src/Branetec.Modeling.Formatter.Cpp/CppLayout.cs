@@ -65,7 +65,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		bool isCast (int i) {
 			int k = opening (i);
 			Tok b = s[i + 1];
-			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func
+			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func || k > 1 && s[k - 2].text == "operator"
 				|| !(b.isWordish || b.text == "(" || b.text == "&" || b.text == "*" || b.text == "-" || b.text == "!" || b.text == "~"))
 				return false;
 			bool type = s[i - 1].text == "*" || s[i - 1].text == "&";

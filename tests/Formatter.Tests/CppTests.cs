@@ -226,6 +226,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("CommentStartInlineSpaces=None;CppStyleCommentSpaces=None", "int a; //  x\nint b=f(a, /* y */ b);", "int a; //x\nint b = f(a, /*y*/b);\n")]
         [InlineData("ResolveSpaceConflictAs=NoSpace", "x=-a;f(a,-b);", "x =-a;\nf(a,-b);\n")]
         [InlineData("ResolveSpaceConflictAs=AsIs;BinaryMathOperatorsSpaces=AsIs", "x= -a;y=-b;z=a +b*c;", "x = -a;\ny =-b;\nz = a +b*c;\n")]
+        [InlineData("", "bool operator<(int v)const;", "bool operator<(int v) const;\n")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
