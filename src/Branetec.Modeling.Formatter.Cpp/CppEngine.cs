@@ -20,6 +20,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		static readonly HashSet<string> nonValue = set ("return case throw new delete else do sizeof co_return co_yield co_await goto and or not not_eq xor bitand bitor compl");
 		static readonly HashSet<string> typeWords = set ("void char short int long float double bool signed unsigned wchar_t char8_t char16_t char32_t auto size_t const volatile");
 		static readonly HashSet<string> declWords = set ("const volatile static virtual extern inline typename class struct union enum mutable friend register explicit constexpr typedef using public private protected __published template namespace operator");
+		static readonly HashSet<string> accessWords = set ("public protected private __published");
 		static readonly HashSet<string> otherWords = set ("typedef using friend static_assert");
 		static readonly HashSet<string> assignOps = set ("= += -= *= /= %= &= |= ^= <<= >>=");
 		static readonly HashSet<string> keywords = set ("default try __try __finally " + string.Join (" ", control) + " " + string.Join (" ", nonValue) + " " + string.Join (" ", declWords));
@@ -476,7 +477,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		}
 
 		static bool endsMacro (Tok next) {
-			return firstNl (next) > 0 && (next.type == TokenType.WORD || next.type == TokenType.CLOSING_BRACE || next.type == TokenType.EOF) && !keywords.Contains (next.text);
+			return firstNl (next) > 0 && (next.type == TokenType.WORD || next.type == TokenType.CLOSING_BRACE || next.type == TokenType.EOF)
+				&& (!keywords.Contains (next.text) || accessWords.Contains (next.text));
 		}
 
 		bool isMacro (string x) {
@@ -494,7 +496,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			int depth = 0, sq = 0, tpl = 0;
 			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true, fnPtr = false;
 			bool other = otherWords.Contains (first.text);
-			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && isMacro (first.text);
+			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && (isMacro (first.text) || isCaps (first.text) && endsMacro (tok (closing (p + 1) + 1)));
 			if (isCaps (first.text) && endsMacro (peek (1))) {
 				put (first, 0, ind);
 				p++;
@@ -634,6 +636,17 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (s[j].text == close)
 					d++;
 				else if (s[j].text == open && --d == 0)
+					break;
+			}
+			return j;
+		}
+
+		// The ')' that closes the '(' at j
+		int closing (int j) {
+			for (int d = 0; j < s.Count - 1; j++) {
+				if (s[j].text == "(")
+					d++;
+				else if (s[j].text == ")" && --d == 0)
 					break;
 			}
 			return j;

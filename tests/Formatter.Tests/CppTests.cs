@@ -287,6 +287,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("!removeDuplicateVisibilityLabels=False", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("", "class A{DECLARE_DYNAMIC(A)\nint x;BEGIN_INTERFACE\nvirtual void f()=0;\nEND_INTERFACE\n};extern \"C\"{int g();}", "class A {\n\tDECLARE_DYNAMIC(A)\n\n\tint x;\n\n\tBEGIN_INTERFACE\n\t\tvirtual void f() = 0;\n\tEND_INTERFACE\n};\n\nextern \"C\" {\n\tint g();\n}\n")]
+        [InlineData("", "class A{MEMBER(a)\npublic:int c;};", "class A {\n\tMEMBER(a)\n\npublic:\n\tint c;\n};\n")]
         public void wrappingBracesAndLabels(string options, string source, string expected)
         {
             check(options, source, expected);
