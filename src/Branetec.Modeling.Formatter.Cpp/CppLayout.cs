@@ -95,7 +95,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				j -= 2;
 			Tok pp = j > 0 ? s[j - 1] : null;
 			return pp == null || pp.text == ";" || pp.text == "{" || pp.text == "}" || pp.role == Role.LabelColon || pp.role == Role.TplOpen || declWords.Contains (pp.text)
-				|| (pp.text == "(" || pp.text == ",") && (!inBody || b.text == ")" && pp.text == "(");
+				|| (pp.text == "(" || pp.text == ",") && (!inBody || b.text == ")" && pp.text == "(")
+				|| pp.text == "(" && j > 1 && control.Contains (s[j - 2].text) && (tok (i + 2).text == "=" || tok (i + 2).text == ":");	// if (T *p = ...), for (T *p : ...)
 		}
 
 		static int ux (USE_SPACE_EX o, bool before, Tok b) {

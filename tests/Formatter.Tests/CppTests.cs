@@ -227,6 +227,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("ResolveSpaceConflictAs=NoSpace", "x=-a;f(a,-b);", "x =-a;\nf(a,-b);\n")]
         [InlineData("ResolveSpaceConflictAs=AsIs;BinaryMathOperatorsSpaces=AsIs", "x= -a;y=-b;z=a +b*c;", "x = -a;\ny =-b;\nz = a +b*c;\n")]
         [InlineData("", "bool operator<(int v)const;", "bool operator<(int v) const;\n")]
+        [InlineData("", "void f(){for(T *p:v)h(p);}", "void f() {\n\tfor (T *p : v)\n\t\th(p);\n}\n")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
