@@ -492,7 +492,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		int simple (int lvl, int ctx) {
 			int ind = L (lvl);
 			stmtInd = ind;
-			Tok first = cur, prev = null, name = null, eq = null;
+			Tok first = cur, prev = null, name = null, eq = null, tag = null;
 			int depth = 0, sq = 0, tpl = 0;
 			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true, fnPtr = false;
 			bool other = otherWords.Contains (first.text);
@@ -553,6 +553,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (depth == 0 && eq == null && !sawParen) {
 					if (x == "class" || x == "struct" || x == "union" || x == "enum") {
 						sawClass = true;
+						tag = peek (1);	// a name after it declares a field of that type
 						isEnum |= x == "enum";
 					}
 					if (t.type == TokenType.WORD && !keywords.Contains (x) && prev != null && (prev.type == TokenType.WORD && !nonValue.Contains (prev.text) || prev.role == Role.Ptr || prev.role == Role.TplClose))
@@ -586,9 +587,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, nl, nl >= 0 && prev == null ? ind : contInd (depth - sq, sq));
 				p++;
 				if (x == "(" || x == "[") {
-					if (x == "(" && depth == 0 && eq == null && !sawClass)
+					if (x == "(" && depth == 0 && eq == null && !sawClass && tpl == 0)
 						fnPtr |= !sawParen && (at ("*") || at ("&"));	// (*name)(...) declares a pointer
-					if (x == "(" && depth == 0 && eq == null && !sawClass && !fnPtr)
+					if (x == "(" && depth == 0 && eq == null && !sawClass && !fnPtr && tpl == 0)
 						sawParen = true;
 					bool call = prev != null && (prev.role == Role.Func || prev.role == Role.TplClose || prev.role == Role.OpName);
 					lists.Push (x == "[" || !call ? 0 : ctx < BLOCK && depth == 0 && eq == null ? 1 : 2);
@@ -600,7 +601,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (macro && depth == 0 && x == ")" && !at (";"))
 					break;
 			}
-			int kind = macro || other || sawClass && !classBody ? OTHER : classBody ? CLASSDEF : sawParen ? (hasBody ? FUNCDEF : METHOD) : ATTR;
+			int kind = macro || other || sawClass && !classBody && (name == null || name == tag) ? OTHER : classBody ? CLASSDEF : sawParen ? (hasBody ? FUNCDEF : METHOD) : ATTR;
 			if (name != null && name != first && (decl || other)) {
 				if (first.text == "typedef" && !sawParen)
 					name.align = A_TYPEDEF;
