@@ -529,8 +529,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						funcBody (lvl);
 						hasBody = true;
 						break;
-					} else
+					} else {
+						if (decl && prev == name)
+							t.role = Role.Init;	// T x{1}
 						list (lvl, false);
+					}
 					prev = last;
 					continue;
 				}

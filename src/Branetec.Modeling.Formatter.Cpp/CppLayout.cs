@@ -25,7 +25,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (t.type == TokenType.WORD) {
 				if (b.text == "(" && control.Contains (x))
 					t.role = Role.Control;
-				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof"))
+				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof" || a != null && (a.text == "operator" || a.role == Role.TplOpen)))
 					t.role = Role.Func;
 			} else if (x == ")" && isCast (i))
 				t.role = Role.Cast;
@@ -68,7 +68,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func || k > 1 && s[k - 2].text == "operator"
 				|| !(b.isWordish || b.text == "(" || b.text == "&" || b.text == "*" || b.text == "-" || b.text == "!" || b.text == "~"))
 				return false;
-			bool type = s[i - 1].text == "*" || s[i - 1].text == "&";
+			bool type = s[i - 1].text == "*" || s[i - 1].text == "&" || b.isWordish;	// (name) x is a cast too
 			for (int j = k + 1; j < i; j++) {
 				if (!(s[j].type == TokenType.WORD || s[j].text == "*" || s[j].text == "&" || s[j].text == "::" || s[j].role == Role.TplOpen || s[j].role == Role.TplClose))
 					return false;
@@ -167,9 +167,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				case TokenType.SEMICOLON: return ux (Options.SemicolonSpaces, true, b);
 				case TokenType.CLOSING_BRACKET: return a.text == "(" ? 0 : Options.BracketSpaces ? 1 : 0;
 				case TokenType.CLOSING_SQBRACKET: return a.text == "[" ? 0 : Options.SquareBracketSpaces ? 1 : 0;
-				case TokenType.OPENING_SQBRACKET: return isValue (a) ? 0 : -1;
+				case TokenType.OPENING_SQBRACKET: return (isValue (a) || a.text == "delete") && a.text != "auto" ? 0 : -1;
 				case TokenType.OPENING_BRACKET: return a.role == Role.Control || a.role == Role.Func || a.role == Role.TplClose ? -1 : a.text == ")" || a.text == "]" ? 0 : -1;
-				case TokenType.OPENING_BRACE: return a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_BRACE || a.type == TokenType.OPENING_SQBRACKET ? -1 : ux (Options.LeftBraceSpaces, true, b);
+				case TokenType.OPENING_BRACE: return b.role == Role.Init ? 0 : a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_BRACE || a.type == TokenType.OPENING_SQBRACKET ? -1 : ux (Options.LeftBraceSpaces, true, b);
 				case TokenType.CLOSING_BRACE: return a.text == "{" ? 0 : ux (Options.RightBraceSpaces, true, b);
 				case TokenType.COMMENT: return b.isLineComment ? ux (Options.CommentStartInlineSpaces, true, b) : outer (Options.CppStyleCommentSpaces) ? 1 : 0;
 			}
