@@ -325,7 +325,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (lf (Options.NewLineAfterLabel, cur) < 0 && !at ("}"))
 					joinNext = true;
 				return OTHER;
-			} else if (x == "namespace" && peek (nameEnd (1)).text == "{" || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
+			} else if (x == "namespace" && peek (nameEnd (1)).text == "{" || x == "inline" && nx.text == "namespace" && peek (nameEnd (2)).text == "{" || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
 				put (t, 0, ind);
 				p++;
 				while (!at ("{")) {

@@ -212,6 +212,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("IndentComments=No", "void f(){\n      // c\nx();\n}", "void f() {\n\t  // c\n\tx();\n}\n")]
         [InlineData("AdditionalIndentTemplate=True", "template<class T>\nclass X{T t;};", "template<class T>\n\tclass X {\n\t\tT t;\n\t};\n")]
         [InlineData("", "void f(){\n#ifdef X\nif(a){\n#else\nif(b){\n#endif\nfoo();}}", "void f() {\n#ifdef X\n\tif (a) {\n#else\n\tif (b) {\n#endif\n\t\tfoo();\n\t}\n}\n")]
+        [InlineData("", "inline namespace v{int x;}", "inline namespace v {\n\tint x;\n}\n")]
         public void indentation(string options, string source, string expected)
         {
             check(options, source, expected);
