@@ -729,6 +729,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				classify (p);
 			foreach (Tok c in t.pre)
 				putTrivia (c, cind >= 0 ? cind : nl >= 0 ? ind : stmtInd + Options.ContinuationIndent);
+			if (nl >= 0 && t.pre.Count > 0 && t.nlBefore == 0 && last.type == TokenType.COMMENT && last.brk >= 0) {
+				nl = -1;	// code after a comment that starts its line stays with it
+				t.keepJoined = true;
+				if (Options.IndentComments != INDENT_COMMENTS.No)
+					last.ind = ind;
+			}
 			place (t, nl, ind);
 		}
 

@@ -250,6 +250,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("NewLinesInShortFunction=AsIs", "int f(){return 1;}\nint g(){\nreturn 2;}", "int f() {return 1; }\n\nint g() {\n\treturn 2;\n}\n")]
         [InlineData("FormatArrayInitialization=Yes", "int a[]={1,2,{3}};", "int a[] = {\n\t1,\n\t2,\n\t{3}\n};\n")]
         [InlineData("FormatArrayInitialization=AsIs", "int a[]={1,\n2,3};", "int a[] = {1,\n\t2, 3};\n")]
+        [InlineData("", "void f(){\n/* a */ g();}", "void f() {\n\t/* a */ g();\n}\n")]
         public void lineBreaks(string options, string source, string expected)
         {
             check(options, source, expected);
