@@ -177,8 +177,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 			for (int i = 1; i < kinds.Count; i++) {
 				int st = starts[i];
-				while (st + 1 < outL.Count && outL[st].brk < 0 && outL[st].type == TokenType.COMMENT)
-					st++;	// a comment that ends the line before
+				while (st + 1 < outL.Count && (outL[st].brk < 0 && outL[st].type == TokenType.COMMENT
+					|| outL[st].type == TokenType.PREPROCESSOR && outL[st].text.Substring (1).TrimStart ().StartsWith ("endif")))
+					st++;	// a comment that ends the line before, an #endif that closes the statement before
 				outL[st].sep = separator (kinds, i, ctx);
 			}
 		}

@@ -263,6 +263,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("SeparateDifMethodAndOther=False;SeparateDifAttributeAndOther=False;SeparateDifInnerClassAndOther=False;SeparatorBeforeVisibility=False", "class A{int x;void f();class B{};typedef int T;void g(){}void h(){}int y;public:int z;};\n\n\n\nint v;\nvoid k(){}", "class A {\n\tint x;\n\tvoid f();\n\tclass B {};\n\ttypedef int T;\n\n\tvoid g() {}\n\tvoid h() {}\n\n\tint y;\npublic:\n\tint z;\n};\n\nint v;\n\nvoid k() {}\n")]
         [InlineData("SeparateDifMethodsAndOther=False", "class A{int x;void f();class B{};typedef int T;void g(){}void h(){}int y;public:int z;};\n\n\n\nint v;\nvoid k(){}", "class A {\n\tint x;\n\n\tvoid f();\n\n\tclass B {};\n\n\ttypedef int T;\n\tvoid g() {}\n\tvoid h() {}\n\tint y;\n\npublic:\n\tint z;\n};\n\nint v;\n\nvoid k() {}\n")]
         [InlineData("", "struct node{int key;struct node*next;T<f(int)> cb;};", "struct node {\n\tint key;\n\tstruct node*next;\n\tT<f(int)> cb;\n};\n")]
+        [InlineData("", "class C{\n#ifdef F\nint a;\n#endif\nvoid f();};", "class C {\n#ifdef F\n\tint a;\n#endif\n\n\tvoid f();\n};\n")]
         public void emptyLines(string options, string source, string expected)
         {
             check(options, source, expected);
