@@ -164,8 +164,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					limit = saved;
 					continue;
 				}
-				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && lf (LF_CASE.AsIs, cur) < 0)
-					joinNext = true;
+				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && last.sind == L (lvl)
+					&& !at ("case") && !at ("default") && !accessWords.Contains (cur.text) && lf (LF_CASE.AsIs, cur) < 0)
+					joinNext = true;	// labels and the statement after a body start a line
 				int start = outL.Count;
 				int kind = statement (lvl, ctx, ref access);
 				if (kind != VIS)
