@@ -404,6 +404,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			StringBuilder sb = new StringBuilder ();
 			for (int i = 0; i < ls.Count; i++) {
 				Line l = ls[i];
+				if (i > 0 && !Options.TrimSource)
+					sb.Append (ls[i - 1].toks[ls[i - 1].toks.Count - 1].trail);
 				if (i > 0)
 					for (int b = 0; b <= l.blank; b++)
 						sb.Append (eol);

@@ -12,6 +12,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int nlBefore;		// source line breaks before the token
 		public int srcBlank;		// source empty lines before the token
 		public bool wsBefore;		// source whitespace before the token
+		public string trail = "";	// source whitespace after it when it ends its line
 		public int srcCol;			// source column
 		public List<Tok> pre = new List<Tok> ();	// comments and directives before a significant token
 		public Role role;
@@ -66,6 +67,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				bool lineEmpty = true;
 				while (i < n && char.IsWhiteSpace (s[i])) {
 					if (s[i] == '\n' || s[i] == '\r' && (i + 1 >= n || s[i + 1] != '\n')) {
+						if (nls == 0 && r.Count > 0)
+							r[r.Count - 1].trail = s.Substring (st, i - st).TrimEnd ('\r');
 						if (nls > 0 && lineEmpty)
 							blank++;
 						nls++;

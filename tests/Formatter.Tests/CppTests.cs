@@ -242,7 +242,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("NewLineAfterOpeningBrace=No;NewLineBeforeClosingBrace=No;NewLineAfterSemicolon=False", "void f(){a();b();\nc();}", "void f() {a(); b();\n\tc(); }\n")]
         [InlineData("NewLineAfterSemicolon=False", "void f(){if(x)b();c();switch(x){case 1:a();break;case 2:b();}}class C{int a;public:int b;};", "void f() {\n\tif (x)\n\t\tb();\n\tc(); switch (x) {\n\tcase 1:\n\t\ta(); break;\n\tcase 2:\n\t\tb();\n\t}\n}\n\nclass C {\n\tint a;\n\npublic:\n\tint b;\n};\n")]
         [InlineData("NewLineBeforeOpeningBrace=AsIs;NewLineAfterBraceBeforeElse=AsIs;NewLineBetweenElseAndIf=AsIs;NewLineAfterOpeningBrace=AsIs;NewLineBeforeClosingBrace=AsIs", "void f()\n{if(a){b();} else\nif(c) {c();}}", "void f()\n{if (a) {b(); } else\n\tif (c) {c(); }}\n")]
-        [InlineData("LineBreak=Windows;TrimSource=False", "int a;  \n/* x  \n y */\n\n", "int a;\r\n/* x  \r\n y */\r\n\r\n")]
+        [InlineData("LineBreak=Windows;TrimSource=False", "int a;  \n/* x  \n y */\n\n", "int a;  \r\n/* x  \r\n y */\r\n\r\n")]
         [InlineData("KeepUserLinebreaks=True", "int x = a +\n b;\nvoid f(int a,\nint b);", "int x = a +\n\tb;\nvoid f(int a,\n\tint b);\n")]
         [InlineData("NewLineParamTypesInFunction=Yes;NewLineParamValuesInFunction=Yes", "void f(int a,int b){g(a,b);}", "void f(int a,\n\tint b) {\n\tg(a,\n\t\tb);\n}\n")]
         [InlineData("NewLineInClassInheritances=Yes;NewLineInConstructorInitializers=Yes", "class A:public B,C{A():b(1),c(2){}};", "class A\n\t: public B,\n\tC {\n\tA()\n\t\t: b(1),\n\t\tc(2) {}\n};\n")]
