@@ -681,6 +681,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				if (ok && e < Math.Min (s.Count, limit) && s[e].type == TokenType.CLOSING_BRACE && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
 					cur.blockBrace = true;
+					cur.role = Role.Body;
 					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, L (lvl));
 					for (p++; p <= e; p++)
 						put (cur, -1, 0);

@@ -138,6 +138,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				case Role.Control: return b.text == "(" ? yes (Options.SpaceAfterControlKeyword) : -1;
 				case Role.Func: return b.text == "(" ? yes (Options.SpaceAfterFunction) : -1;
 				case Role.Cast: return 0;
+				case Role.Body: return b.text == "}" ? 0 : 1;	// int f() { return x; }
 			}
 			switch (a.type) {
 				case TokenType.COMMA: return ux (Options.CommaSpaces, false, b);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Cpp {
 	// Roles decide the spaces around a token
-	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast, CondEnd, Init }
+	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast, CondEnd, Init, Body }
 
 	class Tok {
 		public TokenType type;
