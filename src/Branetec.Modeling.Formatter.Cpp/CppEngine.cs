@@ -317,8 +317,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, 0, unindent (Options.DecreaseCaseLabelsIndent, lvl));
 				p++;
 				label ();
-				if (lf (Options.NewLineAfterLabelInCaseContents, cur) < 0 && !at ("}"))
+				if (lf (Options.NewLineAfterLabelInCaseContents, cur) < 0 && !at ("}")) {
 					joinNext = true;
+					if (at ("{"))	// a block on the label's line: its statements one level deeper than the label
+						block (Options.DecreaseCaseLabelsIndent == UNINDENT.ToOneIndent ? lvl - 1 : Options.DecreaseCaseLabelsIndent == UNINDENT.None ? lvl : 0,
+							BLOCK, Options.IndentBracesContents ? 1 : 0, false, false);
+				}
 				return OTHER;
 			} else if (ctx >= BLOCK && t.type == TokenType.WORD && !keywords.Contains (x) && nx.type == TokenType.COLON) {
 				put (t, 0, unindent (Options.DecreaseLabelsIndent, lvl));

@@ -252,6 +252,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("FormatArrayInitialization=Yes", "int a[]={1,2,{3}};", "int a[] = {\n\t1,\n\t2,\n\t{3}\n};\n")]
         [InlineData("FormatArrayInitialization=AsIs", "int a[]={1,\n2,3};", "int a[] = {1,\n\t2, 3};\n")]
         [InlineData("", "void f(){\n/* a */ g();}", "void f() {\n\t/* a */ g();\n}\n")]
+        [InlineData("NewLineAfterLabelInCaseContents=No", "void f(){switch(x){case 2:{b();}}}", "void f() {\n\tswitch (x) {\n\tcase 2: {\n\t\tb();\n\t}\n\t}\n}\n")]
         public void lineBreaks(string options, string source, string expected)
         {
             check(options, source, expected);
