@@ -68,7 +68,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func || k > 1 && s[k - 2].text == "operator"
 				|| !(b.isWordish || b.text == "(" || b.text == "&" || b.text == "*" || b.text == "-" || b.text == "!" || b.text == "~"))
 				return false;
-			bool type = s[i - 1].text == "*" || s[i - 1].text == "&" || b.isWordish;	// (name) x is a cast too
+			bool type = s[i - 1].text == "*" || s[i - 1].text == "&" || b.isWordish && s[k - 1].text != "new";	// (name) x is a cast too, but new (place) T
 			for (int j = k + 1; j < i; j++) {
 				if (!(s[j].type == TokenType.WORD || s[j].text == "*" || s[j].text == "&" || s[j].text == "::" || s[j].role == Role.TplOpen || s[j].role == Role.TplClose))
 					return false;

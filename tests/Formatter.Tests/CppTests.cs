@@ -229,7 +229,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("ResolveSpaceConflictAs=AsIs;BinaryMathOperatorsSpaces=AsIs", "x= -a;y=-b;z=a +b*c;", "x = -a;\ny =-b;\nz = a +b*c;\n")]
         [InlineData("", "bool operator<(int v)const;", "bool operator<(int v) const;\n")]
         [InlineData("", "void f(){for(T *p:v)h(p);}", "void f() {\n\tfor (T *p : v)\n\t\th(p);\n}\n")]
-        [InlineData("", "void f(){auto [a,b]=p;T x{1};F<void(int)> g;delete[] q;x=(uint32_t)v;y=c.operator bool();}", "void f() {\n\tauto [a, b] = p;\n\tT x{1};\n\tF<void(int)> g;\n\tdelete[] q;\n\tx = (uint32_t)v;\n\ty = c.operator bool();\n}\n")]
+        [InlineData("", "void f(){auto [a,b]=p;T x{1};F<void(int)> g;delete[] q;x=(uint32_t)v+new (b) T;y=c.operator bool();}", "void f() {\n\tauto [a, b] = p;\n\tT x{1};\n\tF<void(int)> g;\n\tdelete[] q;\n\tx = (uint32_t)v + new (b) T;\n\ty = c.operator bool();\n}\n")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
