@@ -20,6 +20,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		static readonly HashSet<string> nonValue = set ("return case throw new delete else do sizeof co_return co_yield co_await goto and or not not_eq xor bitand bitor compl");
 		static readonly HashSet<string> typeWords = set ("void char short int long float double bool signed unsigned wchar_t char8_t char16_t char32_t auto size_t const volatile");
 		static readonly HashSet<string> declWords = set ("const volatile static virtual extern inline typename class struct union enum mutable friend register explicit constexpr typedef using public private protected __published template namespace operator");
+		static readonly HashSet<string> accessWords = set ("public protected private __published");
 		static readonly HashSet<string> otherWords = set ("typedef using friend static_assert");
 		static readonly HashSet<string> assignOps = set ("= += -= *= /= %= &= |= ^= <<= >>=");
 		static readonly HashSet<string> keywords = set ("default try __try __finally " + string.Join (" ", control) + " " + string.Join (" ", nonValue) + " " + string.Join (" ", declWords));
@@ -165,8 +166,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					limit = saved;
 					continue;
 				}
-				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && lf (LF_CASE.AsIs, cur) < 0)
-					joinNext = true;
+				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && last.sind == L (lvl)
+					&& !at ("case") && !at ("default") && !accessWords.Contains (cur.text) && lf (LF_CASE.AsIs, cur) < 0)
+					joinNext = true;	// labels and the statement after a body start a line
 				int start = outL.Count;
 				int kind = statement (lvl, ctx, ref access);
 				if (kind != VIS)
@@ -178,8 +180,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 			for (int i = 1; i < kinds.Count; i++) {
 				int st = starts[i];
-				while (st + 1 < outL.Count && outL[st].brk < 0 && outL[st].type == TokenType.COMMENT)
-					st++;	// a comment that ends the line before
+				while (st + 1 < outL.Count && (outL[st].brk < 0 && outL[st].type == TokenType.COMMENT
+					|| outL[st].type == TokenType.PREPROCESSOR && outL[st].text.Substring (1).TrimStart ().StartsWith ("endif")))
+					st++;	// a comment that ends the line before, an #endif that closes the statement before
 				outL[st].sep = separator (kinds, i, ctx);
 			}
 		}
@@ -316,8 +319,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, 0, unindent (Options.DecreaseCaseLabelsIndent, lvl));
 				p++;
 				label ();
-				if (lf (Options.NewLineAfterLabelInCaseContents, cur) < 0 && !at ("}"))
+				if (lf (Options.NewLineAfterLabelInCaseContents, cur) < 0 && !at ("}")) {
 					joinNext = true;
+					if (at ("{"))	// a block on the label's line: its statements one level deeper than the label
+						block (Options.DecreaseCaseLabelsIndent == UNINDENT.ToOneIndent ? lvl - 1 : Options.DecreaseCaseLabelsIndent == UNINDENT.None ? lvl : 0,
+							BLOCK, Options.IndentBracesContents ? 1 : 0, false, false);
+				}
 				return OTHER;
 			} else if (ctx >= BLOCK && t.type == TokenType.WORD && !keywords.Contains (x) && nx.type == TokenType.COLON) {
 				put (t, 0, unindent (Options.DecreaseLabelsIndent, lvl));
@@ -326,7 +333,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (lf (Options.NewLineAfterLabel, cur) < 0 && !at ("}"))
 					joinNext = true;
 				return OTHER;
-			} else if (x == "namespace" && peek (nameEnd (1)).text == "{" || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
+			} else if (x == "namespace" && peek (nameEnd (1)).text == "{" || x == "inline" && nx.text == "namespace" && peek (nameEnd (2)).text == "{" || x == "extern" && nx.type == TokenType.STRING && peek (2).text == "{") {
 				put (t, 0, ind);
 				p++;
 				while (!at ("{")) {
@@ -478,7 +485,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		}
 
 		static bool endsMacro (Tok next) {
-			return firstNl (next) > 0 && (next.type == TokenType.WORD || next.type == TokenType.CLOSING_BRACE || next.type == TokenType.EOF) && !keywords.Contains (next.text);
+			return firstNl (next) > 0 && (next.type == TokenType.WORD || next.type == TokenType.CLOSING_BRACE || next.type == TokenType.EOF)
+				&& (!keywords.Contains (next.text) || accessWords.Contains (next.text));
 		}
 
 		bool isMacro (string x) {
@@ -492,11 +500,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		int simple (int lvl, int ctx) {
 			int ind = L (lvl);
 			stmtInd = ind;
-			Tok first = cur, prev = null, name = null, eq = null;
+			Tok first = cur, prev = null, name = null, eq = null, tag = null;
 			int depth = 0, sq = 0, tpl = 0;
 			bool sawClass = false, isEnum = false, sawParen = false, ctorInit = false, inherit = false, hasBody = false, classBody = false, decl = false, named = true, fnPtr = false;
 			bool other = otherWords.Contains (first.text);
-			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && isMacro (first.text);
+			bool macro = first.type == TokenType.WORD && peek (1).text == "(" && (isMacro (first.text) || isCaps (first.text) && endsMacro (tok (closing (p + 1) + 1)));
 			if (isCaps (first.text) && endsMacro (peek (1))) {
 				put (first, 0, ind);
 				p++;
@@ -529,8 +537,11 @@ namespace Branetec.Modeling.Formatter.Cpp {
 						funcBody (lvl);
 						hasBody = true;
 						break;
-					} else
+					} else {
+						if (decl && prev == name)
+							t.role = Role.Init;	// T x{1}
 						list (lvl, false);
+					}
 					prev = last;
 					continue;
 				}
@@ -553,6 +564,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (depth == 0 && eq == null && !sawParen) {
 					if (x == "class" || x == "struct" || x == "union" || x == "enum") {
 						sawClass = true;
+						tag = peek (1);	// a name after it declares a field of that type
 						isEnum |= x == "enum";
 					}
 					if (t.type == TokenType.WORD && !keywords.Contains (x) && prev != null && (prev.type == TokenType.WORD && !nonValue.Contains (prev.text) || prev.role == Role.Ptr || prev.role == Role.TplClose))
@@ -586,9 +598,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				put (t, nl, nl >= 0 && prev == null ? ind : contInd (depth - sq, sq));
 				p++;
 				if (x == "(" || x == "[") {
-					if (x == "(" && depth == 0 && eq == null && !sawClass)
+					if (x == "(" && depth == 0 && eq == null && !sawClass && tpl == 0)
 						fnPtr |= !sawParen && (at ("*") || at ("&"));	// (*name)(...) declares a pointer
-					if (x == "(" && depth == 0 && eq == null && !sawClass && !fnPtr)
+					if (x == "(" && depth == 0 && eq == null && !sawClass && !fnPtr && tpl == 0)
 						sawParen = true;
 					bool call = prev != null && (prev.role == Role.Func || prev.role == Role.TplClose || prev.role == Role.OpName);
 					lists.Push (x == "[" || !call ? 0 : ctx < BLOCK && depth == 0 && eq == null ? 1 : 2);
@@ -600,7 +612,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (macro && depth == 0 && x == ")" && !at (";"))
 					break;
 			}
-			int kind = macro || other || sawClass && !classBody ? OTHER : classBody ? CLASSDEF : sawParen ? (hasBody ? FUNCDEF : METHOD) : ATTR;
+			int kind = macro || other || sawClass && !classBody && (name == null || name == tag) ? OTHER : classBody ? CLASSDEF : sawParen ? (hasBody ? FUNCDEF : METHOD) : ATTR;
 			if (name != null && name != first && (decl || other)) {
 				if (first.text == "typedef" && !sawParen)
 					name.align = A_TYPEDEF;
@@ -641,6 +653,17 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			return j;
 		}
 
+		// The ')' that closes the '(' at j
+		int closing (int j) {
+			for (int d = 0; j < s.Count - 1; j++) {
+				if (s[j].text == "(")
+					d++;
+				else if (s[j].text == ")" && --d == 0)
+					break;
+			}
+			return j;
+		}
+
 		void paramName (Tok t) {
 			int i = outL.LastIndexOf (t);
 			if (t.type == TokenType.WORD && !keywords.Contains (t.text) && i > 0 && (outL[i - 1].type == TokenType.WORD || outL[i - 1].role == Role.Ptr || outL[i - 1].role == Role.TplClose))
@@ -664,6 +687,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				}
 				if (ok && e < Math.Min (s.Count, limit) && s[e].type == TokenType.CLOSING_BRACE && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
 					cur.blockBrace = true;
+					cur.role = Role.Body;
 					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, L (lvl));
 					for (p++; p <= e; p++)
 						put (cur, -1, 0);
@@ -714,13 +738,19 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				classify (p);
 			foreach (Tok c in t.pre)
 				putTrivia (c, cind >= 0 ? cind : nl >= 0 ? ind : stmtInd + Options.ContinuationIndent);
+			if (nl >= 0 && t.pre.Count > 0 && t.nlBefore == 0 && last.type == TokenType.COMMENT && last.brk >= 0) {
+				nl = -1;	// code after a comment that starts its line stays with it
+				t.keepJoined = true;
+				if (Options.IndentComments != INDENT_COMMENTS.No)
+					last.ind = ind;
+			}
 			place (t, nl, ind);
 		}
 
 		void putTrivia (Tok c, int cind) {
 			if (c.type == TokenType.PREPROCESSOR) {
 				joinNext = false;
-				place (c, 0, Options.IndentCompilerDirectives ? cind : 0);
+				place (c, c.nlBefore == 0 && outL.Count > 0 ? -1 : 0, Options.IndentCompilerDirectives ? cind : 0);	// after a comment that starts its line
 			} else if (c.nlBefore > 0 || outL.Count == 0)
 				place (c, 0, Options.IndentComments == INDENT_COMMENTS.Yes ? cind : Options.IndentComments == INDENT_COMMENTS.No ? c.srcCol : cind + Options.IndentSize);
 			else

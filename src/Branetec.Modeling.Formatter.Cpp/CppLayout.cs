@@ -25,7 +25,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			if (t.type == TokenType.WORD) {
 				if (b.text == "(" && control.Contains (x))
 					t.role = Role.Control;
-				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof"))
+				else if (b.text == "(" && (!keywords.Contains (x) && !typeWords.Contains (x) || x == "operator" || x == "sizeof" || a != null && (a.text == "operator" || a.role == Role.TplOpen)))
 					t.role = Role.Func;
 			} else if (x == ")" && isCast (i))
 				t.role = Role.Cast;
@@ -65,10 +65,10 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		bool isCast (int i) {
 			int k = opening (i);
 			Tok b = s[i + 1];
-			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func
+			if (k < 1 || k == i - 1 || isValue (s[k - 1]) || s[k - 1].role == Role.Control || s[k - 1].role == Role.Func || k > 1 && s[k - 2].text == "operator"
 				|| !(b.isWordish || b.text == "(" || b.text == "&" || b.text == "*" || b.text == "-" || b.text == "!" || b.text == "~"))
 				return false;
-			bool type = s[i - 1].text == "*" || s[i - 1].text == "&";
+			bool type = s[i - 1].text == "*" || s[i - 1].text == "&" || b.isWordish && s[k - 1].text != "new";	// (name) x is a cast too, but new (place) T
 			for (int j = k + 1; j < i; j++) {
 				if (!(s[j].type == TokenType.WORD || s[j].text == "*" || s[j].text == "&" || s[j].text == "::" || s[j].role == Role.TplOpen || s[j].role == Role.TplClose))
 					return false;
@@ -95,7 +95,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				j -= 2;
 			Tok pp = j > 0 ? s[j - 1] : null;
 			return pp == null || pp.text == ";" || pp.text == "{" || pp.text == "}" || pp.role == Role.LabelColon || pp.role == Role.TplOpen || declWords.Contains (pp.text)
-				|| (pp.text == "(" || pp.text == ",") && (!inBody || b.text == ")" && pp.text == "(");
+				|| (pp.text == "(" || pp.text == ",") && (!inBody || b.text == ")" && pp.text == "(")
+				|| pp.text == "(" && j > 1 && control.Contains (s[j - 2].text) && (tok (i + 2).text == "=" || tok (i + 2).text == ":");	// if (T *p = ...), for (T *p : ...)
 		}
 
 		static int ux (USE_SPACE_EX o, bool before, Tok b) {
@@ -137,6 +138,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				case Role.Control: return b.text == "(" ? yes (Options.SpaceAfterControlKeyword) : -1;
 				case Role.Func: return b.text == "(" ? yes (Options.SpaceAfterFunction) : -1;
 				case Role.Cast: return 0;
+				case Role.Body: return b.text == "}" ? 0 : 1;	// int f() { return x; }
 			}
 			switch (a.type) {
 				case TokenType.COMMA: return ux (Options.CommaSpaces, false, b);
@@ -166,9 +168,9 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				case TokenType.SEMICOLON: return ux (Options.SemicolonSpaces, true, b);
 				case TokenType.CLOSING_BRACKET: return a.text == "(" ? 0 : Options.BracketSpaces ? 1 : 0;
 				case TokenType.CLOSING_SQBRACKET: return a.text == "[" ? 0 : Options.SquareBracketSpaces ? 1 : 0;
-				case TokenType.OPENING_SQBRACKET: return isValue (a) ? 0 : -1;
+				case TokenType.OPENING_SQBRACKET: return (isValue (a) || a.text == "delete") && a.text != "auto" ? 0 : -1;
 				case TokenType.OPENING_BRACKET: return a.role == Role.Control || a.role == Role.Func || a.role == Role.TplClose ? -1 : a.text == ")" || a.text == "]" ? 0 : -1;
-				case TokenType.OPENING_BRACE: return a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_BRACE || a.type == TokenType.OPENING_SQBRACKET ? -1 : ux (Options.LeftBraceSpaces, true, b);
+				case TokenType.OPENING_BRACE: return b.role == Role.Init ? 0 : a.type == TokenType.OPENING_BRACKET || a.type == TokenType.OPENING_BRACE || a.type == TokenType.OPENING_SQBRACKET ? -1 : ux (Options.LeftBraceSpaces, true, b);
 				case TokenType.CLOSING_BRACE: return a.text == "{" ? 0 : ux (Options.RightBraceSpaces, true, b);
 				case TokenType.COMMENT: return b.isLineComment ? ux (Options.CommentStartInlineSpaces, true, b) : outer (Options.CppStyleCommentSpaces) ? 1 : 0;
 			}
@@ -403,6 +405,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			StringBuilder sb = new StringBuilder ();
 			for (int i = 0; i < ls.Count; i++) {
 				Line l = ls[i];
+				if (i > 0 && !Options.TrimSource)
+					sb.Append (ls[i - 1].toks[ls[i - 1].toks.Count - 1].trail);
 				if (i > 0)
 					for (int b = 0; b <= l.blank; b++)
 						sb.Append (eol);

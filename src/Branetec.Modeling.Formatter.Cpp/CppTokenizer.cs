@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Branetec.Modeling.Formatter.Cpp {
 	// Roles decide the spaces around a token
-	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast, CondEnd }
+	enum Role { None, Binary, Assign, Prefix, Postfix, Ptr, TplOpen, TplClose, LabelColon, Colon, Ternary, Member, OpName, Control, Func, Cast, CondEnd, Init, Body }
 
 	class Tok {
 		public TokenType type;
@@ -12,6 +12,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int nlBefore;		// source line breaks before the token
 		public int srcBlank;		// source empty lines before the token
 		public bool wsBefore;		// source whitespace before the token
+		public string trail = "";	// source whitespace after it when it ends its line
 		public int srcCol;			// source column
 		public List<Tok> pre = new List<Tok> ();	// comments and directives before a significant token
 		public Role role;
@@ -60,11 +61,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public static List<Tok> tokenize (string s) {
 			List<Tok> r = new List<Tok> ();
 			int i = 0, n = s.Length, lineStart = 0;
+			bool code = false;	// a token other than a comment on the line so far
 			while (true) {
 				int nls = 0, blank = 0, st = i;
 				bool lineEmpty = true;
 				while (i < n && char.IsWhiteSpace (s[i])) {
 					if (s[i] == '\n' || s[i] == '\r' && (i + 1 >= n || s[i + 1] != '\n')) {
+						if (nls == 0 && r.Count > 0)
+							r[r.Count - 1].trail = s.Substring (st, i - st).TrimEnd ('\r');
 						if (nls > 0 && lineEmpty)
 							blank++;
 						nls++;
@@ -73,6 +77,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					}
 					i++;
 				}
+				if (nls > 0)
+					code = false;
 				Tok t;
 				if (i >= n) {
 					t = new Tok (TokenType.EOF, "");
@@ -81,7 +87,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					char c = s[i];
 					char d = i + 1 < n ? s[i + 1] : '\0';
 					TokenType type;
-					if (c == '#' && (nls > 0 || r.Count == 0)) {
+					if (c == '#' && !code) {
 						type = TokenType.PREPROCESSOR;
 						while (i < n && s[i] != '\n' && s[i] != '\r') {
 							if (s[i] == '\\' && i + 1 < n && (s[i + 1] == '\n' || s[i + 1] == '\r')) {
@@ -168,6 +174,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				for (int k = lineStart; k < t.pos && k < n; k++)
 					t.srcCol = s[k] == '\t' ? (t.srcCol / Math.Max (1, Options.TabSize) + 1) * Math.Max (1, Options.TabSize) : t.srcCol + 1;
 				r.Add (t);
+				code |= t.type != TokenType.COMMENT;
 				if (t.type == TokenType.EOF)
 					return r;
 			}

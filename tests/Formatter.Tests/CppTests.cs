@@ -212,6 +212,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("IndentComments=No", "void f(){\n      // c\nx();\n}", "void f() {\n\t  // c\n\tx();\n}\n")]
         [InlineData("AdditionalIndentTemplate=True", "template<class T>\nclass X{T t;};", "template<class T>\n\tclass X {\n\t\tT t;\n\t};\n")]
         [InlineData("", "void f(){\n#ifdef X\nif(a){\n#else\nif(b){\n#endif\nfoo();}}", "void f() {\n#ifdef X\n\tif (a) {\n#else\n\tif (b) {\n#endif\n\t\tfoo();\n\t}\n}\n")]
+        [InlineData("", "inline namespace v{int x;}", "inline namespace v {\n\tint x;\n}\n")]
         public void indentation(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -226,6 +227,9 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("CommentStartInlineSpaces=None;CppStyleCommentSpaces=None", "int a; //  x\nint b=f(a, /* y */ b);", "int a; //x\nint b = f(a, /*y*/b);\n")]
         [InlineData("ResolveSpaceConflictAs=NoSpace", "x=-a;f(a,-b);", "x =-a;\nf(a,-b);\n")]
         [InlineData("ResolveSpaceConflictAs=AsIs;BinaryMathOperatorsSpaces=AsIs", "x= -a;y=-b;z=a +b*c;", "x = -a;\ny =-b;\nz = a +b*c;\n")]
+        [InlineData("", "bool operator<(int v)const;", "bool operator<(int v) const;\n")]
+        [InlineData("", "void f(){for(T *p:v)h(p);}", "void f() {\n\tfor (T *p : v)\n\t\th(p);\n}\n")]
+        [InlineData("", "void f(){auto [a,b]=p;T x{1};F<void(int)> g;delete[] q;x=(uint32_t)v+new (b) T;y=c.operator bool();}", "void f() {\n\tauto [a, b] = p;\n\tT x{1};\n\tF<void(int)> g;\n\tdelete[] q;\n\tx = (uint32_t)v + new (b) T;\n\ty = c.operator bool();\n}\n")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -236,16 +240,19 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("", "void f(){if(a){b();}else if(c){d();}else{e();}try{g();}catch(E e){h();}switch(x){case 1:y();break;}lbl:z();}", "void f() {\n\tif (a) {\n\t\tb();\n\t}\n\telse if (c) {\n\t\td();\n\t}\n\telse {\n\t\te();\n\t}\n\ttry {\n\t\tg();\n\t}\n\tcatch (E e) {\n\t\th();\n\t}\n\tswitch (x) {\n\tcase 1:\n\t\ty();\n\t\tbreak;\n\t}\nlbl:\n\tz();\n}\n")]
         [InlineData("NewLineBeforeOpeningBrace=Yes;NewLineBetweenElseAndIf=Yes;NewLineAfterBraceBeforeElse=No;NewLineAfterBraceBeforeCatch=No;NewLineAfterLabel=No;NewLineAfterLabelInCaseContents=No", "void f(){if(a){b();}else if(c){d();}else{e();}try{g();}catch(E e){h();}switch(x){case 1:y();break;}lbl:z();}", "void f()\n{\n\tif (a)\n\t{\n\t\tb();\n\t} else\n\tif (c)\n\t{\n\t\td();\n\t} else\n\t{\n\t\te();\n\t}\n\ttry\n\t{\n\t\tg();\n\t} catch (E e)\n\t{\n\t\th();\n\t}\n\tswitch (x)\n\t{\n\tcase 1: y();\n\t\tbreak;\n\t}\nlbl: z();\n}\n")]
         [InlineData("NewLineAfterOpeningBrace=No;NewLineBeforeClosingBrace=No;NewLineAfterSemicolon=False", "void f(){a();b();\nc();}", "void f() {a(); b();\n\tc(); }\n")]
+        [InlineData("NewLineAfterSemicolon=False", "void f(){if(x)b();c();switch(x){case 1:a();break;case 2:b();}}class C{int a;public:int b;};", "void f() {\n\tif (x)\n\t\tb();\n\tc(); switch (x) {\n\tcase 1:\n\t\ta(); break;\n\tcase 2:\n\t\tb();\n\t}\n}\n\nclass C {\n\tint a;\n\npublic:\n\tint b;\n};\n")]
         [InlineData("NewLineBeforeOpeningBrace=AsIs;NewLineAfterBraceBeforeElse=AsIs;NewLineBetweenElseAndIf=AsIs;NewLineAfterOpeningBrace=AsIs;NewLineBeforeClosingBrace=AsIs", "void f()\n{if(a){b();} else\nif(c) {c();}}", "void f()\n{if (a) {b(); } else\n\tif (c) {c(); }}\n")]
-        [InlineData("LineBreak=Windows;TrimSource=False", "int a;  \n/* x  \n y */\n\n", "int a;\r\n/* x  \r\n y */\r\n\r\n")]
+        [InlineData("LineBreak=Windows;TrimSource=False", "int a;  \n/* x  \n y */\n\n", "int a;  \r\n/* x  \r\n y */\r\n\r\n")]
         [InlineData("KeepUserLinebreaks=True", "int x = a +\n b;\nvoid f(int a,\nint b);", "int x = a +\n\tb;\nvoid f(int a,\n\tint b);\n")]
         [InlineData("NewLineParamTypesInFunction=Yes;NewLineParamValuesInFunction=Yes", "void f(int a,int b){g(a,b);}", "void f(int a,\n\tint b) {\n\tg(a,\n\t\tb);\n}\n")]
         [InlineData("NewLineInClassInheritances=Yes;NewLineInConstructorInitializers=Yes", "class A:public B,C{A():b(1),c(2){}};", "class A\n\t: public B,\n\tC {\n\tA()\n\t\t: b(1),\n\t\tc(2) {}\n};\n")]
         [InlineData("NewLineInClassInheritances=AsIs;NewLineParamValuesInFunction=AsIs;NewLineParamTypesInFunction=AsIs;NewLineInConstructorInitializers=AsIs", "class A: public B,\nC{A():b(1),\nc(2){}};\nint x=g(a,\nb);int f(int a,\nint b);", "class A : public B,\n\tC {\n\tA() : b(1),\n\t\tc(2) {}\n};\n\nint x = g(a,\n\tb);\nint f(int a,\n\tint b);\n")]
-        [InlineData("NewLinesInShortFunction=OneLine", "int f(){return 1;}\nint g(){\nreturn 2;}", "int f() {return 1; }\n\nint g() {return 2; }\n")]
-        [InlineData("NewLinesInShortFunction=AsIs", "int f(){return 1;}\nint g(){\nreturn 2;}", "int f() {return 1; }\n\nint g() {\n\treturn 2;\n}\n")]
+        [InlineData("NewLinesInShortFunction=OneLine", "int f(){return 1;}\nint g(){\nreturn 2;}", "int f() { return 1; }\n\nint g() { return 2; }\n")]
+        [InlineData("NewLinesInShortFunction=AsIs", "int f(){return 1;}\nint g(){\nreturn 2;}", "int f() { return 1; }\n\nint g() {\n\treturn 2;\n}\n")]
         [InlineData("FormatArrayInitialization=Yes", "int a[]={1,2,{3}};", "int a[] = {\n\t1,\n\t2,\n\t{3}\n};\n")]
         [InlineData("FormatArrayInitialization=AsIs", "int a[]={1,\n2,3};", "int a[] = {1,\n\t2, 3};\n")]
+        [InlineData("", "void f(){\n/* a */ g();}", "void f() {\n\t/* a */ g();\n}\n")]
+        [InlineData("NewLineAfterLabelInCaseContents=No", "void f(){switch(x){case 2:{b();}}}", "void f() {\n\tswitch (x) {\n\tcase 2: {\n\t\tb();\n\t}\n\t}\n}\n")]
         public void lineBreaks(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -257,6 +264,8 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("MaxNumOfEmptyLines=3;NumOfEmptyLinesAsSeparatorInClassDefinition=2;NumOfEmptyLinesBeforeVisibility=0;NumOfEmptyLinesAsSeparatorBetweenDefinitions=0", "class A{int x;void f();class B{};typedef int T;void g(){}void h(){}int y;public:int z;};\n\n\n\nint v;\nvoid k(){}", "class A {\n\tint x;\n\n\n\tvoid f();\n\n\n\tclass B {};\n\n\n\ttypedef int T;\n\n\n\tvoid g() {}\n\tvoid h() {}\n\n\n\tint y;\npublic:\n\tint z;\n};\n\n\n\nint v;\nvoid k() {}\n")]
         [InlineData("SeparateDifMethodAndOther=False;SeparateDifAttributeAndOther=False;SeparateDifInnerClassAndOther=False;SeparatorBeforeVisibility=False", "class A{int x;void f();class B{};typedef int T;void g(){}void h(){}int y;public:int z;};\n\n\n\nint v;\nvoid k(){}", "class A {\n\tint x;\n\tvoid f();\n\tclass B {};\n\ttypedef int T;\n\n\tvoid g() {}\n\tvoid h() {}\n\n\tint y;\npublic:\n\tint z;\n};\n\nint v;\n\nvoid k() {}\n")]
         [InlineData("SeparateDifMethodsAndOther=False", "class A{int x;void f();class B{};typedef int T;void g(){}void h(){}int y;public:int z;};\n\n\n\nint v;\nvoid k(){}", "class A {\n\tint x;\n\n\tvoid f();\n\n\tclass B {};\n\n\ttypedef int T;\n\tvoid g() {}\n\tvoid h() {}\n\tint y;\n\npublic:\n\tint z;\n};\n\nint v;\n\nvoid k() {}\n")]
+        [InlineData("", "struct node{int key;struct node*next;T<f(int)> cb;};", "struct node {\n\tint key;\n\tstruct node*next;\n\tT<f(int)> cb;\n};\n")]
+        [InlineData("", "class C{\n#ifdef F\nint a;\n#endif\nvoid f();};", "class C {\n#ifdef F\n\tint a;\n#endif\n\n\tvoid f();\n};\n")]
         public void emptyLines(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -286,6 +295,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [InlineData("", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("!removeDuplicateVisibilityLabels=False", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("", "class A{DECLARE_DYNAMIC(A)\nint x;BEGIN_INTERFACE\nvirtual void f()=0;\nEND_INTERFACE\n};extern \"C\"{int g();}", "class A {\n\tDECLARE_DYNAMIC(A)\n\n\tint x;\n\n\tBEGIN_INTERFACE\n\t\tvirtual void f() = 0;\n\tEND_INTERFACE\n};\n\nextern \"C\" {\n\tint g();\n}\n")]
+        [InlineData("", "class A{MEMBER(a)\npublic:int c;};", "class A {\n\tMEMBER(a)\n\npublic:\n\tint c;\n};\n")]
         public void wrappingBracesAndLabels(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -294,6 +304,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         // Literals, comments and directives keep their text; every operator stays one token
         [Theory]
         [InlineData("", "char*s=\"a  b\\\"c\",c='\\'',*r=R\"x(a  )\" b)x\";\nlong n=0x1Fu+017+1.5e-3f+.5L+1'000;\n#define M(a) \\\n  (a  +  1)\nx<<=a->*b;y=a<=>b?c:d;f(a...);\n", "char*s = \"a  b\\\"c\", c = '\\'', *r = R\"x(a  )\" b)x\";\nlong n = 0x1Fu + 017 + 1.5e-3f + .5L + 1'000;\n#define M(a) \\\n  (a  +  1)\nx <<= a->*b;\ny = a <=> b ? c : d;\nf(a...);\n")]
+        [InlineData("", "/* c */ #define X 1\nint y;", "/* c */ #define X 1\nint y;\n")]
         public void tokensKeepTheirText(string options, string source, string expected)
         {
             check(options, source, expected);
