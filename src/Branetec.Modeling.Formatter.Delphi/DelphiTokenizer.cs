@@ -48,8 +48,9 @@ namespace Branetec.Modeling.Formatter.Delphi
         // The keyword table: reserved words, directives and the property specifiers of Options.propertyKeywords
         public static readonly Dictionary<string, int> keywords = new Dictionary<string, int>();
         public const int FIRST_DIRECTIVE = 100;
-        private static readonly string[] PAIRS = { ":=", "<=", ">=", "<>", ".." };
-        private static readonly TokenType[] PAIR_TYPES = { TokenType.ASSIGN, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.ELLIPSE };
+        private static readonly string[] PAIRS = { ":=", "<=", ">=", "<>", "..", "(.", ".)" };
+        private static readonly TokenType[] PAIR_TYPES = { TokenType.ASSIGN, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.ELLIPSE,
+            TokenType.OPENING_SQBRACKET, TokenType.CLOSING_SQBRACKET };
         private const string SINGLES = ":=,;.()[]";
         private static readonly TokenType[] SINGLE_TYPES = { TokenType.COLON, TokenType.EQUALS, TokenType.COMMA, TokenType.SEMICOLON, TokenType.DOT,
             TokenType.OPENING_BRACKET, TokenType.CLOSING_BRACKET, TokenType.OPENING_SQBRACKET, TokenType.CLOSING_SQBRACKET };
