@@ -605,6 +605,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
             }
             Tok lastTok = toks[toks.Count - 1];
+            if (source.Substring(lastTok.end).Trim().Length > 0)
+                return sb.Append(source.Substring(lastTok.end)).ToString();
             if (trim)
                 return sb.Append(eol).ToString();
             sb.Append(lastTok.trail);

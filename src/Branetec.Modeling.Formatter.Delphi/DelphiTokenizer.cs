@@ -244,9 +244,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                 list.Add(t);
                 nl = 0;
                 space = false;
+                if (type == TokenType.DOT && list.Count > 1 && list[list.Count - 2].low == "end")
+                    break; // what follows the final 'end.' is not code
             }
             if (list.Count > 0 && nl == 0)
-                list[list.Count - 1].trail = trailOf(s, list[list.Count - 1].end, n);
+                list[list.Count - 1].trail = trailOf(s, list[list.Count - 1].end, i);
             int pd = 0, sd = 0;
             foreach (Tok t in list)
             {
