@@ -492,7 +492,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 if (isw("for"))
                 {
                     kw();
-                    while ((ist(TokenType.WORD) && (!cur.isKw || isw("string"))) || ist(TokenType.DOT))
+                    while ((ist(TokenType.WORD) && ((!cur.isKw && !VISIBILITY.Contains(cur.low)) || isw("string"))) || ist(TokenType.DOT))
                         take();
                 }
             }
