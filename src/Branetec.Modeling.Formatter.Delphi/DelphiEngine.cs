@@ -36,7 +36,7 @@ namespace Branetec.Modeling.Formatter.Delphi
     internal static class DelphiEngine
     {
         private const int N = 0, WN = 1, WY = 2, SN = 3, SY = 4, SRC = 5;
-        private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array".Split(' '));
+        private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array abstract sealed helper".Split(' '));
         private static readonly HashSet<string> HAZARDS = new HashSet<string>(":= <> <= >= .. (* *) // (. .) {".Split(' '));
         private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
         private static readonly HashSet<string> GENERIC_WORDS = new HashSet<string>("string class record constructor array of interface".Split(' '));

@@ -488,7 +488,8 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             while (isw("helper") || isw("abstract") || isw("sealed"))
             {
-                kw();
+                if (kw().low == "helper" && ist(TokenType.OPENING_BRACKET))
+                    balanced();
                 if (isw("for"))
                 {
                     kw();
