@@ -918,8 +918,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 bool joinBegin = afterEnd && Options.RemoveNewLinesInEndElseBegin && isw(next, "begin");
                 bool join = joinBegin || (afterEnd && Options.RemoveNewLinesInEndElseIf && isw(next, "if"));
                 brk(level, join ? 0 : 1);
-                kw();
-                if (isw("if") && !Options.NewLineBetweenElseAndIf)
+                bool commented = all[all.IndexOf(kw()) + 1].isComment && cur.nl > 0;
+                if (isw("if") && !Options.NewLineBetweenElseAndIf && !commented)
                 {
                     brk(level, 0);
                     statement(level);

@@ -192,6 +192,8 @@ end.
         [InlineData("KeepUserLinebreaks=True", "procedure P;begin X:=\n1; Y:=2; end;", "procedure P;|begin|  X :=|    1;|  Y := 2;|end;")]
         [InlineData("", "program X; begin end.\nHistory:\n  v1 - end of file\n", "program X;|begin|end.|History:|  v1 - end of file")]
         [InlineData("", "type TA=class abstract (TObject) end; TD=class helper(TC) for TObject end;", "type|  TA = class abstract(TObject)|  end;|  TD = class helper(TC) for TObject|  end;")]
+        [InlineData("", "procedure P;begin if A then X else // c\nif B then Y else {c}\nif C then Z; end;",
+            "procedure P;|begin|  if A then|    X|  else // c|    if B then|      Y|    else { c }|      if C then|        Z;|end;")]
         [InlineData("TrimSource=False", "procedure P;begin   \nend;   \n\n", "procedure P;|begin   |end;   |")]
         [InlineData("", "type TE=(A,B,\nC); const N:array[0..1] of Byte=(1,2);", "type|  TE = (A, B,|    C);||const|  N: array[0..1] of Byte = (|    1,|    2);")]
         public void lineBreaks(string options, string source, string expected)
