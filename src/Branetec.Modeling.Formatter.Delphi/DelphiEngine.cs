@@ -39,6 +39,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array abstract sealed helper".Split(' '));
         private static readonly HashSet<string> HAZARDS = new HashSet<string>(":= <> <= >= .. (* *) // (. .) {".Split(' '));
         private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
+        private static readonly HashSet<string> CONDITIONS = new HashSet<string>("if ifdef ifndef ifopt".Split(' '));
         private static readonly HashSet<string> GENERIC_WORDS = new HashSet<string>("string class record constructor array of interface".Split(' '));
 
         public static string formatSource(string source, int level)
@@ -361,12 +362,20 @@ namespace Branetec.Modeling.Formatter.Delphi
                         toks[i + 2].blank = Math.Max(toks[i + 2].blank, around);
                 }
                 int j = i;
-                while (t.blank > 0 && j > 0 && toks[j].nl == 1 && toks[j - 1].type == TokenType.COMMENT && toks[j - 1].nl > 0)
-                    j--;
+                while (t.blank > 0 && j > 0 && toks[j].nl == 1)
+                {
+                    if (toks[j - 1].type == TokenType.COMMENT && toks[j - 1].nl > 0)
+                        j--;
+                    else if (j > 1 && toks[j - 1].type == TokenType.DIRECTIVE_FINISH && toks[j - 2].nl > 0
+                        && CONDITIONS.Contains(toks[j - 2].low.TrimStart('{', '(', '*', '$')))
+                        j -= 2;
+                    else
+                        break;
+                }
                 if (j < i)
                 {
                     toks[j].blank = Math.Max(toks[j].blank, t.blank);
-                    t.blank = 0;
+                    t.blank = toks[i - 1].type == TokenType.DIRECTIVE_FINISH ? around : 0;
                 }
             }
             Tok[] next = new Tok[toks.Count];

@@ -215,6 +215,8 @@ end.
         [InlineData("MaxNumOfEmptyLines=2;NumOfEmptyLinesAsSeparatorInInterfaceSection=0;NumOfEmptyLinesAsSeparatorInImplementationSection=2;NumOfEmptyLinesBeforeVisibility=1;NumOfEmptyLinesAroundCompilerDirectives=1",
             "unit U; interface type T=class F:Integer; public G:Integer; end; procedure A; procedure B; implementation\n{$R *.res}\nprocedure A;begin end; procedure B;begin end; end.",
             "unit U;||interface||type|  T = class|    F: Integer;||  public|    G: Integer;|  end;|procedure A;|procedure B;||implementation||{$R *.res}|||procedure A;|begin|end;|||procedure B;|begin|end;|end.")]
+        [InlineData("", "unit U; interface implementation\n{$IFDEF D}\nprocedure A;begin end;\n{$IFDEF X}\nprocedure B;begin end;\n{$ENDIF}\n{$ENDIF}\nend.",
+            "unit U;||interface||implementation||{$IFDEF D}|procedure A;|begin|end;||{$IFDEF X}|procedure B;|begin|end;|{$ENDIF}|{$ENDIF}|end.")]
         public void emptyLines(string options, string source, string expected)
         {
             check(options, source, expected);
