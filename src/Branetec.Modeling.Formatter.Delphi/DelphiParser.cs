@@ -402,7 +402,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && !ist(TokenType.COLON) && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
                 take();
             Tok colon = ist(TokenType.COLON) ? cur : null;
-            bool typed = colon != null;
+            bool typed = colon != null, array = typed && isw(peek(1), "array");
             if (typed)
             {
                 typeName(cur);
@@ -416,12 +416,27 @@ namespace Branetec.Modeling.Formatter.Delphi
                 cur.role = Role.DeclEq;
                 cur.align = isConst ? (Options.AlignConst ? AL_CONST : 0) : (Options.AlignInitializations ? AL_INIT : 0);
                 take();
-                if (typed && ist(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No)
+                if (typed && ist(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No && (array || aggregate()))
                     arrayInit(d);
                 else
                     expr(false);
             }
             hints(d);
+        }
+
+        // '(' opens an array or record constant, not a bracketed expression, when it holds ',', ';' or ':'
+        private bool aggregate()
+        {
+            int depth = 0;
+            for (int k = p; k < code.Count; k++)
+            {
+                depth += nest(code[k]);
+                if (depth == 0)
+                    return false;
+                if (depth == 1 && (code[k].type == TokenType.COMMA || code[k].type == TokenType.SEMICOLON || code[k].type == TokenType.COLON))
+                    return true;
+            }
+            return false;
         }
 
         // Array and record constants: one element a line
