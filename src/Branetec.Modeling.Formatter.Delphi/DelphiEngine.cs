@@ -481,8 +481,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                     run = l;
                 else if (l.cont)
                     l.indent = contCol(run.baseCol, run.basePd, run.baseSd, l.toks[0]);
-                int width = l.width();
-                if (width <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
+                int width = l.width(), last = l.toks.Count - 1;
+                int codeWidth = last > 0 && l.toks[last].type == TokenType.COMMENT ? l.colOf(last) - l.gaps[last].Length : width;
+                if (codeWidth <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
                     continue;
                 int best = -1, bestPri = 0;
                 int col = l.indent + l.toks[0].text.Length;
@@ -490,7 +491,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
-                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm ? 0 : Math.Max(priority(a, false), priority(b, true));
+                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.noWrap ? 0 : Math.Max(priority(a, false), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {
                         if (col <= Options.RightMargin)

@@ -262,6 +262,8 @@ end.
             "procedure P;|begin|  Result := FirstFunction(ArgumentOne,|          SecondFunction(ArgumentThree,|            ArgumentFour));|end;")]
         [InlineData("RightMargin=30;DoNotIndentAfterPos=4", "procedure P;begin if A then if B then if C then Result:=FirstFunction(ArgumentOne,ArgumentTwo); end;",
             "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction|    (ArgumentOne,|    ArgumentTwo);|end;")]
+        [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongMethodName(Alpha, Beta: Integer); implementation procedure P;begin Result:=Settings.Current.Value; end; end.",
+            "unit Company.Product.Module; // comment||interface||procedure TFoo.LongMethodName(|  Alpha, Beta: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|end;|end.")]
         public void wrap(string options, string source, string expected)
         {
             check(options, source, expected);
