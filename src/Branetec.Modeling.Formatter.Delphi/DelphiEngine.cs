@@ -491,7 +491,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
-                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.noWrap ? 0 : Math.Max(priority(a, false), priority(b, true));
+                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.noWrap
+                        || b.type == TokenType.DIRECTIVE_START ? 0 : Math.Max(priority(a, false), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {
                         if (col <= Options.RightMargin)
