@@ -116,7 +116,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         t.role = Role.CallParen;
                     else if (q != null && q.isKw && GLUE.Contains(q.low))
                         t.role = Role.GlueParen;
-                    opens.Add(q);
+                    opens.Add(t.paramList ? null : q);
                 }
                 else if (t.type == TokenType.CLOSING_BRACKET && opens.Count > 0)
                     opens.RemoveAt(opens.Count - 1);
@@ -491,7 +491,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
-                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.noWrap
+                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList
                         || b.type == TokenType.DIRECTIVE_START ? 0 : Math.Max(priority(a, false), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {

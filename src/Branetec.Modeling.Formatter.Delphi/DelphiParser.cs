@@ -707,7 +707,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void parameters(int level)
         {
-            cur.noWrap = true;
+            cur.paramList = true;
             take();
             int b = lf(Options.NewLineParamTypesInFunction);
             while (more && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))

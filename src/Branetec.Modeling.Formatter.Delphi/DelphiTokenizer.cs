@@ -31,7 +31,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         public Role role;
         public int align;
         public int home;
-        public bool noWrap;
+        public bool paramList;
 
         public bool isComment
         {

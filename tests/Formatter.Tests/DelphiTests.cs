@@ -162,7 +162,8 @@ end.
             "procedure P;|begin|  X := 1;{c}//x|end;")]
         [InlineData("CommentStartInlineSpaces=AsIs;CommentBracesSpaces=Inner;AssignSpaces=AsIs;ResolveSpaceConflictAs=AsIs",
             "procedure P;begin X:= -1;{c}//x\nend;", "procedure P;|begin|  X:= -1;{ c }//x|end;")]
-        [InlineData("", "procedure P;begin S:=(.X,Y.); if C in (.1..5.) then end;", "procedure P;|begin|  S := (.X, Y.);|  if C in (.1..5.) then|end;")]
+        [InlineData("", "procedure WriteLn(M:string);begin S:=(.X,Y.); if C in (.1..5.) then end;",
+            "procedure WriteLn(M: string);|begin|  S := (.X, Y.);|  if C in (.1..5.) then|end;")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
