@@ -691,7 +691,8 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
                 take();
             semicolon(level);
-            while (cur.type == TokenType.WORD && DIRECTIVES.Contains(cur.low) && peek(1).type != TokenType.COLON)
+            while (cur.type == TokenType.WORD && peek(1).type != TokenType.COLON
+                && (DIRECTIVES.Contains(cur.low) || (!cur.isKw && peek(1).type == TokenType.SEMICOLON)))
             {
                 body &= !isw("forward") && !isw("external");
                 while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))

@@ -196,6 +196,8 @@ end.
         [InlineData("", "procedure P;begin if A then X else // c\nif B then Y else {c}\nif C then Z; end;",
             "procedure P;|begin|  if A then|    X|  else // c|    if B then|      Y|    else { c }|      if C then|        Z;|end;")]
         [InlineData("", "const K:Integer=(1+2)*3; G:Integer=(1 shl 4);", "const|  K: Integer = (1 + 2) * 3;|  G: Integer = (1 shl 4);")]
+        [InlineData("", "type TA=class procedure F; noreturn; end; procedure F(const M:string); noreturn; var X:Integer; begin end;",
+            "type|  TA = class|    procedure F; noreturn;|  end;||procedure F(const M: string); noreturn;|var|  X: Integer;|begin|end;")]
         [InlineData("TrimSource=False", "procedure P;begin   \nend;   \n\n", "procedure P;|begin   |end;   |")]
         [InlineData("", "type TE=(A,B,\nC); const N:array[0..1] of Byte=(1,2);", "type|  TE = (A, B,|    C);||const|  N: array[0..1] of Byte = (|    1,|    2);")]
         public void lineBreaks(string options, string source, string expected)
