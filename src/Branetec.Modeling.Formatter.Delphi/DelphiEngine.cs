@@ -219,12 +219,17 @@ namespace Branetec.Modeling.Formatter.Delphi
             int open = s[0] == '{' ? 1 : 2, close = open;
             if (s.Length < open + close || s.IndexOf('\n') >= 0 || s.IndexOf('\r') >= 0 || !s.EndsWith(open == 1 ? "}" : "*)"))
                 return s;
-            string inner = s.Substring(open, s.Length - open - close).Trim();
-            if (inner.Length == 0 || inner[0] == '$' || inner[0] == ')' || inner[inner.Length - 1] == '(')
+            string padded = s.Substring(open, s.Length - open - close), inner = padded.Trim();
+            if (inner.Length == 0 || inner[0] == '$' || inner[0] == ')' || inner[inner.Length - 1] == '('
+                || (inner.Length > 1 && inner.Trim(inner[0]).Length == 0))
                 return s;
             INNER_OUTER_SPACE c = Options.CommentBracesSpaces;
             string sp = c == INNER_OUTER_SPACE.Inner || c == INNER_OUTER_SPACE.InnerAndOuter ? " " : "";
-            return s.Substring(0, open) + sp + inner + sp + s.Substring(s.Length - close);
+            // a run of spaces (a boxed header) is the author's layout
+            int lead = padded.Length - padded.TrimStart().Length, trail = padded.Length - padded.TrimEnd().Length;
+            string before = sp.Length > 0 && lead > 1 ? padded.Substring(0, lead) : sp;
+            string after = sp.Length > 0 && trail > 1 ? padded.Substring(padded.Length - trail) : sp;
+            return s.Substring(0, open) + before + inner + after + s.Substring(s.Length - close);
         }
 
         #endregion

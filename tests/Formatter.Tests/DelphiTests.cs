@@ -164,6 +164,7 @@ end.
             "procedure P;begin X:= -1;{c}//x\nend;", "procedure P;|begin|  X:= -1;{ c }//x|end;")]
         [InlineData("", "procedure WriteLn(M:string);begin S:=(.X,Y.); if C in (.1..5.) then end;",
             "procedure WriteLn(M: string);|begin|  S := (.X, Y.);|  if C in (.1..5.) then|end;")]
+        [InlineData("", "procedure P;begin\n{*****}\n{  Box  }\n{TFoo}\nend;", "procedure P;|begin|  {*****}|  {  Box  }|  { TFoo }|end;")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
