@@ -1080,7 +1080,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     depth--;
                     calls.RemoveAt(calls.Count - 1);
                 }
-                else if (t.type == TokenType.COMMA && statement && depth > 0 && calls[depth - 1] && pb != 0)
+                else if (t.type == TokenType.COMMA && (statement || stop != null) && depth > 0 && calls[depth - 1] && pb != 0)
                 {
                     brk(level, pb);
                     cur.ci = true;

@@ -189,6 +189,7 @@ end.
             "type|  TA = class(|    TB,|    IC)|    function F(A: Integer;|      B: Byte)|      : Integer;|    property X: Integer|      read FX|      write FX;|  end;")]
         [InlineData("NewLineParamValuesInFunction=Yes;FormatArrayInitialization=No", "const A:array[0..1] of Integer=(1,2); procedure P;begin Foo(1,2); end;",
             "const|  A: array[0..1] of Integer = (1, 2);||procedure P;|begin|  Foo(1,|    2);|end;")]
+        [InlineData("NewLineParamValuesInFunction=Yes", "procedure P;begin if F(A,B) then end;", "procedure P;|begin|  if F(A,|    B) then|end;")]
         [InlineData("FormatArrayInitialization=AsIs;NewLineFunctionAnonym1=True;NewLineFunctionAnonym2=True", "const A:array[0..1] of Integer=(1,\n2); procedure P;begin F:=procedure begin X end; end;",
             "const|  A: array[0..1] of Integer = (1,|    2);||procedure P;|begin|  F :=|    procedure|    begin|      X|    end;|end;")]
         [InlineData("KeepUserLinebreaks=True", "procedure P;begin X:=\n1; Y:=2; end;", "procedure P;|begin|  X :=|    1;|  Y := 2;|end;")]
