@@ -486,7 +486,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         classBody(d, true);
                         continue;
                     }
-                    if (isw("reference") || isw("to") || isw("object"))
+                    if (isw("reference") || isw("to") || isw("object") || isw("absolute"))
                         cur.isKw = true;
                     if (cur.text == ">=")
                     {

@@ -236,8 +236,8 @@ end.
         [InlineData("KeywordsCapitalization=AsFirstOccurence;OtherWordsCapitalization=AsIs;NumbersCapitalization=AsIs;CompilerDirectivesCapitalization=FirstUpperCase",
             "procedure P;BEGIN\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|BEGIN|{$Ifdef D}|  MyVar := myVAR + $ff;|End;")]
         [InlineData("", "procedure P;begin\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|begin|{$IFDEF D}|  MyVar := MyVar + $FF;|End;")]
-        [InlineData("KeywordsCapitalization=UPPERCASE", "type TH=class helper for TObject public end; TS=record helper for string private end;",
-            "TYPE|  TH = CLASS HELPER FOR TObject|  PUBLIC|  END;|  TS = RECORD HELPER FOR STRING|  PRIVATE|  END;")]
+        [InlineData("KeywordsCapitalization=UPPERCASE", "type TH=class helper for TObject public end; TS=record helper for string private end; var X:Integer absolute Y;",
+            "TYPE|  TH = CLASS HELPER FOR TObject|  PUBLIC|  END;|  TS = RECORD HELPER FOR STRING|  PRIVATE|  END;||VAR|  X: Integer ABSOLUTE Y;")]
         public void capitalization(string options, string source, string expected)
         {
             check(options, source, expected);
