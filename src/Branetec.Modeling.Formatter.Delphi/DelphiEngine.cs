@@ -487,7 +487,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 else if (l.cont)
                     l.indent = contCol(run.baseCol, run.basePd, run.baseSd, l.toks[0]);
                 int width = l.width(), last = l.toks.Count - 1;
-                int codeWidth = last > 0 && l.toks[last].type == TokenType.COMMENT ? l.colOf(last) - l.gaps[last].Length : width;
+                int codeWidth = last > 0 && l.toks[last].text.StartsWith("//") ? l.colOf(last) - l.gaps[last].Length : width;
                 if (codeWidth <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
                     continue;
                 int best = -1, bestPri = 0;

@@ -271,6 +271,8 @@ end.
             "unit Company.Product.Module; // comment||interface||procedure TFoo.LongMethodName(|  Alpha, Beta: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
         [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); end;",
             "procedure P;|begin|  X := Foo(A, B,|    LongConstantName{$IFDEF LONG_DEFINE_NAME}|    or Other{$ENDIF}, C);|end;")]
+        [InlineData("", "procedure P(A: TA; B: TB; inNumTypes: ItemCount; {const} inList: {variable-size-array} EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);",
+            "procedure P(A: TA; B: TB;|  inNumTypes: ItemCount; { const } inList: { variable-size-array }|  EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);")]
         public void wrap(string options, string source, string expected)
         {
             check(options, source, expected);
