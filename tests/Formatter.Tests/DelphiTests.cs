@@ -267,8 +267,8 @@ end.
             "procedure P;|begin|  Result := FirstFunction(ArgumentOne,|          SecondFunction(ArgumentThree,|            ArgumentFour));|end;")]
         [InlineData("RightMargin=30;DoNotIndentAfterPos=4", "procedure P;begin if A then if B then if C then Result:=FirstFunction(ArgumentOne,ArgumentTwo); end;",
             "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction|    (ArgumentOne,|    ArgumentTwo);|end;")]
-        [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongMethodName(Alpha, Beta: Integer); implementation procedure P;begin Result:=Settings.Current.Value; X:=F(Alpha,Beta); // comment\nend; end.",
-            "unit Company.Product.Module; // comment||interface||procedure TFoo.LongMethodName(|  Alpha, Beta: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
+        [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongName(const Alpha: Integer); implementation procedure P;begin Result:=Settings.Current.Value; X:=F(Alpha,Beta); // comment\nend; end.",
+            "unit Company.Product.Module; // comment||interface||procedure TFoo.LongName(|  const Alpha: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
         [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); end;",
             "procedure P;|begin|  X := Foo(A, B,|    LongConstantName{$IFDEF LONG_DEFINE_NAME}|    or Other{$ENDIF}, C);|end;")]
         [InlineData("", "procedure P(A: TA; B: TB; inNumTypes: ItemCount; {const} inList: {variable-size-array} EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);",
