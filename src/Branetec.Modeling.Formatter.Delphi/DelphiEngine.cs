@@ -497,9 +497,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
                     // a heading's '(' stays against the routine's name: the break allowed before it is taken after it
-                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList
-                        || b.type == TokenType.DIRECTIVE_START ? 0
-                        : Math.Max(priority(a, a.paramList), priority(b, true));
+                    int pri = b.isComment || a.type == TokenType.DIRECTIVE_FINISH || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList
+                        ? 0 : Math.Max(priority(a, a.paramList), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {
                         if (col <= Options.RightMargin)

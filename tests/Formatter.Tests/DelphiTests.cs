@@ -269,8 +269,8 @@ end.
             "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction|    (ArgumentOne,|    ArgumentTwo);|end;")]
         [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongName(const Alpha: Integer); implementation procedure P;begin Result:=Settings.Current.Value; X:=F(Alpha,Beta); // comment\nend; end.",
             "unit Company.Product.Module; // comment||interface||procedure TFoo.LongName(|  const Alpha: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
-        [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); end;",
-            "procedure P;|begin|  X := Foo(A, B,|    LongConstantName{$IFDEF LONG_DEFINE_NAME}|    or Other{$ENDIF}, C);|end;")]
+        [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); ConvertWrite(Value,AttrChars,{$IFDEF FPC}@{$ENDIF}Callback); end;",
+            "procedure P;|begin|  X := Foo(A, B,|    LongConstantName{$IFDEF LONG_DEFINE_NAME} or|    Other{$ENDIF}, C);|  ConvertWrite(Value,|    AttrChars,{$IFDEF FPC}@{$ENDIF}Callback);|end;")]
         [InlineData("", "procedure P(A: TA; B: TB; inNumTypes: ItemCount; {const} inList: {variable-size-array} EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);",
             "procedure P(A: TA; B: TB;|  inNumTypes: ItemCount; { const } inList: { variable-size-array }|  EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);")]
         public void wrap(string options, string source, string expected)
