@@ -36,9 +36,10 @@ namespace Branetec.Modeling.Formatter.Delphi
     internal static class DelphiEngine
     {
         private const int N = 0, WN = 1, WY = 2, SN = 3, SY = 4, SRC = 5;
-        private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array".Split(' '));
+        private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array abstract sealed helper".Split(' '));
         private static readonly HashSet<string> HAZARDS = new HashSet<string>(":= <> <= >= .. (* *) // (. .) {".Split(' '));
         private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
+        private static readonly HashSet<string> CONDITIONS = new HashSet<string>("if ifdef ifndef ifopt".Split(' '));
         private static readonly HashSet<string> GENERIC_WORDS = new HashSet<string>("string class record constructor array of interface".Split(' '));
 
         public static string formatSource(string source, int level, List<int[]> marks)
@@ -115,7 +116,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         t.role = Role.CallParen;
                     else if (q != null && q.isKw && GLUE.Contains(q.low))
                         t.role = Role.GlueParen;
-                    opens.Add(q);
+                    opens.Add(t.paramList ? null : q);
                 }
                 else if (t.type == TokenType.CLOSING_BRACKET && opens.Count > 0)
                     opens.RemoveAt(opens.Count - 1);
@@ -218,12 +219,17 @@ namespace Branetec.Modeling.Formatter.Delphi
             int open = s[0] == '{' ? 1 : 2, close = open;
             if (s.Length < open + close || s.IndexOf('\n') >= 0 || s.IndexOf('\r') >= 0 || !s.EndsWith(open == 1 ? "}" : "*)"))
                 return s;
-            string inner = s.Substring(open, s.Length - open - close).Trim();
-            if (inner.Length == 0 || inner[0] == '$' || inner[0] == ')' || inner[inner.Length - 1] == '(')
+            string padded = s.Substring(open, s.Length - open - close), inner = padded.Trim();
+            if (inner.Length == 0 || inner[0] == '$' || inner[0] == ')' || inner[inner.Length - 1] == '('
+                || (inner.Length > 1 && inner.Trim(inner[0]).Length == 0))
                 return s;
             INNER_OUTER_SPACE c = Options.CommentBracesSpaces;
             string sp = c == INNER_OUTER_SPACE.Inner || c == INNER_OUTER_SPACE.InnerAndOuter ? " " : "";
-            return s.Substring(0, open) + sp + inner + sp + s.Substring(s.Length - close);
+            // a run of spaces (a boxed header) is the author's layout
+            int lead = padded.Length - padded.TrimStart().Length, trail = padded.Length - padded.TrimEnd().Length;
+            string before = sp.Length > 0 && lead > 1 ? padded.Substring(0, lead) : sp;
+            string after = sp.Length > 0 && trail > 1 ? padded.Substring(padded.Length - trail) : sp;
+            return s.Substring(0, open) + before + inner + after + s.Substring(s.Length - close);
         }
 
         #endregion
@@ -361,12 +367,20 @@ namespace Branetec.Modeling.Formatter.Delphi
                         toks[i + 2].blank = Math.Max(toks[i + 2].blank, around);
                 }
                 int j = i;
-                while (t.blank > 0 && j > 0 && toks[j].nl == 1 && toks[j - 1].type == TokenType.COMMENT && toks[j - 1].nl > 0)
-                    j--;
+                while (t.blank > 0 && j > 0 && toks[j].nl == 1)
+                {
+                    if (toks[j - 1].type == TokenType.COMMENT && toks[j - 1].nl > 0)
+                        j--;
+                    else if (j > 1 && toks[j - 1].type == TokenType.DIRECTIVE_FINISH && toks[j - 2].nl > 0
+                        && CONDITIONS.Contains(toks[j - 2].low.TrimStart('{', '(', '*', '$')))
+                        j -= 2;
+                    else
+                        break;
+                }
                 if (j < i)
                 {
                     toks[j].blank = Math.Max(toks[j].blank, t.blank);
-                    t.blank = 0;
+                    t.blank = toks[i - 1].type == TokenType.DIRECTIVE_FINISH ? around : 0;
                 }
             }
             Tok[] next = new Tok[toks.Count];
@@ -472,8 +486,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                     run = l;
                 else if (l.cont)
                     l.indent = contCol(run.baseCol, run.basePd, run.baseSd, l.toks[0]);
-                int width = l.width();
-                if (width <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
+                int width = l.width(), last = l.toks.Count - 1;
+                int codeWidth = last > 0 && l.toks[last].text.StartsWith("//") ? l.colOf(last) - l.gaps[last].Length : width;
+                if (codeWidth <= Options.RightMargin || l.toks.Exists(t => t.text.IndexOf('\n') >= 0 || t.text.IndexOf('\r') >= 0))
                     continue;
                 int best = -1, bestPri = 0;
                 int col = l.indent + l.toks[0].text.Length;
@@ -481,7 +496,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
-                    int pri = b.type == TokenType.COMMENT || a.role == Role.Asm ? 0 : Math.Max(priority(a, false), priority(b, true));
+                    // a heading's '(' stays against the routine's name: the break allowed before it is taken after it
+                    int pri = b.isComment || a.type == TokenType.DIRECTIVE_FINISH || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList
+                        ? 0 : Math.Max(priority(a, a.paramList), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {
                         if (col <= Options.RightMargin)
@@ -607,6 +624,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
             }
             Tok lastTok = toks[toks.Count - 1];
+            if (source.Substring(lastTok.end).Trim().Length > 0)
+                return sb.Append(source.Substring(lastTok.end)).ToString();
             if (trim)
                 return sb.Append(eol).ToString();
             sb.Append(lastTok.trail);

@@ -402,7 +402,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && !ist(TokenType.COLON) && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
                 take();
             Tok colon = ist(TokenType.COLON) ? cur : null;
-            bool typed = colon != null;
+            bool typed = colon != null, array = typed && isw(peek(1), "array");
             if (typed)
             {
                 typeName(cur);
@@ -416,12 +416,27 @@ namespace Branetec.Modeling.Formatter.Delphi
                 cur.role = Role.DeclEq;
                 cur.align = isConst ? (Options.AlignConst ? AL_CONST : 0) : (Options.AlignInitializations ? AL_INIT : 0);
                 take();
-                if (typed && ist(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No)
+                if (typed && ist(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No && (array || aggregate()))
                     arrayInit(d);
                 else
                     expr(false);
             }
             hints(d);
+        }
+
+        // '(' opens an array or record constant, not a bracketed expression, when it holds ',', ';' or ':'
+        private bool aggregate()
+        {
+            int depth = 0;
+            for (int k = p; k < code.Count; k++)
+            {
+                depth += nest(code[k]);
+                if (depth == 0)
+                    return false;
+                if (depth == 1 && (code[k].type == TokenType.COMMA || code[k].type == TokenType.SEMICOLON || code[k].type == TokenType.COLON))
+                    return true;
+            }
+            return false;
         }
 
         // Array and record constants: one element a line
@@ -471,7 +486,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         classBody(d, true);
                         continue;
                     }
-                    if (isw("reference") || isw("to") || isw("object"))
+                    if (isw("reference") || isw("to") || isw("object") || isw("absolute"))
                         cur.isKw = true;
                     if (cur.text == ">=")
                     {
@@ -488,11 +503,12 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             while (isw("helper") || isw("abstract") || isw("sealed"))
             {
-                kw();
+                if (kw().low == "helper" && ist(TokenType.OPENING_BRACKET))
+                    balanced();
                 if (isw("for"))
                 {
                     kw();
-                    while ((ist(TokenType.WORD) && (!cur.isKw || isw("string"))) || ist(TokenType.DOT))
+                    while ((ist(TokenType.WORD) && ((!cur.isKw && !VISIBILITY.Contains(cur.low)) || isw("string"))) || ist(TokenType.DOT))
                         take();
                 }
             }
@@ -675,7 +691,8 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
                 take();
             semicolon(level);
-            while (cur.type == TokenType.WORD && DIRECTIVES.Contains(cur.low) && peek(1).type != TokenType.COLON)
+            while (cur.type == TokenType.WORD && peek(1).type != TokenType.COLON
+                && (DIRECTIVES.Contains(cur.low) || (!cur.isKw && peek(1).type == TokenType.SEMICOLON)))
             {
                 body &= !isw("forward") && !isw("external");
                 while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
@@ -691,6 +708,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void parameters(int level)
         {
+            cur.paramList = true;
             take();
             int b = lf(Options.NewLineParamTypesInFunction);
             while (more && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
@@ -917,8 +935,8 @@ namespace Branetec.Modeling.Formatter.Delphi
                 bool joinBegin = afterEnd && Options.RemoveNewLinesInEndElseBegin && isw(next, "begin");
                 bool join = joinBegin || (afterEnd && Options.RemoveNewLinesInEndElseIf && isw(next, "if"));
                 brk(level, join ? 0 : 1);
-                kw();
-                if (isw("if") && !Options.NewLineBetweenElseAndIf)
+                bool commented = all[all.IndexOf(kw()) + 1].isComment && cur.nl > 0;
+                if (isw("if") && !Options.NewLineBetweenElseAndIf && !commented)
                 {
                     brk(level, 0);
                     statement(level);
@@ -1062,7 +1080,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     depth--;
                     calls.RemoveAt(calls.Count - 1);
                 }
-                else if (t.type == TokenType.COMMA && statement && depth > 0 && calls[depth - 1] && pb != 0)
+                else if (t.type == TokenType.COMMA && (statement || stop != null) && depth > 0 && calls[depth - 1] && pb != 0)
                 {
                     brk(level, pb);
                     cur.ci = true;

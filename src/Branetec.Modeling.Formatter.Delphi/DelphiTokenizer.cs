@@ -31,6 +31,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         public Role role;
         public int align;
         public int home;
+        public bool paramList;
 
         public bool isComment
         {
@@ -48,8 +49,9 @@ namespace Branetec.Modeling.Formatter.Delphi
         // The keyword table: reserved words, directives and the property specifiers of Options.propertyKeywords
         public static readonly Dictionary<string, int> keywords = new Dictionary<string, int>();
         public const int FIRST_DIRECTIVE = 100;
-        private static readonly string[] PAIRS = { ":=", "<=", ">=", "<>", ".." };
-        private static readonly TokenType[] PAIR_TYPES = { TokenType.ASSIGN, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.ELLIPSE };
+        private static readonly string[] PAIRS = { ":=", "<=", ">=", "<>", "..", "(.", ".)" };
+        private static readonly TokenType[] PAIR_TYPES = { TokenType.ASSIGN, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.OPERATOR, TokenType.ELLIPSE,
+            TokenType.OPENING_SQBRACKET, TokenType.CLOSING_SQBRACKET };
         private const string SINGLES = ":=,;.()[]";
         private static readonly TokenType[] SINGLE_TYPES = { TokenType.COLON, TokenType.EQUALS, TokenType.COMMA, TokenType.SEMICOLON, TokenType.DOT,
             TokenType.OPENING_BRACKET, TokenType.CLOSING_BRACKET, TokenType.OPENING_SQBRACKET, TokenType.CLOSING_SQBRACKET };
@@ -243,9 +245,11 @@ namespace Branetec.Modeling.Formatter.Delphi
                 list.Add(t);
                 nl = 0;
                 space = false;
+                if (type == TokenType.DOT && list.Count > 1 && list[list.Count - 2].low == "end")
+                    break; // what follows the final 'end.' is not code
             }
             if (list.Count > 0 && nl == 0)
-                list[list.Count - 1].trail = trailOf(s, list[list.Count - 1].end, n);
+                list[list.Count - 1].trail = trailOf(s, list[list.Count - 1].end, i);
             int pd = 0, sd = 0;
             foreach (Tok t in list)
             {

@@ -162,6 +162,9 @@ end.
             "procedure P;|begin|  X := 1;{c}//x|end;")]
         [InlineData("CommentStartInlineSpaces=AsIs;CommentBracesSpaces=Inner;AssignSpaces=AsIs;ResolveSpaceConflictAs=AsIs",
             "procedure P;begin X:= -1;{c}//x\nend;", "procedure P;|begin|  X:= -1;{ c }//x|end;")]
+        [InlineData("", "procedure WriteLn(M:string);begin S:=(.X,Y.); if C in (.1..5.) then end;",
+            "procedure WriteLn(M: string);|begin|  S := (.X, Y.);|  if C in (.1..5.) then|end;")]
+        [InlineData("", "procedure P;begin\n{*****}\n{  Box  }\n{TFoo}\nend;", "procedure P;|begin|  {*****}|  {  Box  }|  { TFoo }|end;")]
         public void spaces(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -186,9 +189,17 @@ end.
             "type|  TA = class(|    TB,|    IC)|    function F(A: Integer;|      B: Byte)|      : Integer;|    property X: Integer|      read FX|      write FX;|  end;")]
         [InlineData("NewLineParamValuesInFunction=Yes;FormatArrayInitialization=No", "const A:array[0..1] of Integer=(1,2); procedure P;begin Foo(1,2); end;",
             "const|  A: array[0..1] of Integer = (1, 2);||procedure P;|begin|  Foo(1,|    2);|end;")]
+        [InlineData("NewLineParamValuesInFunction=Yes", "procedure P;begin if F(A,B) then end;", "procedure P;|begin|  if F(A,|    B) then|end;")]
         [InlineData("FormatArrayInitialization=AsIs;NewLineFunctionAnonym1=True;NewLineFunctionAnonym2=True", "const A:array[0..1] of Integer=(1,\n2); procedure P;begin F:=procedure begin X end; end;",
             "const|  A: array[0..1] of Integer = (1,|    2);||procedure P;|begin|  F :=|    procedure|    begin|      X|    end;|end;")]
         [InlineData("KeepUserLinebreaks=True", "procedure P;begin X:=\n1; Y:=2; end;", "procedure P;|begin|  X :=|    1;|  Y := 2;|end;")]
+        [InlineData("", "program X; begin end.\nHistory:\n  v1 - end of file\n", "program X;|begin|end.|History:|  v1 - end of file")]
+        [InlineData("", "type TA=class abstract (TObject) end; TD=class helper(TC) for TObject end;", "type|  TA = class abstract(TObject)|  end;|  TD = class helper(TC) for TObject|  end;")]
+        [InlineData("", "procedure P;begin if A then X else // c\nif B then Y else {c}\nif C then Z; end;",
+            "procedure P;|begin|  if A then|    X|  else // c|    if B then|      Y|    else { c }|      if C then|        Z;|end;")]
+        [InlineData("", "const K:Integer=(1+2)*3; G:Integer=(1 shl 4);", "const|  K: Integer = (1 + 2) * 3;|  G: Integer = (1 shl 4);")]
+        [InlineData("", "type TA=class procedure F; noreturn; end; procedure F(const M:string); noreturn; var X:Integer; begin end;",
+            "type|  TA = class|    procedure F; noreturn;|  end;||procedure F(const M: string); noreturn;|var|  X: Integer;|begin|end;")]
         [InlineData("TrimSource=False", "procedure P;begin   \nend;   \n\n", "procedure P;|begin   |end;   |")]
         [InlineData("", "type TE=(A,B,\nC); const N:array[0..1] of Byte=(1,2);", "type|  TE = (A, B,|    C);||const|  N: array[0..1] of Byte = (|    1,|    2);")]
         public void lineBreaks(string options, string source, string expected)
@@ -210,6 +221,8 @@ end.
         [InlineData("MaxNumOfEmptyLines=2;NumOfEmptyLinesAsSeparatorInInterfaceSection=0;NumOfEmptyLinesAsSeparatorInImplementationSection=2;NumOfEmptyLinesBeforeVisibility=1;NumOfEmptyLinesAroundCompilerDirectives=1",
             "unit U; interface type T=class F:Integer; public G:Integer; end; procedure A; procedure B; implementation\n{$R *.res}\nprocedure A;begin end; procedure B;begin end; end.",
             "unit U;||interface||type|  T = class|    F: Integer;||  public|    G: Integer;|  end;|procedure A;|procedure B;||implementation||{$R *.res}|||procedure A;|begin|end;|||procedure B;|begin|end;|end.")]
+        [InlineData("", "unit U; interface implementation\n{$IFDEF D}\nprocedure A;begin end;\n{$IFDEF X}\nprocedure B;begin end;\n{$ENDIF}\n{$ENDIF}\nend.",
+            "unit U;||interface||implementation||{$IFDEF D}|procedure A;|begin|end;||{$IFDEF X}|procedure B;|begin|end;|{$ENDIF}|{$ENDIF}|end.")]
         public void emptyLines(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -223,6 +236,8 @@ end.
         [InlineData("KeywordsCapitalization=AsFirstOccurence;OtherWordsCapitalization=AsIs;NumbersCapitalization=AsIs;CompilerDirectivesCapitalization=FirstUpperCase",
             "procedure P;BEGIN\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|BEGIN|{$Ifdef D}|  MyVar := myVAR + $ff;|End;")]
         [InlineData("", "procedure P;begin\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|begin|{$IFDEF D}|  MyVar := MyVar + $FF;|End;")]
+        [InlineData("KeywordsCapitalization=UPPERCASE", "type TH=class helper for TObject public end; TS=record helper for string private end; var X:Integer absolute Y;",
+            "TYPE|  TH = CLASS HELPER FOR TObject|  PUBLIC|  END;|  TS = RECORD HELPER FOR STRING|  PRIVATE|  END;||VAR|  X: Integer ABSOLUTE Y;")]
         public void capitalization(string options, string source, string expected)
         {
             check(options, source, expected);
@@ -252,6 +267,12 @@ end.
             "procedure P;|begin|  Result := FirstFunction(ArgumentOne,|          SecondFunction(ArgumentThree,|            ArgumentFour));|end;")]
         [InlineData("RightMargin=30;DoNotIndentAfterPos=4", "procedure P;begin if A then if B then if C then Result:=FirstFunction(ArgumentOne,ArgumentTwo); end;",
             "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction|    (ArgumentOne,|    ArgumentTwo);|end;")]
+        [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongName(const Alpha: Integer); implementation procedure P;begin Result:=Settings.Current.Value; X:=F(Alpha,Beta); // comment\nend; end.",
+            "unit Company.Product.Module; // comment||interface||procedure TFoo.LongName(|  const Alpha: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
+        [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); ConvertWrite(Value,AttrChars,{$IFDEF FPC}@{$ENDIF}Callback); end;",
+            "procedure P;|begin|  X := Foo(A, B,|    LongConstantName{$IFDEF LONG_DEFINE_NAME} or|    Other{$ENDIF}, C);|  ConvertWrite(Value,|    AttrChars,{$IFDEF FPC}@{$ENDIF}Callback);|end;")]
+        [InlineData("", "procedure P(A: TA; B: TB; inNumTypes: ItemCount; {const} inList: {variable-size-array} EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);",
+            "procedure P(A: TA; B: TB;|  inNumTypes: ItemCount; { const } inList: { variable-size-array }|  EventTypeSpecPtr; inUserData: UnivPtr; outRef: EventHandlerRefPtr);")]
         public void wrap(string options, string source, string expected)
         {
             check(options, source, expected);
