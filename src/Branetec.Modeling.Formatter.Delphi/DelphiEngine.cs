@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using Elrevia.Together.OpenAPI3.Config;
 
 namespace Branetec.Modeling.Formatter.Delphi
@@ -227,8 +228,8 @@ namespace Branetec.Modeling.Formatter.Delphi
             string sp = c == INNER_OUTER_SPACE.Inner || c == INNER_OUTER_SPACE.InnerAndOuter ? " " : "";
             // a run of spaces (a boxed header) is the author's layout
             int lead = padded.Length - padded.TrimStart().Length, trail = padded.Length - padded.TrimEnd().Length;
-            string before = sp.Length > 0 && lead > 1 ? padded.Substring(0, lead) : sp;
-            string after = sp.Length > 0 && trail > 1 ? padded.Substring(padded.Length - trail) : sp;
+            string before = lead > 1 ? padded.Substring(0, lead) : sp;
+            string after = trail > 1 ? padded.Substring(padded.Length - trail) : sp;
             return s.Substring(0, open) + before + inner + after + s.Substring(s.Length - close);
         }
 
@@ -496,9 +497,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     Tok a = l.toks[k - 1], b = l.toks[k];
                     int startK = col + l.gaps[k].Length;
-                    // a heading's '(' stays against the routine's name: the break allowed before it is taken after it
-                    int pri = b.isComment || a.type == TokenType.DIRECTIVE_FINISH || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList
-                        ? 0 : Math.Max(priority(a, a.paramList), priority(b, true));
+                    // a routine's '(' stays against its name: the break allowed before it is taken after it
+                    int pri = b.isComment || a.type == TokenType.DIRECTIVE_FINISH || a.role == Role.Asm || a.type == TokenType.DOT || b.paramList || b.role == Role.CallParen
+                        ? 0 : Math.Max(priority(a, a.paramList || a.role == Role.CallParen), priority(b, true));
                     if (pri > 0 && col - l.indent >= Options.MinPartToWrap && width - startK >= Options.MinPartForLineBreak)
                     {
                         if (col <= Options.RightMargin)
@@ -624,8 +625,14 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
             }
             Tok lastTok = toks[toks.Count - 1];
-            if (source.Substring(lastTok.end).Trim().Length > 0)
-                return sb.Append(source.Substring(lastTok.end)).ToString();
+            string rest = source.Substring(lastTok.end);
+            if (rest.Trim().Length > 0)
+            {
+                // what follows the final end. stays as written, each of its lines standing for itself
+                foreach (Match m in Regex.Matches(rest, @"\S[^\r\n]*"))
+                    marks.Add(new int[] { lastTok.end + m.Index, sb.Length + m.Index, sb.Length + m.Index + m.Length });
+                return sb.Append(rest).ToString();
+            }
             if (trim)
                 return sb.Append(eol).ToString();
             sb.Append(lastTok.trail);

@@ -158,7 +158,7 @@ end.
             "procedure P(A:Integer;B:Byte);begin Writeln(X:10,A); end;", "procedure P(A : Integer ; B : Byte) ;|begin|  Writeln(X: 10 , A) ;|end ;")]
         [InlineData("BracketSpaces=True;SquareBracketSpaces=True;TemplateBracketSpaces=True;SpaceAfterFunction=Yes",
             "procedure P;begin L:=TList<Integer>.Create(A[1]); end;", "procedure P;|begin|  L := TList< Integer >.Create ( A[ 1 ] );|end;")]
-        [InlineData("CommentStartInlineSpaces=None;CommentBracesSpaces=None", "procedure P;begin X:=1; {  c  } //x\nend;",
+        [InlineData("CommentStartInlineSpaces=None;CommentBracesSpaces=None", "procedure P;begin X:=1; { c } //x\nend;",
             "procedure P;|begin|  X := 1;{c}//x|end;")]
         [InlineData("CommentStartInlineSpaces=AsIs;CommentBracesSpaces=Inner;AssignSpaces=AsIs;ResolveSpaceConflictAs=AsIs",
             "procedure P;begin X:= -1;{c}//x\nend;", "procedure P;|begin|  X:= -1;{ c }//x|end;")]
@@ -266,7 +266,7 @@ end.
         [InlineData("RightMargin=40;ContinuationIndent=6;IndentBrackets=True", "procedure P;begin Result:=FirstFunction(ArgumentOne,SecondFunction(ArgumentThree,ArgumentFour)); end;",
             "procedure P;|begin|  Result := FirstFunction(ArgumentOne,|          SecondFunction(ArgumentThree,|            ArgumentFour));|end;")]
         [InlineData("RightMargin=30;DoNotIndentAfterPos=4", "procedure P;begin if A then if B then if C then Result:=FirstFunction(ArgumentOne,ArgumentTwo); end;",
-            "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction|    (ArgumentOne,|    ArgumentTwo);|end;")]
+            "procedure P;|begin|  if A then|    if B then|    if C then|    Result := FirstFunction(|    ArgumentOne, ArgumentTwo);|end;")]
         [InlineData("RightMargin=30", "unit Company.Product.Module; // comment\ninterface procedure TFoo.LongName(const Alpha: Integer); implementation procedure P;begin Result:=Settings.Current.Value; X:=F(Alpha,Beta); // comment\nend; end.",
             "unit Company.Product.Module; // comment||interface||procedure TFoo.LongName(|  const Alpha: Integer);||implementation||procedure P;|begin|  Result := Settings.Current.Value;|  X := F(Alpha, Beta); // comment|end;|end.")]
         [InlineData("RightMargin=40", "procedure P;begin X:=Foo(A,B,LongConstantName{$IFDEF LONG_DEFINE_NAME} or Other{$ENDIF},C); ConvertWrite(Value,AttrChars,{$IFDEF FPC}@{$ENDIF}Callback); end;",
