@@ -73,6 +73,7 @@ namespace Formatter.Tests
         [Theory]
         [InlineData("delphi", "procedure P;\nbegin\nX:=1;\nY:=\n2;\nend;\n", "Y:=", "procedure P;\nbegin\nX:=1;\n  Y := 2;\nend;\n")]
         [InlineData("cpp", "void f() {\nx=1;\ny=\n2;\n}\n", "y=", "void f() {\nx=1;\n\ty = 2;\n}\n")]
+        [InlineData("delphi", "unit U;\ninterface\nimplementation\nend.\nNote:  v1\n", "end", "unit U;\ninterface\nimplementation\nend.\nNote:  v1\n")]
         public void extendBlockWidensToTheWholeStatement(string language, string source, string text, string expected)
         {
             Assert.Equal(expected, format(language, source, modified(source, text), true));
