@@ -42,7 +42,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		Tok peek (int k) { return tok (p + k); }
 		bool at (string x) { return cur.text == x && cur.type != TokenType.STRING; }
 		Tok last { get { return outL.Count > 0 ? outL[outL.Count - 1] : null; } }
-		static int L (int lvl) { return Math.Max (0, lvl) * Options.IndentSize; }
+		static int indentOf (int lvl) { return Math.Max (0, lvl) * Options.IndentSize; }
 
 		public string format (string source, int level, List<int[]> marks) {
 			this.marks = marks;
@@ -60,7 +60,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			markIslands ();
 			statements (level, level == 0 ? FILE : BLOCK, null);
 			foreach (Tok c in cur.pre)
-				putTrivia (c, L (level));
+				putTrivia (c, indentOf (level));
 			if (outL.Count == 0)
 				return source;
 			return render (source);
@@ -145,7 +145,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (at ("}")) {
 					if (ctx != FILE || nest > 0)
 						break;
-					put (cur, 0, L (lvl));
+					put (cur, 0, indentOf (lvl));
 					p++;
 					continue;
 				}
@@ -159,14 +159,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					while (p < limit) {
 						statements (il, ctx, null);
 						if (p < limit) {
-							put (cur, 0, L (il - 1));	// a '}' closing what the first branch opened
+							put (cur, 0, indentOf (il - 1));	// a '}' closing what the first branch opened
 							p++;
 						}
 					}
 					limit = saved;
 					continue;
 				}
-				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && last.sind == L (lvl)
+				if (kinds.Count > 0 && !Options.NewLineAfterSemicolon && last.text == ";" && last.sind == indentOf (lvl)
 					&& !at ("case") && !at ("default") && !accessWords.Contains (cur.text) && lf (LF_CASE.AsIs, cur) < 0)
 					joinNext = true;	// labels and the statement after a body start a line
 				int start = outL.Count;
@@ -236,13 +236,13 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		}
 
 		static int unindent (UNINDENT u, int lvl) {
-			return u == UNINDENT.ToOneIndent ? L (lvl - 1) : u == UNINDENT.None ? L (lvl) : 0;
+			return u == UNINDENT.ToOneIndent ? indentOf (lvl - 1) : u == UNINDENT.None ? indentOf (lvl) : 0;
 		}
 
 		int statement (int lvl, int ctx, ref string access) {
 			Tok t = cur, nx = peek (1);
 			string x = t.text;
-			int ind = L (lvl);
+			int ind = indentOf (lvl);
 			stmtInd = ind;
 			t.startsStmt = true;
 			if (t.type == TokenType.STRING) {
@@ -426,14 +426,14 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				int nl = lf (Options.NewLineBeforeOpeningBrace, o);
 				int bl = lvl + (Options.IndentBraces && nl >= 0 ? 1 : 0), cl = bl + (Options.IndentBracesContents ? 1 : 0);
 				o.blockBrace = true;
-				put (o, nl, L (bl));
+				put (o, nl, indentOf (bl));
 				if (lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
 				string access = null;
 				statement (cl, BLOCK, ref access);
-				stmtInd = L (bl);
+				stmtInd = indentOf (bl);
 				c.blockBrace = true;
-				put (c, lf (Options.NewLineBeforeClosingBrace, c), L (bl), L (cl));
+				put (c, lf (Options.NewLineBeforeClosingBrace, c), indentOf (bl), indentOf (cl));
 			} else {
 				string access = null;
 				statement (lvl + 1, BLOCK, ref access);
@@ -445,7 +445,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			int nl = header ? lf (Options.NewLineBeforeOpeningBrace, cur) : 0;
 			int bl = lvl + (indentBraces && Options.IndentBraces && nl >= 0 ? 1 : 0);
 			cur.blockBrace = true;
-			put (cur, nl, L (bl));
+			put (cur, nl, indentOf (bl));
 			p++;
 			contents (bl, bl + inner, ctx);
 		}
@@ -456,16 +456,16 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			nest++;
 			if (at ("}") && cur.pre.Count == 0) {
 				cur.blockBrace = true;
-				put (cur, -1, L (bl));
+				put (cur, -1, indentOf (bl));
 				p++;
 			} else {
 				if (ctx >= BLOCK && lf (Options.NewLineAfterOpeningBrace, cur) < 0)
 					joinNext = true;
 				statements (cl, ctx, null);
 				if (at ("}")) {
-					stmtInd = L (bl);
+					stmtInd = indentOf (bl);
 					cur.blockBrace = true;
-					put (cur, ctx >= BLOCK ? lf (Options.NewLineBeforeClosingBrace, cur) : 0, L (bl), L (cl));
+					put (cur, ctx >= BLOCK ? lf (Options.NewLineBeforeClosingBrace, cur) : 0, indentOf (bl), indentOf (cl));
 					p++;
 				}
 			}
@@ -498,7 +498,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		// Declarations and expression statements
 		int simple (int lvl, int ctx) {
-			int ind = L (lvl);
+			int ind = indentOf (lvl);
 			stmtInd = ind;
 			Tok first = cur, prev = null, name = null, eq = null, tag = null;
 			int depth = 0, sq = 0, tpl = 0;
@@ -688,7 +688,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 				if (ok && e < Math.Min (s.Count, limit) && s[e].type == TokenType.CLOSING_BRACE && semis <= 1 && s[e].pre.Count == 0 && (Options.NewLinesInShortFunction == SHORT_FUNC_BODY.OneLine || s[e].nlBefore == 0)) {
 					cur.blockBrace = true;
 					cur.role = Role.Body;
-					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, L (lvl));
+					put (cur, Options.NewLineBeforeOpeningBrace == LF_CASE.Yes ? 0 : -1, indentOf (lvl));
 					for (p++; p <= e; p++)
 						put (cur, -1, 0);
 					return;
@@ -699,8 +699,8 @@ namespace Branetec.Modeling.Formatter.Cpp {
 
 		// Brace initializers (and enum bodies): one element a line as FormatArrayInitialization says
 		void list (int lvl, bool isEnum) {
-			LF_ARRAY_CASE mode = isEnum ? LF_ARRAY_CASE.Yes : FormatArrayInitializationAt ();
-			int bi = isEnum ? L (lvl) : stmtInd;
+			LF_ARRAY_CASE mode = isEnum ? LF_ARRAY_CASE.Yes : arrayInitializationMode ();
+			int bi = isEnum ? indentOf (lvl) : stmtInd;
 			int nl = isEnum ? lf (Options.NewLineBeforeOpeningBrace, cur) : -1;
 			put (cur, nl, nl >= 0 ? bi : stmtInd + Options.ContinuationIndent);
 			Tok open = cur;
@@ -726,7 +726,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			}
 		}
 
-		LF_ARRAY_CASE FormatArrayInitializationAt () {
+		LF_ARRAY_CASE arrayInitializationMode () {
 			Tok b = p > 0 ? s[p - 1] : null;
 			return b != null && (b.text == "=" || b.type == TokenType.WORD || b.text == "]") ? Options.FormatArrayInitialization : LF_ARRAY_CASE.No;
 		}

@@ -375,7 +375,6 @@ namespace Branetec.Modeling.Formatter.Cpp {
 			return inner (Options.CppStyleCommentSpaces) ? "/* " + tr + " */" : "/*" + tr + "*/";
 		}
 
-		// Text with the line breaks written as EOL
 		// Text with the line breaks written as EOL; the lines after the first move by shift columns
 		static string lines (string x, string eol, int shift = 0) {
 			string[] parts = x.Replace ("\r\n", "\n").Replace ('\r', '\n').Split ('\n');

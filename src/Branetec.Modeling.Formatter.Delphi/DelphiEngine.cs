@@ -36,7 +36,7 @@ namespace Branetec.Modeling.Formatter.Delphi
     // Formats a Delphi source: tokens, structure, spaces, line breaks, wrapping, alignment and capitalization
     internal static class DelphiEngine
     {
-        private const int N = 0, WN = 1, WY = 2, SN = 3, SY = 4, SRC = 5;
+        private const int noPreference = 0, weakNoSpace = 1, weakSpace = 2, strongNoSpace = 3, strongSpace = 4, sourceSpace = 5;
         private static readonly HashSet<string> GLUE = new HashSet<string>("procedure function class interface dispinterface object string file array abstract sealed helper".Split(' '));
         private static readonly HashSet<string> HAZARDS = new HashSet<string>(":= <> <= >= .. (* *) // (. .) {".Split(' '));
         private static readonly HashSet<string> CLOSERS = new HashSet<string>("end until except finally".Split(' '));
@@ -241,11 +241,11 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             switch (u)
             {
-                case USE_SPACE_EX.None: return SN;
-                case USE_SPACE_EX.BeforeOnly: return before ? SY : SN;
-                case USE_SPACE_EX.AfterOnly: return before ? SN : SY;
-                case USE_SPACE_EX.BeforeAndAfter: return SY;
-                default: return SRC;
+                case USE_SPACE_EX.None: return strongNoSpace;
+                case USE_SPACE_EX.BeforeOnly: return before ? strongSpace : strongNoSpace;
+                case USE_SPACE_EX.AfterOnly: return before ? strongNoSpace : strongSpace;
+                case USE_SPACE_EX.BeforeAndAfter: return strongSpace;
+                default: return sourceSpace;
             }
         }
 
@@ -254,32 +254,32 @@ namespace Branetec.Modeling.Formatter.Delphi
             switch (t.role)
             {
                 case Role.Unary: return use(Options.UnaryPreOperatorSpaces, before);
-                case Role.Postfix: return before ? SN : N;
+                case Role.Postfix: return before ? strongNoSpace : noPreference;
                 case Role.Binary: return use(Options.MathOperatorSpaces, before);
-                case Role.DeclEq: return SY;
-                case Role.TplOpen: return before || !Options.TemplateBracketSpaces ? SN : SY;
-                case Role.TplClose: return !before ? WN : Options.TemplateBracketSpaces ? SY : SN;
+                case Role.DeclEq: return strongSpace;
+                case Role.TplOpen: return before || !Options.TemplateBracketSpaces ? strongNoSpace : strongSpace;
+                case Role.TplClose: return !before ? weakNoSpace : Options.TemplateBracketSpaces ? strongSpace : strongNoSpace;
                 case Role.FmtColon: return use(Options.ColonInFormatSpaces, before);
             }
             switch (t.type)
             {
-                case TokenType.WORD: return t.isKw ? WY : N;
+                case TokenType.WORD: return t.isKw ? weakSpace : noPreference;
                 case TokenType.ASSIGN: return use(Options.AssignSpaces, before);
                 case TokenType.COLON: return use(Options.ColonSpaces, before);
                 case TokenType.COMMA: return use(Options.CommaSpaces, before);
                 case TokenType.SEMICOLON: return use(Options.SemicolonSpaces, before);
                 case TokenType.OPENING_BRACKET:
                     if (!before)
-                        return Options.BracketSpaces ? SY : SN;
+                        return Options.BracketSpaces ? strongSpace : strongNoSpace;
                     if (t.role == Role.CallParen)
-                        return Options.SpaceAfterFunction == SPACE_AFTER.Yes ? SY : SN;
-                    return t.role == Role.GlueParen ? SN : WN;
-                case TokenType.CLOSING_BRACKET: return !before ? N : Options.BracketSpaces ? SY : SN;
-                case TokenType.OPENING_SQBRACKET: return before ? WN : Options.SquareBracketSpaces ? SY : SN;
-                case TokenType.CLOSING_SQBRACKET: return !before ? WY : Options.SquareBracketSpaces ? SY : SN;
+                        return Options.SpaceAfterFunction == SPACE_AFTER.Yes ? strongSpace : strongNoSpace;
+                    return t.role == Role.GlueParen ? strongNoSpace : weakNoSpace;
+                case TokenType.CLOSING_BRACKET: return !before ? noPreference : Options.BracketSpaces ? strongSpace : strongNoSpace;
+                case TokenType.OPENING_SQBRACKET: return before ? weakNoSpace : Options.SquareBracketSpaces ? strongSpace : strongNoSpace;
+                case TokenType.CLOSING_SQBRACKET: return !before ? weakSpace : Options.SquareBracketSpaces ? strongSpace : strongNoSpace;
                 case TokenType.DOT:
-                case TokenType.ELLIPSE: return SN;
-                default: return N;
+                case TokenType.ELLIPSE: return strongNoSpace;
+                default: return noPreference;
             }
         }
 
@@ -317,9 +317,9 @@ namespace Branetec.Modeling.Formatter.Delphi
             int A = side(a, false), B = side(b, true);
             if (b.type == TokenType.OPENING_SQBRACKET && ((a.isWord && (!a.isKw || GLUE.Contains(a.low)))
                 || a.type == TokenType.CLOSING_BRACKET || a.type == TokenType.CLOSING_SQBRACKET || a.role == Role.Postfix))
-                B = SN;
-            int sa = A == N ? 0 : A <= WY ? 1 : 2, sb = B == N ? 0 : B <= WY ? 1 : 2;
-            bool ya = A == WY || A == SY || (A == SRC && b.space), yb = B == WY || B == SY || (B == SRC && b.space);
+                B = strongNoSpace;
+            int sa = A == noPreference ? 0 : A <= weakSpace ? 1 : 2, sb = B == noPreference ? 0 : B <= weakSpace ? 1 : 2;
+            bool ya = A == weakSpace || A == strongSpace || (A == sourceSpace && b.space), yb = B == weakSpace || B == strongSpace || (B == sourceSpace && b.space);
             if (sa != sb)
                 return sp(sa > sb ? ya : yb);
             if (sa == 0)

@@ -59,17 +59,17 @@ namespace Branetec.Modeling.Formatter.Delphi
             return p + k < code.Count ? code[p + k] : eof;
         }
 
-        private static bool isw(Tok t, string w)
+        private static bool isWord(Tok t, string w)
         {
             return t.type == TokenType.WORD && t.low == w;
         }
 
-        private bool isw(string w)
+        private bool isWord(string w)
         {
-            return isw(cur, w);
+            return isWord(cur, w);
         }
 
-        private bool ist(TokenType type)
+        private bool isType(TokenType type)
         {
             return more && cur.type == type;
         }
@@ -118,7 +118,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void semicolon(int level)
         {
-            if (ist(TokenType.SEMICOLON))
+            if (isType(TokenType.SEMICOLON))
             {
                 lvl = level;
                 take();
@@ -166,7 +166,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             int depth = 0;
             do
             {
-                if (isw("end") || isw("begin"))
+                if (isWord("end") || isWord("begin"))
                 {
                     err = true;
                     return;
@@ -179,12 +179,12 @@ namespace Branetec.Modeling.Formatter.Delphi
         public void parse()
         {
             lvl = 0;
-            if (isw("unit") || isw("program") || isw("library") || isw("package"))
+            if (isWord("unit") || isWord("program") || isWord("library") || isWord("package"))
             {
-                impl = !isw("unit");
+                impl = !isWord("unit");
                 brk(0, 1);
                 kw();
-                while (more && !ist(TokenType.SEMICOLON))
+                while (more && !isType(TokenType.SEMICOLON))
                     take();
                 semicolon(0);
             }
@@ -223,7 +223,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     brk(0, 1);
                     block(0, Options.NewLineAfterOtherBegin);
-                    if (ist(TokenType.DOT))
+                    if (isType(TokenType.DOT))
                         take();
                     semicolon(0);
                 }
@@ -231,7 +231,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 {
                     brk(0, 1);
                     kw();
-                    if (ist(TokenType.DOT))
+                    if (isType(TokenType.DOT))
                         take();
                     else
                     {
@@ -239,7 +239,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                         semicolon(0);
                     }
                 }
-                else if (ist(TokenType.OPENING_SQBRACKET))
+                else if (isType(TokenType.OPENING_SQBRACKET))
                 {
                     brk(sec, 1);
                     attribute();
@@ -277,9 +277,9 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private bool isDeclStart(bool inClass)
         {
-            if (ist(TokenType.OPENING_SQBRACKET))
+            if (isType(TokenType.OPENING_SQBRACKET))
                 return true;
-            return ist(TokenType.WORD) && !cur.isKw && !(inClass && VISIBILITY.Contains(cur.low)) && !isRoutineStart();
+            return isType(TokenType.WORD) && !cur.isKw && !(inClass && VISIBILITY.Contains(cur.low)) && !isRoutineStart();
         }
 
         private void uses(int level)
@@ -288,17 +288,17 @@ namespace Branetec.Modeling.Formatter.Delphi
             kw();
             int b1 = lf(Options.NewLineAfterUses), bn = lf(Options.NewLineForEachUseElement);
             bool first = true;
-            while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
             {
                 brk(level + 1, first ? b1 : bn);
                 first = false;
-                while (more && !ist(TokenType.COMMA) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+                while (more && !isType(TokenType.COMMA) && !isType(TokenType.SEMICOLON) && !isStop(cur))
                 {
-                    if (isw("name") || isw("index"))
+                    if (isWord("name") || isWord("index"))
                         cur.isKw = true;
                     take();
                 }
-                if (ist(TokenType.COMMA))
+                if (isType(TokenType.COMMA))
                     take();
             }
             semicolon(level + 1);
@@ -320,19 +320,19 @@ namespace Branetec.Modeling.Formatter.Delphi
         // var/const/type/... sections; separated from what precedes them unless they open a class body part or a routine
         private void declSection(int level, bool local, bool separate)
         {
-            string w = isw("class") ? peek(1).low : cur.low;
+            string w = isWord("class") ? peek(1).low : cur.low;
             int k = level + (Options.IndentBeforeSubSections ? 1 : 0);
             int d = k + (Options.IndentAfterSubSections ? 1 : 0);
             int blank = !separate ? 0 : w == "type" ? Options.NumOfEmptyLinesBeforeTypeKeyword : Options.NumOfEmptyLinesBeforeSubsection;
             brk(k, 1, blank);
-            if (isw("class"))
+            if (isWord("class"))
                 kw();
             kw();
             if (w == "label")
             {
                 int bn = lf(Options.NewLineForEachLabelElement);
                 brk(d, 1);
-                while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+                while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
                 {
                     if (take().type == TokenType.COMMA)
                         brk(d, bn);
@@ -346,7 +346,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 int save = p;
                 brk(d, first || w == "type" ? 1 : lf(Options.NewLineForEachVarAndConstElement));
                 first = false;
-                if (ist(TokenType.OPENING_SQBRACKET))
+                if (isType(TokenType.OPENING_SQBRACKET))
                     attribute();
                 else if (w == "type")
                     typeDecl(d);
@@ -362,18 +362,18 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void typeDecl(int d)
         {
-            while (more && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.EQUALS) && !isType(TokenType.SEMICOLON) && !isStop(cur))
             {
                 if (cur.text == ">=")
                     splitGreaterEquals();
                 take();
             }
-            if (ist(TokenType.EQUALS))
+            if (isType(TokenType.EQUALS))
             {
                 cur.role = Role.DeclEq;
                 cur.align = Options.AlignTypeDefs ? AL_TYPEDEF : 0;
                 take();
-                if (isw("type"))
+                if (isWord("type"))
                     kw();
                 typeExpr(d, false);
             }
@@ -382,7 +382,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void hints(int d)
         {
-            while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
             {
                 if (cur.type == TokenType.WORD && (DIRECTIVES.Contains(cur.low) || cur.low == "absolute"))
                     cur.isKw = true;
@@ -399,24 +399,24 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void varDecl(int d, bool isConst)
         {
-            while (more && !ist(TokenType.COLON) && !ist(TokenType.EQUALS) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.COLON) && !isType(TokenType.EQUALS) && !isType(TokenType.SEMICOLON) && !isStop(cur))
                 take();
-            Tok colon = ist(TokenType.COLON) ? cur : null;
-            bool typed = colon != null, array = typed && isw(peek(1), "array");
+            Tok colon = isType(TokenType.COLON) ? cur : null;
+            bool typed = colon != null, array = typed && isWord(peek(1), "array");
             if (typed)
             {
                 typeName(cur);
                 take();
                 typeExpr(d, false);
             }
-            if (ist(TokenType.EQUALS))
+            if (isType(TokenType.EQUALS))
             {
                 if (typed && !isConst && Options.AlignInitializations && Options.AlignTypeColon)
                     colon.align = AL_TYPENAME;
                 cur.role = Role.DeclEq;
                 cur.align = isConst ? (Options.AlignConst ? AL_CONST : 0) : (Options.AlignInitializations ? AL_INIT : 0);
                 take();
-                if (typed && ist(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No && (array || aggregate()))
+                if (typed && isType(TokenType.OPENING_BRACKET) && Options.FormatArrayInitialization != LF_ARRAY_CASE.No && (array || aggregate()))
                     arrayInit(d);
                 else
                     expr(false);
@@ -460,33 +460,33 @@ namespace Branetec.Modeling.Formatter.Delphi
         // A type after ':' or '=': classes, records, interfaces, enumerations and the rest inline
         private void typeExpr(int d, bool inParams)
         {
-            if (isw("packed"))
+            if (isWord("packed"))
                 kw();
-            if ((isw("class") && !isw(peek(1), "of")) || isw("object") || isw("interface") || isw("dispinterface"))
+            if ((isWord("class") && !isWord(peek(1), "of")) || isWord("object") || isWord("interface") || isWord("dispinterface"))
                 classType(d);
-            else if (isw("record"))
+            else if (isWord("record"))
             {
                 kw();
                 helper();
                 classBody(d, true);
             }
-            else if (ist(TokenType.OPENING_BRACKET))
+            else if (isType(TokenType.OPENING_BRACKET))
                 enumType(d);
             else
             {
                 int depth = 0;
-                while (more && !isStop(cur) || isw("of"))
+                while (more && !isStop(cur) || isWord("of"))
                 {
-                    if (depth == 0 && (ist(TokenType.SEMICOLON) || ist(TokenType.EQUALS) || (inParams && ist(TokenType.CLOSING_BRACKET))))
+                    if (depth == 0 && (isType(TokenType.SEMICOLON) || isType(TokenType.EQUALS) || (inParams && isType(TokenType.CLOSING_BRACKET))))
                         break;
                     depth += nest(cur);
-                    if (isw("record"))
+                    if (isWord("record"))
                     {
                         kw();
                         classBody(d, true);
                         continue;
                     }
-                    if (isw("reference") || isw("to") || isw("object") || isw("absolute"))
+                    if (isWord("reference") || isWord("to") || isWord("object") || isWord("absolute"))
                         cur.isKw = true;
                     if (cur.text == ">=")
                     {
@@ -501,14 +501,14 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void helper()
         {
-            while (isw("helper") || isw("abstract") || isw("sealed"))
+            while (isWord("helper") || isWord("abstract") || isWord("sealed"))
             {
-                if (kw().low == "helper" && ist(TokenType.OPENING_BRACKET))
+                if (kw().low == "helper" && isType(TokenType.OPENING_BRACKET))
                     balanced();
-                if (isw("for"))
+                if (isWord("for"))
                 {
                     kw();
-                    while ((ist(TokenType.WORD) && ((!cur.isKw && !VISIBILITY.Contains(cur.low)) || isw("string"))) || ist(TokenType.DOT))
+                    while ((isType(TokenType.WORD) && ((!cur.isKw && !VISIBILITY.Contains(cur.low)) || isWord("string"))) || isType(TokenType.DOT))
                         take();
                 }
             }
@@ -519,12 +519,12 @@ namespace Branetec.Modeling.Formatter.Delphi
             int bn = lf(Options.NewLineForEachEnumElement);
             take();
             brk(d + 1, lf(Options.NewLineAfterLabelInnerEnum));
-            while (more && !ist(TokenType.CLOSING_BRACKET) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.CLOSING_BRACKET) && !isType(TokenType.SEMICOLON) && !isStop(cur))
             {
                 if (take().type == TokenType.COMMA)
                     brk(d + 1, bn);
             }
-            if (ist(TokenType.CLOSING_BRACKET))
+            if (isType(TokenType.CLOSING_BRACKET))
             {
                 brk(d, lf(Options.NewLineForLastBracketInEnum));
                 take();
@@ -535,23 +535,23 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             Tok k = kw();
             helper();
-            if (ist(TokenType.OPENING_BRACKET))
+            if (isType(TokenType.OPENING_BRACKET))
             {
                 LF_CASE_EX_DELPHI c = Options.NewLineInClassInheritances;
                 int b = c == LF_CASE_EX_DELPHI.Yes ? 1 : c == LF_CASE_EX_DELPHI.No ? 0 : 2;
                 take();
-                while (more && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
+                while (more && !isType(TokenType.CLOSING_BRACKET) && !isStop(cur))
                 {
                     brk(d, b);
                     cur.ci = true;
-                    while (more && !ist(TokenType.COMMA) && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
+                    while (more && !isType(TokenType.COMMA) && !isType(TokenType.CLOSING_BRACKET) && !isStop(cur))
                         take();
-                    if (ist(TokenType.COMMA))
+                    if (isType(TokenType.COMMA))
                         take();
                 }
                 take();
             }
-            if (!ist(TokenType.SEMICOLON))
+            if (!isType(TokenType.SEMICOLON))
                 classBody(d, false);
         }
 
@@ -560,18 +560,18 @@ namespace Branetec.Modeling.Formatter.Delphi
             int v = d + (Options.IndentClassDefinitionBody ? 1 : 0);
             int m = d + 1;
             bool first = true;
-            while (more && !isw("end") && !isStop(cur))
+            while (more && !isWord("end") && !isStop(cur))
             {
                 int save = p;
-                if (VISIBILITY.Contains(cur.low) && ist(TokenType.WORD))
+                if (VISIBILITY.Contains(cur.low) && isType(TokenType.WORD))
                 {
                     brk(v, 1, first ? 0 : Options.NumOfEmptyLinesBeforeVisibility);
-                    if (isw("strict"))
+                    if (isWord("strict"))
                         kw();
                     kw();
                     m = v + 1;
                 }
-                else if (ist(TokenType.OPENING_SQBRACKET))
+                else if (isType(TokenType.OPENING_SQBRACKET))
                 {
                     brk(m, 1);
                     attribute();
@@ -581,14 +581,14 @@ namespace Branetec.Modeling.Formatter.Delphi
                     brk(m, 1);
                     header(m);
                 }
-                else if (isw("property") || (isw("class") && isw(peek(1), "property")))
+                else if (isWord("property") || (isWord("class") && isWord(peek(1), "property")))
                     property(m);
-                else if (SECTIONS.Contains(cur.low) || (isw("class") && SECTIONS.Contains(peek(1).low)))
+                else if (SECTIONS.Contains(cur.low) || (isWord("class") && SECTIONS.Contains(peek(1).low)))
                 {
                     declSection(v, true, false);
                     m = v + 1;
                 }
-                else if (record && isw("case"))
+                else if (record && isWord("case"))
                     variantPart(m);
                 else if (isDeclStart(true))
                 {
@@ -602,7 +602,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     err = true;
                 }
             }
-            if (isw("end"))
+            if (isWord("end"))
             {
                 brk(d, lf(Options.NewLineBeforeEndInClass));
                 kw();
@@ -615,19 +615,19 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             brk(m, 1);
             kw();
-            while (more && !isw("of") && !isStop(cur))
+            while (more && !isWord("of") && !isStop(cur))
                 take();
-            if (isw("of"))
+            if (isWord("of"))
                 kw();
-            while (more && !isw("end") && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
+            while (more && !isWord("end") && !isType(TokenType.CLOSING_BRACKET) && !isStop(cur))
             {
                 int save = p;
                 brk(m + 1, 1);
-                while (more && !ist(TokenType.COLON) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+                while (more && !isType(TokenType.COLON) && !isType(TokenType.SEMICOLON) && !isStop(cur))
                     take();
-                if (ist(TokenType.COLON))
+                if (isType(TokenType.COLON))
                     take();
-                if (ist(TokenType.OPENING_BRACKET))
+                if (isType(TokenType.OPENING_BRACKET))
                     balanced();
                 semicolon(m + 1);
                 if (p == save)
@@ -638,11 +638,11 @@ namespace Branetec.Modeling.Formatter.Delphi
         private void property(int m)
         {
             brk(m, 1);
-            if (isw("class"))
+            if (isWord("class"))
                 kw();
             int pd = kw().pd;
             bool nl = Options.NewLineInPropertyDeclaration;
-            while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
             {
                 if (cur.type == TokenType.WORD && cur.pd == pd && cur.sd == 0 && Array.IndexOf(Options.propertyKeywords, cur.kw) >= 0)
                 {
@@ -658,7 +658,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 take();
             }
             semicolon(m);
-            if (isw("default") && peek(1).type == TokenType.SEMICOLON)
+            if (isWord("default") && peek(1).type == TokenType.SEMICOLON)
             {
                 kw();
                 take();
@@ -669,15 +669,15 @@ namespace Branetec.Modeling.Formatter.Delphi
         private bool header(int level)
         {
             lvl = level;
-            if (isw("class"))
+            if (isWord("class"))
                 kw();
             kw();
-            while (more && !ist(TokenType.OPENING_BRACKET) && !ist(TokenType.COLON) && !ist(TokenType.SEMICOLON) && !isStop(cur)
-                && !isw("begin"))
+            while (more && !isType(TokenType.OPENING_BRACKET) && !isType(TokenType.COLON) && !isType(TokenType.SEMICOLON) && !isStop(cur)
+                && !isWord("begin"))
                 take();
-            if (ist(TokenType.OPENING_BRACKET))
+            if (isType(TokenType.OPENING_BRACKET))
                 parameters(level);
-            if (ist(TokenType.COLON))
+            if (isType(TokenType.COLON))
             {
                 if (Options.NewLineFunctionType != LF_CASE.No)
                 {
@@ -688,14 +688,14 @@ namespace Branetec.Modeling.Formatter.Delphi
                 typeExpr(level, false);
             }
             bool body = true;
-            while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+            while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
                 take();
             semicolon(level);
             while (cur.type == TokenType.WORD && peek(1).type != TokenType.COLON
                 && (DIRECTIVES.Contains(cur.low) || (!cur.isKw && peek(1).type == TokenType.SEMICOLON)))
             {
-                body &= !isw("forward") && !isw("external");
-                while (more && !ist(TokenType.SEMICOLON) && !isStop(cur))
+                body &= !isWord("forward") && !isWord("external");
+                while (more && !isType(TokenType.SEMICOLON) && !isStop(cur))
                 {
                     if (cur.type == TokenType.WORD && (DIRECTIVES.Contains(cur.low) || cur.low == "name" || cur.low == "index"))
                         cur.isKw = true;
@@ -711,31 +711,31 @@ namespace Branetec.Modeling.Formatter.Delphi
             cur.paramList = true;
             take();
             int b = lf(Options.NewLineParamTypesInFunction);
-            while (more && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
+            while (more && !isType(TokenType.CLOSING_BRACKET) && !isStop(cur))
             {
                 int save = p;
-                if (isw("out") || isw("constref"))
+                if (isWord("out") || isWord("constref"))
                     cur.isKw = true;
-                while (more && !ist(TokenType.COLON) && !ist(TokenType.SEMICOLON) && !ist(TokenType.CLOSING_BRACKET) && !isStop(cur))
+                while (more && !isType(TokenType.COLON) && !isType(TokenType.SEMICOLON) && !isType(TokenType.CLOSING_BRACKET) && !isStop(cur))
                     take();
-                if (ist(TokenType.COLON))
+                if (isType(TokenType.COLON))
                 {
                     if (Options.AlignParameterTypes && b != 0)
                         (Options.AlignTypeColon ? cur : peek(1)).align = AL_PARAM;
                     take();
                     typeExpr(level, true);
                 }
-                if (ist(TokenType.EQUALS))
+                if (isType(TokenType.EQUALS))
                 {
                     cur.role = Role.DeclEq;
                     take();
                     int depth = 0;
-                    while (more && !isStop(cur) && !(depth == 0 && (ist(TokenType.SEMICOLON) || ist(TokenType.CLOSING_BRACKET))))
+                    while (more && !isStop(cur) && !(depth == 0 && (isType(TokenType.SEMICOLON) || isType(TokenType.CLOSING_BRACKET))))
                     {
                         depth += nest(take());
                     }
                 }
-                if (ist(TokenType.SEMICOLON))
+                if (isType(TokenType.SEMICOLON))
                 {
                     take();
                     brk(level, b);
@@ -747,7 +747,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     err = true;
                 }
             }
-            if (ist(TokenType.CLOSING_BRACKET))
+            if (isType(TokenType.CLOSING_BRACKET))
                 take();
         }
 
@@ -773,12 +773,12 @@ namespace Branetec.Modeling.Formatter.Delphi
                 else
                     break;
             }
-            if (isw("begin"))
+            if (isWord("begin"))
             {
                 brk(b, 1);
                 block(b, Options.NewLineAfterBeginInMethodDefinition);
             }
-            else if (isw("asm"))
+            else if (isWord("asm"))
             {
                 brk(b, 1);
                 asmBlock(b);
@@ -801,7 +801,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void endOf(int level)
         {
-            if (isw("end"))
+            if (isWord("end"))
             {
                 brk(level, lf(Options.NewLineBeforeEnd));
                 kw();
@@ -816,7 +816,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (!isListEnd())
             {
                 int save = p;
-                if (ist(TokenType.SEMICOLON))
+                if (isType(TokenType.SEMICOLON))
                 {
                     semicolon(level);
                     continue;
@@ -824,7 +824,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 brk(level, isFirst ? first : Options.NewLineAfterSemicolon || (cur.isKw && COMPOUND.Contains(cur.low)) ? 1 : 2);
                 isFirst = false;
                 statement(level);
-                if (ist(TokenType.SEMICOLON))
+                if (isType(TokenType.SEMICOLON))
                     semicolon(level);
                 else if (!isListEnd())
                     err = true;
@@ -847,7 +847,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 lvl = u == UNINDENT.ToOneIndent ? Math.Max(0, level - 1) : u == UNINDENT.None ? level : LEFT_MARGIN;
                 take();
                 take();
-                if (!ist(TokenType.SEMICOLON) && !isListEnd())
+                if (!isType(TokenType.SEMICOLON) && !isListEnd())
                 {
                     brk(level, lf(Options.NewLineAfterLabel));
                     statement(level);
@@ -870,14 +870,14 @@ namespace Branetec.Modeling.Formatter.Delphi
                 case "with":
                     kw();
                     expr(false, "do");
-                    if (isw("do"))
+                    if (isWord("do"))
                         kw();
                     controlled(level, level + 1, false, false, -1);
                     break;
                 case "repeat":
                     kw();
                     stmts(level + 1, lf(Options.NewLineBeforeSimpleInstructionInControlBlock));
-                    if (isw("until"))
+                    if (isWord("until"))
                     {
                         brk(level, 1);
                         kw();
@@ -900,13 +900,13 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void controlled(int level, int simple, bool inTry, bool joinBegin, int simpleBrk)
         {
-            if (isw("begin"))
+            if (isWord("begin"))
             {
                 int bl = level + (Options.IndentBeginAndEnd ? 1 : 0);
                 brk(bl, joinBegin ? 0 : lf(Options.NewLineBeforeBeginInControlBlock));
                 block(bl, Options.NewLineAfterBeginInControlBlock);
             }
-            else if (!ist(TokenType.SEMICOLON) && !isListEnd())
+            else if (!isType(TokenType.SEMICOLON) && !isListEnd())
             {
                 brk(simple, simpleBrk >= 0 ? simpleBrk : lf(inTry ? Options.NewLineBeforeSimpleInstructionInTryCatchBlock
                     : Options.NewLineBeforeSimpleInstructionInControlBlock));
@@ -918,7 +918,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             kw();
             expr(false, "then");
-            if (isw("then"))
+            if (isWord("then"))
             {
                 if (Options.NewLineBeforeThen)
                     brk(level, 1);
@@ -928,21 +928,21 @@ namespace Branetec.Modeling.Formatter.Delphi
             else
                 err = true;
             controlled(level, level + 1, false, false, Options.NewLineAfterThen ? -1 : 0);
-            if (isw("else"))
+            if (isWord("else"))
             {
-                bool afterEnd = isw(code[p - 1], "end");
+                bool afterEnd = isWord(code[p - 1], "end");
                 Tok next = peek(1);
-                bool joinBegin = afterEnd && Options.RemoveNewLinesInEndElseBegin && isw(next, "begin");
-                bool join = joinBegin || (afterEnd && Options.RemoveNewLinesInEndElseIf && isw(next, "if"));
+                bool joinBegin = afterEnd && Options.RemoveNewLinesInEndElseBegin && isWord(next, "begin");
+                bool join = joinBegin || (afterEnd && Options.RemoveNewLinesInEndElseIf && isWord(next, "if"));
                 brk(level, join ? 0 : 1);
                 bool commented = all[all.IndexOf(kw()) + 1].isComment && cur.nl > 0;
-                if (isw("if") && !Options.NewLineBetweenElseAndIf && !commented)
+                if (isWord("if") && !Options.NewLineBetweenElseAndIf && !commented)
                 {
                     brk(level, 0);
                     statement(level);
                 }
                 else
-                    controlled(level, level + 1, false, joinBegin, isw("if") ? 1 : -1);
+                    controlled(level, level + 1, false, joinBegin, isWord("if") ? 1 : -1);
             }
         }
 
@@ -950,22 +950,22 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             kw();
             expr(false, "of");
-            if (isw("of"))
+            if (isWord("of"))
                 kw();
             int cl = level + (Options.IndentCaseLabels ? 1 : 0);
             int cc = cl + (Options.IndentCaseContents ? 1 : 0);
-            while (more && !isw("end") && !isw("else") && !isw("otherwise") && !isStop(cur))
+            while (more && !isWord("end") && !isWord("else") && !isWord("otherwise") && !isStop(cur))
             {
                 int save = p;
-                if (ist(TokenType.SEMICOLON))
+                if (isType(TokenType.SEMICOLON))
                 {
                     take();
                     continue;
                 }
                 brk(cl, 1);
-                while (more && !ist(TokenType.COLON) && !ist(TokenType.SEMICOLON) && !isStop(cur))
+                while (more && !isType(TokenType.COLON) && !isType(TokenType.SEMICOLON) && !isStop(cur))
                     take();
-                if (ist(TokenType.COLON))
+                if (isType(TokenType.COLON))
                 {
                     cur.role = Role.CaseColon;
                     take();
@@ -978,7 +978,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                     err = true;
                 }
             }
-            if (isw("else") || isw("otherwise"))
+            if (isWord("else") || isWord("otherwise"))
             {
                 int el = level + (Options.ExtraIndentAfterElseInCase ? 1 : 0);
                 brk(el, 1);
@@ -993,23 +993,23 @@ namespace Branetec.Modeling.Formatter.Delphi
             kw();
             int tb = lf(Options.NewLineBeforeSimpleInstructionInTryCatchBlock);
             stmts(level + 1, tb);
-            if (isw("except"))
+            if (isWord("except"))
             {
                 brk(level, 1);
                 kw();
-                if (isw("on"))
+                if (isWord("on"))
                 {
-                    while (isw("on"))
+                    while (isWord("on"))
                     {
                         brk(level + 1, 1);
                         kw();
                         expr(false, "do");
-                        if (isw("do"))
+                        if (isWord("do"))
                             kw();
                         controlled(level + 1, level + 2, true, false, -1);
                         semicolon(level + 1);
                     }
-                    if (isw("else"))
+                    if (isWord("else"))
                     {
                         brk(level + 1, 1);
                         kw();
@@ -1019,7 +1019,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 else
                     stmts(level + 1, tb);
             }
-            else if (isw("finally"))
+            else if (isWord("finally"))
             {
                 brk(level, 1);
                 kw();
@@ -1033,7 +1033,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             kw();
             int al = level + (Options.IndentAsm ? 1 : 0);
             bool first = true;
-            while (more && !isw("end"))
+            while (more && !isWord("end"))
             {
                 cur.role = Role.Asm;
                 brk(al, first ? 1 : 2);
@@ -1041,7 +1041,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 take();
             }
             brk(level, 1);
-            if (isw("end"))
+            if (isWord("end"))
                 kw();
             else
                 err = true;
@@ -1058,7 +1058,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             while (more && !isStop(cur))
             {
                 Tok t = cur;
-                if (depth == 0 && (t.type == TokenType.SEMICOLON || (stop != null && isw(stop))))
+                if (depth == 0 && (t.type == TokenType.SEMICOLON || (stop != null && isWord(stop))))
                     break;
                 if (t.type == TokenType.WORD && t.isKw && (t.low == "procedure" || t.low == "function"))
                 {
@@ -1067,7 +1067,7 @@ namespace Branetec.Modeling.Formatter.Delphi
                 }
                 if (statement && depth == 0 && t.type == TokenType.ASSIGN && Options.AlignAssignments)
                     t.align = AL_ASSIGN;
-                if (isw("at") && isw(first, "raise"))
+                if (isWord("at") && isWord(first, "raise"))
                     t.isKw = true;
                 take();
                 if (isOpen(t))
@@ -1099,18 +1099,18 @@ namespace Branetec.Modeling.Formatter.Delphi
             }
             lvl = l;
             kw();
-            if (ist(TokenType.OPENING_BRACKET))
+            if (isType(TokenType.OPENING_BRACKET))
                 parameters(l);
-            if (ist(TokenType.COLON))
+            if (isType(TokenType.COLON))
             {
                 take();
-                while (more && !isBodyStart() && !isStop(cur) && !ist(TokenType.SEMICOLON))
+                while (more && !isBodyStart() && !isStop(cur) && !isType(TokenType.SEMICOLON))
                     take();
             }
             int bl = Options.NewLineFunctionAnonym2 ? l : l + 1;
             while (more && SECTIONS.Contains(cur.low) && cur.isKw)
                 declSection(bl, true, false);
-            if (isw("begin"))
+            if (isWord("begin"))
             {
                 brk(bl, 1);
                 block(bl, Options.NewLineAfterBeginInMethodDefinition);
