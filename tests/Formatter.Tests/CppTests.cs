@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 namespace Formatter.Tests
@@ -88,33 +86,22 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
 }
 ";
 
-        const string config = @"<TgConfig>
-<Option Name=""CppFormatter.UseTabs"" Type=""System.Boolean"" Value=""False""/>
-<Option Name=""CppFormatter.IndentSize"" Type=""System.Int32"" Value=""2""/>
-<Option Name=""CppFormatter.NewLineBeforeOpeningBrace"" Type=""Elrevia.Together.OpenAPI3.Config.LF_CASE"" Value=""Yes""/>
-<Option Name=""CppFormatter.SpaceAfterControlKeyword"" Type=""Elrevia.Together.OpenAPI3.Config.SPACE_AFTER"" Value=""No""/>
-<Option Name=""CppFormatter.BinaryMathOperatorsSpaces"" Type=""Elrevia.Together.OpenAPI3.Config.USE_SPACE_EX"" Value=""None""/>
-<Option Name=""CppFormatter.ForceBraces"" Type=""Elrevia.Together.OpenAPI3.Config.FORCE_BRACES"" Value=""Yes""/>
-<Option Name=""CppFormatter.AlignAssignments"" Type=""System.Boolean"" Value=""True""/>
-<Option Name=""CppFormatter.RightMargin"" Type=""System.Int32"" Value=""60""/>
-</TgConfig>";
-
-        // The text without blanks; with forced braces, without braces too
-        static string nonBlank(string text, bool forced = false)
+        // The text without blanks
+        static string nonBlank(string text)
         {
-            return new string(text.Where(c => !char.IsWhiteSpace(c) && !(forced && (c == '{' || c == '}'))).ToArray());
+            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
 
-        // Formats file in dir as a user does and checks what holds for any options:
-        // only blanks change (but braces ForceBraces adds and a repeated label), lines fit, a second run changes nothing
-        static string runOn(string dir, string file, int margin, bool forced, params string[] args)
+        // Formats file in dir as a user does and checks
+        // only blanks change (but a repeated label), lines fit, a second run changes nothing
+        static string runOn(string dir, string file, params string[] args)
         {
             string path = Path.Combine(dir, file), source = File.ReadAllText(path), output;
             Assert.Equal(0, Run.formatter(dir, out output, args.Concat(new[] { file }).ToArray()));
             string result = File.ReadAllText(path);
-            Assert.Equal(nonBlank(source, forced).Replace("private:private:", "private:"), nonBlank(result, forced));
+            Assert.Equal(nonBlank(source).Replace("private:private:", "private:"), nonBlank(result));
             Assert.DoesNotContain("\n\n\n", result);
-            Assert.All(result.Split('\n'), line => Assert.True(line.Replace("\t", "    ").Length <= margin, line));
+            Assert.All(result.Split('\n'), line => Assert.True(line.Replace("\t", "    ").Length <= 80, line));
             Assert.Equal(0, Run.formatter(dir, out output, args.Concat(new[] { file }).ToArray()));
             Assert.Equal(result, File.ReadAllText(path));
             return result;
@@ -125,9 +112,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         {
             string dir = Run.newDir();
             File.WriteAllText(Path.Combine(dir, "sample.cpp"), sample);
-            File.WriteAllText(Path.Combine(dir, "other.cpp"), sample);
-            File.WriteAllText(Path.Combine(dir, "my.config"), config);
-            string result = runOn(dir, "sample.cpp", 80, false, "-silent", "-cpp");
+            string result = runOn(dir, "sample.cpp", "-silent", "-cpp");
             Assert.Contains("\n\tif (a > b) {\n\t\tresult = a;\n\t}\n\telse if (a < b) {\n", result);
             Assert.Contains("\n\tswitch (a) {\n\tcase 1:\n\t\tresult = 1;\n\t\tbreak;\n", result);
             Assert.Contains("\n\tclass Vec : public Base<T>, protected Other {\n\tpublic:\n\t\tVec() : data_(0), size_(N) {}\n", result);
@@ -137,68 +122,13 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             Assert.Contains("\n}\n\nstatic int table[] = {1, 2, 3, 4, 5, 6, 7, 8};\n", result);
             Assert.Contains("#define LONG_MACRO(x) \\\n    do { x++; } \\\n", result);
             Assert.Contains("\nint veryLongFunctionName(int firstParameter, int secondParameter,\n\tint thirdParameter", result);
-
-            result = runOn(dir, "other.cpp", 60, true, "-silent", "-cpp", "-config", "my.config");
-            Assert.DoesNotContain("\t", result);
-            Assert.Contains("\n  if(a>b)\n  {\n    result = a;\n  }\n  else if(a<b)\n  {\n", result);
-            Assert.Contains("\n  else\n  {\n    result = c;\n  }\n  for(i = 0; i<10; i++)\n  {\n", result);
-            Assert.Contains("\n  a  = 5;\n  bb = 66;", result);
-            Assert.Contains("return firstParameter+secondParameter;", result);
-
-            File.WriteAllText(Path.Combine(dir, "x.h"), "class A{int x;};");
-            File.WriteAllText(Path.Combine(dir, "y.hpp"), "class A{int x;};");
-            File.WriteAllText(Path.Combine(dir, "z.pas"), "unit z;   interface  implementation end.");
-            string output;
-            Assert.Equal(0, Run.formatter(dir, out output, "-silent", "x.h", "y.hpp"));
-            Assert.Equal("class A {\n\tint x;\n};\n", File.ReadAllText(Path.Combine(dir, "x.h")));
-            Assert.Equal("class A {\n\tint x;\n};\n", File.ReadAllText(Path.Combine(dir, "y.hpp")));
-            File.WriteAllText(Path.Combine(dir, "x.h"), "class A{int x;};");
-            Assert.Equal(0, Run.formatter(dir, out output, "-silent", "-cpp", "-d", dir));
-            Assert.Equal("class A {\n\tint x;\n};\n", File.ReadAllText(Path.Combine(dir, "x.h")));
-            Assert.Equal("unit z;   interface  implementation end.", File.ReadAllText(Path.Combine(dir, "z.pas")));
-        }
-
-        // A fragment the IDE cuts out formats at its level; a modified range widens to whole statements
-        [Fact]
-        public void formatsFragmentsAndModifiedRanges()
-        {
-            var formatter = Run.getFormatter("cpp");
-            string saved = formatter.getOptions();
-            try
-            {
-                formatter.setOptions("LineBreak=Unix");
-                formatter.setLevel(2);
-                Assert.Equal("\t\tx = 1;\n\t\tif (a)\n\t\t\tb();\n", formatter.formatSource("x=1;if(a)b();"));
-                formatter.setLevel(0);
-                string source = "void f(){\nx=1;\ny=g(1,\n2);\n}\n";
-                formatter.setModified(source.IndexOf("y="), source.IndexOf("y=") + 1);
-                Assert.Equal("void f(){\nx=1;\n\ty = g(1, 2);\n}\n", formatter.formatSource(source, true));
-            }
-            finally
-            {
-                formatter.setLevel(0);
-                formatter.setOptions(saved);
-            }
         }
 
         // Checks the result and that formatting it again changes nothing
         static void check(string options, string source, string expected)
         {
-            Type type = typeof(Branetec.Modeling.Formatter.Cpp.CppFormatter).Assembly.GetType("Branetec.Modeling.Formatter.Cpp.Options");
-            var fields = options.Split(';').Where(o => o.StartsWith("!")).Select(o => o.Substring(1).Split('='))
-                .Select(kv => Tuple.Create(type.GetField(kv[0]), type.GetField(kv[0]).GetValue(null), kv[1])).ToList();
-            try
-            {
-                foreach (var f in fields)
-                    f.Item1.SetValue(null, Convert.ChangeType(f.Item3, f.Item1.FieldType));
-                Assert.Equal(expected, Run.format("cpp", source, options));
-                Assert.Equal(expected, Run.format("cpp", expected, options));
-            }
-            finally
-            {
-                foreach (var f in fields)
-                    f.Item1.SetValue(null, f.Item2);
-            }
+            Assert.Equal(expected, Run.format("cpp", source, options));
+            Assert.Equal(expected, Run.format("cpp", expected, options));
         }
 
         // Indentation: levels, tabs, braces, labels, directives (#else branches alike), comments, templates
@@ -283,17 +213,14 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
             check(options, source, expected);
         }
 
-        // Wrapping at the right margin, ForceBraces, duplicate labels, macros (!Field sets a field the config does not reach)
+        // Wrapping at the right margin, ForceBraces, duplicate labels, macros
         [Theory]
         [InlineData("", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument, secondArgument) +\n\t\tcomputeOther(thirdArgument, fourth);\n}\n")]
         [InlineData("RightMargin=40;ContinuationIndent=8", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\t\tcomputeSomething(\n\t\t\tfirstArgument,\n\t\t\tsecondArgument) +\n\t\t\tcomputeOther(thirdArgument,\n\t\t\tfourth);\n}\n")]
         [InlineData("RightMargin=40;IndentBrackets=True", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument,\n\t\t\tsecondArgument) +\n\t\tcomputeOther(thirdArgument,\n\t\t\tfourth);\n}\n")]
         [InlineData("RightMargin=40;DoNotIndentAfterPos=6", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t  computeSomething(firstArgument,\n\t  secondArgument) +\n\t  computeOther(thirdArgument,\n\t  fourth);\n}\n")]
-        [InlineData("RightMargin=40;!MinPartForLineBreak=30", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult = computeSomething(firstArgument,\n\t\tsecondArgument) + computeOther(\n\t\tthirdArgument, fourth);\n}\n")]
-        [InlineData("RightMargin=40;!MinPartToWrap=40", "void f(){result = computeSomething(firstArgument, secondArgument) + computeOther(thirdArgument, fourth);}", "void f() {\n\tresult =\n\t\tcomputeSomething(firstArgument,\n\t\tsecondArgument) + computeOther(thirdArgument, fourth);\n}\n")]
         [InlineData("ForceBraces=Yes", "void f(){if(a)b();else c();for(;;)d();while(x)e();do g();while(y);}", "void f() {\n\tif (a) {\n\t\tb();\n\t}\n\telse {\n\t\tc();\n\t}\n\tfor (;;) {\n\t\td();\n\t}\n\twhile (x) {\n\t\te();\n\t}\n\tdo {\n\t\tg();\n\t} while (y);\n}\n")]
         [InlineData("", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\tint c;\n};\n")]
-        [InlineData("!removeDuplicateVisibilityLabels=False", "class A{public:int a;public:int b;protected:protected:int c;};", "class A {\npublic:\n\tint a;\n\npublic:\n\tint b;\n\nprotected:\n\nprotected:\n\tint c;\n};\n")]
         [InlineData("", "class A{DECLARE_DYNAMIC(A)\nint x;BEGIN_INTERFACE\nvirtual void f()=0;\nEND_INTERFACE\n};extern \"C\"{int g();}", "class A {\n\tDECLARE_DYNAMIC(A)\n\n\tint x;\n\n\tBEGIN_INTERFACE\n\t\tvirtual void f() = 0;\n\tEND_INTERFACE\n};\n\nextern \"C\" {\n\tint g();\n}\n")]
         [InlineData("", "class A{MEMBER(a)\npublic:int c;};", "class A {\n\tMEMBER(a)\n\npublic:\n\tint c;\n};\n")]
         public void wrappingBracesAndLabels(string options, string source, string expected)

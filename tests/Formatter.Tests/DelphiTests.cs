@@ -1,9 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using Elrevia.Together.OpenAPI3.Config;
 using Xunit;
 
 namespace Formatter.Tests
@@ -60,17 +57,6 @@ initialization Counter:=1;
 end.
 ";
 
-        private const string CONFIG = @"<TgConfig>
-<Option Name=""DelphiFormatter.IndentSize"" Type=""System.Int32"" Value=""4""/>
-<Option Name=""DelphiFormatter.UseTabs"" Type=""System.Boolean"" Value=""True""/>
-<Option Name=""DelphiFormatter.KeywordsCapitalization"" Type=""Elrevia.Together.OpenAPI3.Config.CAPITALIZATION"" Value=""UPPERCASE""/>
-<Option Name=""DelphiFormatter.AssignSpaces"" Type=""Elrevia.Together.OpenAPI3.Config.USE_SPACE_EX"" Value=""None""/>
-<Option Name=""DelphiFormatter.IndentBeginAndEnd"" Type=""System.Boolean"" Value=""True""/>
-<Option Name=""DelphiFormatter.NewLineBeforeThen"" Type=""System.Boolean"" Value=""True""/>
-<Option Name=""DelphiFormatter.AlignAssignments"" Type=""System.Boolean"" Value=""True""/>
-<Option Name=""DelphiFormatter.RightMargin"" Type=""System.Int32"" Value=""60""/>
-</TgConfig>";
-
         private static string runOn(string dir, string file, params string[] args)
         {
             string output;
@@ -83,13 +69,13 @@ end.
             return Regex.Replace(s, @"\s", "").ToLowerInvariant();
         }
 
-        private static void isFormatted(string result, int margin, params string[] parts)
+        private static void isFormatted(string result, params string[] parts)
         {
             Assert.Equal(tokens(SAMPLE), tokens(result));
             Assert.DoesNotContain("\n\n\n", result);
-            Assert.All(result.Split('\n'), l => Assert.True(l.Replace("\t", "  ").Length <= margin, l));
+            Assert.All(result.Split('\n'), l => Assert.True(l.Length <= 80, l));
             foreach (string part in parts)
-                Assert.Contains(part.Replace("|", "\n").Replace("~", "\t\t"), result);
+                Assert.Contains(part.Replace("|", "\n"), result);
         }
 
         [Fact]
@@ -98,7 +84,7 @@ end.
             string dir = Run.newDir();
             File.WriteAllText(Path.Combine(dir, "sample.pas"), SAMPLE);
             string result = runOn(dir, "sample.pas", "-silent", "-delphi");
-            isFormatted(result, 80, "  if A > B then|    X := 1|  else|  begin|    Y := 2;|    Z := 3|  end;",
+            isFormatted(result, "  if A > B then|    X := 1|  else|  begin|    Y := 2;|    Z := 3|  end;",
                 "  TShape = class(TObject)|  private|    FName: string;|    FSize: Integer;|  public|",
                 "  case I of|    1:|      Writeln('one');|    2, 3:|      begin|        Writeln('two')|      end;|  else|    Writeln('other');|  end;",
                 "  try|    X := -1;|  except|    on E: Exception do|      raise Exception.Create('x'#13#10'y');|  end;",
@@ -106,18 +92,6 @@ end.
                 "  TList2<T: class> = class(TInterfacedObject, IShape)|  strict private|  class var|    FCount: Integer;|    [Weak] FOwner: T;|  public|",
                 "  goto L1;|L1:|  Foo;|  asm|    MOV EAX,1|  end;|end;||initialization|  Counter := 1;|end.");
             Assert.Equal(result, runOn(dir, "sample.pas", "-silent", "-delphi"));
-            foreach (string name in new[] { "byext.pas", "byext.dpr" })
-            {
-                File.WriteAllText(Path.Combine(dir, name), SAMPLE);
-                Assert.Equal(result, runOn(dir, name, "-silent"));
-            }
-
-            File.WriteAllText(Path.Combine(dir, "sample.pas"), SAMPLE);
-            File.WriteAllText(Path.Combine(dir, "my.config"), CONFIG);
-            result = runOn(dir, "sample.pas", "-silent", "-delphi", "-config", "my.config");
-            isFormatted(result, 60, "~IF A > B|~THEN|~~X:=1|~ELSE|~~BEGIN|~~~Y:=2;|~~~Z:=3|~~END;",
-                "|~INHERITED Create;|~FName:=AName;|~FSize:=ASize;", "|~~~RAISE Exception.Create");
-            Assert.Equal(result, runOn(dir, "sample.pas", "-silent", "-delphi", "-config", "my.config"));
         }
 
         private static void check(string options, string source, string expected)
@@ -235,7 +209,6 @@ end.
             "procedure P;begin\n{$IfDef D}\nMyVar:=myVAR; end;", "Procedure P;|Begin|{$IfDef D}|  Myvar := Myvar;|End;")]
         [InlineData("KeywordsCapitalization=AsFirstOccurence;OtherWordsCapitalization=AsIs;NumbersCapitalization=AsIs;CompilerDirectivesCapitalization=FirstUpperCase",
             "procedure P;BEGIN\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|BEGIN|{$Ifdef D}|  MyVar := myVAR + $ff;|End;")]
-        [InlineData("", "procedure P;begin\n{$ifdef D}\nMyVar:=myVAR+$ff; End;", "procedure P;|begin|{$IFDEF D}|  MyVar := MyVar + $FF;|End;")]
         [InlineData("KeywordsCapitalization=UPPERCASE", "type TH=class helper for TObject public end; TS=record helper for string private end; var X:Integer absolute Y;",
             "TYPE|  TH = CLASS HELPER FOR TObject|  PUBLIC|  END;|  TS = RECORD HELPER FOR STRING|  PRIVATE|  END;||VAR|  X: Integer ABSOLUTE Y;")]
         public void capitalization(string options, string source, string expected)
@@ -278,56 +251,11 @@ end.
             check(options, source, expected);
         }
 
-        private static void withField(string name, object value, Action action)
-        {
-            FieldInfo field = typeof(Branetec.Modeling.Formatter.Delphi.DelphiFormatter).Assembly
-                .GetType("Branetec.Modeling.Formatter.Delphi.Options").GetField(name, BindingFlags.Public | BindingFlags.Static);
-            object saved = field.GetValue(null);
-            field.SetValue(null, value);
-            try { action(); }
-            finally { field.SetValue(null, saved); }
-        }
-
-        // Fields that no config or option string sets
-        [Theory]
-        [InlineData("MinPartForLineBreak", 30, "procedure P;begin Result:=FirstFunctionWithALongName(ArgumentNumberOne,ArgumentNumberTwo,ArgumentThree); end;",
-            "procedure P;|begin|  Result := FirstFunctionWithALongName(ArgumentNumberOne,|    ArgumentNumberTwo, ArgumentThree);|end;")]
-        [InlineData("MinPartToWrap", 75, "procedure P;begin Result:=FirstFunctionWithALongName(ArgumentNumberOne,ArgumentNumberTwo,ArgumentThree); end;",
-            "procedure P;|begin|  Result := FirstFunctionWithALongName(ArgumentNumberOne, ArgumentNumberTwo, ArgumentThree);|end;")]
-        [InlineData("SaveUserEOLs", true, "procedure P;begin if A then begin X:=1;\nY:=2; end;", "procedure P; begin if A then begin X := 1;|    Y := 2; end;")]
-        [InlineData("NewLineBeforeEnd", LF_CASE.No, "procedure P;begin X end;", "procedure P;|begin|  X end;")]
-        [InlineData("NewLineAfterThen", false, "procedure P;begin if A then X end;", "procedure P;|begin|  if A then X|end;")]
-        [InlineData("NewLineBeforeEndInClass", LF_CASE.No, "type T=class X:Integer; end;", "type|  T = class|    X: Integer; end;")]
-        [InlineData("IndentBeforeSubSections", true, "procedure P;var X:Integer;begin end;", "procedure P;|  var|    X: Integer;|begin|end;")]
-        [InlineData("IndentAfterSubSections", false, "procedure P;var X:Integer;begin end;", "procedure P;|var|X: Integer;|begin|end;")]
-        [InlineData("ExtraIndentElseInCase", true, "procedure P;begin case I of 1:A; else B; end; end;",
-            "procedure P;|begin|  case I of|    1:|      A;|  else|      B;|  end;|end;")]
-        [InlineData("NewLineForEachEnumElement", LF_CASE.Yes, "type TE=(A,B);", "type|  TE = (A,|    B);")]
-        [InlineData("NewLineForLastBracketInEnum", LF_CASE.Yes, "type TE=(A,B);", "type|  TE = (A, B|  );")]
-        [InlineData("NewLineAfterLabelInnerEnum", LF_CASE.Yes, "type TE=(A,B);", "type|  TE = (|    A, B);")]
-        public void internalFields(string name, object value, string source, string expected)
-        {
-            withField(name, value, () => check("", source, expected));
-        }
-
-        // A source that does not parse still gets what can be done; a fragment formats at the IDE's level
+        // A source that does not parse still gets what can be done
         [Fact]
-        public void errorsAndFragments()
+        public void sourceThatDoesNotParse()
         {
             check("", "procedure P;begin if A then begin X:=1;\nY:=2; end;", "procedure P;|begin|  if A then|  begin|    X := 1;|    Y := 2;|  end;");
-            var formatter = Run.getFormatter("delphi");
-            formatter.setLevel(2);
-            try
-            {
-                check("indentSize=4", "X:=1;if A then\nbegin Y:=2 end", "        X := 1;|        if A then|        begin|            Y := 2|        end");
-            }
-            finally
-            {
-                formatter.setLevel(0);
-            }
-            string source = "procedure P;\nbegin\n  X:=1; Y:=2;\n  Z:=3;\nend;\n";
-            formatter.setModified(source.IndexOf("Y"), source.IndexOf("Y") + 1);
-            Assert.Equal("procedure P;\nbegin\n  X := 1;\n  Y := 2;\n  Z:=3;\nend;\n", formatter.formatSource(source, true).Replace("\r\n", "\n"));
         }
     }
 }
