@@ -935,8 +935,9 @@ namespace Branetec.Modeling.Formatter.Delphi
                 bool joinBegin = afterEnd && Options.RemoveNewLinesInEndElseBegin && isWord(next, "begin");
                 bool join = joinBegin || (afterEnd && Options.RemoveNewLinesInEndElseIf && isWord(next, "if"));
                 brk(level, join ? 0 : 1);
-                bool commented = all[all.IndexOf(kw()) + 1].isComment && cur.nl > 0;
-                if (isWord("if") && !Options.NewLineBetweenElseAndIf && !commented)
+                kw();
+                // else, a comment, and an if on the next line: the if is the else branch
+                if (isWord("if") && !Options.NewLineBetweenElseAndIf && !(cur.nl > 0 && all[all.IndexOf(cur) - 1].isComment))
                 {
                     brk(level, 0);
                     statement(level);

@@ -256,6 +256,7 @@ end.
         public void sourceThatDoesNotParse()
         {
             check("", "procedure P;begin if A then begin X:=1;\nY:=2; end;", "procedure P;|begin|  if A then|  begin|    X := 1;|    Y := 2;|  end;");
+            check("", "procedure P;begin if A then X else", "procedure P;|begin|  if A then|    X|  else");
         }
     }
 }
