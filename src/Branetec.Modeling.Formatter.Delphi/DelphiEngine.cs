@@ -636,7 +636,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             if (trim)
                 return sb.Append(eol).ToString();
             sb.Append(lastTok.trail);
-            string tail = source.Substring(lastTok.end).Replace("\r\n", "\n").Replace('\r', '\n');
+            string tail = rest.Replace("\r\n", "\n").Replace('\r', '\n');
             int ends = Math.Max(1, tail.Split('\n').Length - 1);
             for (int b = 0; b < ends; b++)
                 sb.Append(eol);
