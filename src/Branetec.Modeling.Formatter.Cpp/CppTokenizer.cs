@@ -183,12 +183,12 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		// The end of the string or char literal that starts at i
 		static int quoted (string s, int i) {
 			char q = s[i++];
-			while (i < s.Length && s[i] != q && s[i] != '\n') {
+			while (i < s.Length && s[i] != q && s[i] != '\n' && s[i] != '\r') {
 				if (s[i] == '\\')
 					i++;
 				i++;
 			}
-			return Math.Min (s.Length, i + 1);
+			return Math.Min (s.Length, i < s.Length && s[i] == q ? i + 1 : i);
 		}
 
 		// A user-defined literal suffix

@@ -760,7 +760,7 @@ namespace Branetec.Modeling.Formatter.Delphi
         {
             brk(level, 1, blank);
             bool body = header(level);
-            if (!body || !(impl || isBodyStart()))
+            if (!body || !(impl || fragment && isBodyStart()))
                 return;
             int b = level + (Options.IndentFunctionImplementationBody ? 1 : 0);
             int nested = b + (Options.IndentInnerFunctionImplementation ? 1 : 0);

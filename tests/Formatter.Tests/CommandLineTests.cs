@@ -47,8 +47,20 @@ namespace Formatter.Tests
         public void aTemplateThatMatchesNothingIsReported()
         {
             string log;
-            Assert.Empty(formatted(out log, "*.dpk"));
+            Assert.Equal(new string[] { "a.pas" }, formatted(out log, "*.dpk", "a.pas"));
             Assert.Contains("No files formatted", log);
+        }
+
+        // C:\ names the folder "C:" of the current one here
+        [Fact]
+        public void aFullPathWithOnlyQuestionMarksIsFormatted()
+        {
+            string dir = Run.newDir();
+            Directory.CreateDirectory(Path.Combine(dir, "C:"));
+            File.WriteAllText(Path.Combine(dir, "C:", "ab.pas"), UNIT);
+            string output;
+            Assert.Equal(0, Run.formatter(dir, out output, "-silent", @"C:\a?.pas"));
+            Assert.NotEqual(UNIT, File.ReadAllText(Path.Combine(dir, "C:", "ab.pas")));
         }
 
         [Fact]

@@ -232,6 +232,7 @@ a = 5; bb = 66; /* block */ int ccc = a ? bb : 3;
         [Theory]
         [InlineData("", "char*s=\"a  b\\\"c\",c='\\'',*r=R\"x(a  )\" b)x\";\nlong n=0x1Fu+017+1.5e-3f+.5L+1'000;\n#define M(a) \\\n  (a  +  1)\nx<<=a->*b;y=a<=>b?c:d;f(a...);\n", "char*s = \"a  b\\\"c\", c = '\\'', *r = R\"x(a  )\" b)x\";\nlong n = 0x1Fu + 017 + 1.5e-3f + .5L + 1'000;\n#define M(a) \\\n  (a  +  1)\nx <<= a->*b;\ny = a <=> b ? c : d;\nf(a...);\n")]
         [InlineData("", "/* c */ #define X 1\nint y;", "/* c */ #define X 1\nint y;\n")]
+        [InlineData("", "#error don't\nint   a;", "#error don't\nint a;\n")]
         public void tokensKeepTheirText(string options, string source, string expected)
         {
             check(options, source, expected);

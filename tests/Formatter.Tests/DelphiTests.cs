@@ -114,6 +114,8 @@ end.
             "procedure P;|  var|    I: Integer;|  procedure Q;|    begin|    end;|  begin|    Q;|  end;")]
         [InlineData("IndentAfterSections=True", "unit U; interface var X:Integer; implementation end.",
             "unit U;||interface||  var|    X: Integer;||implementation||end.")]
+        [InlineData("IndentFunctionImplementationBody=True", "unit U; interface procedure A; type T=Integer; implementation end.",
+            "unit U;||interface||procedure A;||type|  T = Integer;||implementation||end.")]
         [InlineData("IndentComments=WithAdditionalIndent;IndentCompilerDirectives=True", "procedure P;begin\n{c}\n{$IFDEF D}\nX:=1;\n{$ENDIF}\nend;",
             "procedure P;|begin|    { c }|  {$IFDEF D}|  X := 1;|  {$ENDIF}|end;")]
         [InlineData("IndentComments=No", "procedure P;begin\n      {c}\nX:=1;\nend;", "procedure P;|begin|      { c }|  X := 1;|end;")]

@@ -200,6 +200,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
                     Levels[I] = SplittedLevels[I].Trim();
                 }
                 ConfigItem.Levels = Levels;
+                ConfigItem.IsLevelsPresent = true;
             }
 
             // Get the "SubCategory" attribute
@@ -472,7 +473,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
 
         // Test Condition. Print specified message in the MessageBox
         bool TestBool(bool condition, string message) {
-            return TestBool(condition, "", message);
+            return TestBool(condition, message, "");
         }
         bool TestBool(bool condition, string message, string message1)
         {

@@ -33,6 +33,8 @@ namespace Branetec.Standalone.Formatter
             this.AcceptButton = ok;
             this.CancelButton = ok;
             this.ShowDialog();
+            this.Dispose();
+            label.Font.Dispose();
         }
     }
 }

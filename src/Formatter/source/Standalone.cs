@@ -293,7 +293,7 @@ namespace Branetec.Standalone.Formatter
                         continue;
                     }
 
-                    if (arg.Equals(CONFIG1))
+                    if (arg.Equals(CONFIG1, IGNORE_CASE))
                     {
                         i++;
                         continue;
@@ -397,7 +397,7 @@ namespace Branetec.Standalone.Formatter
                         continue;
                     }
 
-                    if (arg.Equals(CONFIG1))
+                    if (arg.Equals(CONFIG1, IGNORE_CASE))
                     {
                         if (configPath != null)
                         {
@@ -786,7 +786,7 @@ namespace Branetec.Standalone.Formatter
                 {
                     int starPosition = path.IndexOf('*');
                     int questionPosition = path.IndexOf('?');
-                    if (questionPosition != -1 && questionPosition < starPosition)
+                    if (questionPosition != -1 && (starPosition == -1 || questionPosition < starPosition))
                         starPosition = questionPosition;
                     int lastBackslash = path.Substring(0, starPosition).LastIndexOf('\\');
                     String _dirInfo = path.Substring(0, lastBackslash);
@@ -835,7 +835,7 @@ namespace Branetec.Standalone.Formatter
             {
                 callMessageBox((getFormatString("$noFilesFormatted", dirName, fileName)));
                 formatted = true;
-                fileInfo = new FileInfo("");
+                fileInfo = new FileInfo(dir.FullName);
                 return;
             }
             foreach (FileInfo file in files)
