@@ -243,8 +243,7 @@ namespace Elrevia.Together.OpenAPI3.Config {
         }
 
         public static System.Type GetType(string TypeName) {
-            Type Type = System.Type.GetType(TypeName, false, true);
-            return Type;
+            return System.Type.GetType(TypeName, false, true);
         }
 
         private void notImplemented (string text) {
@@ -475,10 +474,10 @@ namespace Elrevia.Together.OpenAPI3.Config {
         bool TestBool(bool condition, string message) {
             return TestBool(condition, message, "");
         }
-        bool TestBool(bool condition, string message, string message1)
+        bool TestBool(bool condition, string message, string caption)
         {
             if (!condition) {
-                MessageBox.Show(message, message1);
+                MessageBox.Show(message, caption);
             }
             return condition;
         }
@@ -502,10 +501,8 @@ namespace Elrevia.Together.OpenAPI3.Config {
 
         public IDesignerConfig CreateConfig(string ConfigFileName, IDesignerConfig ParentConfig, string Level) {
             try {
-                IDesignerConfig Config = null;
                 // Create DesignerConfig object
-                Config = new DesignerConfig(ConfigFileName, ParentConfig, Level);
-                return Config;
+                return new DesignerConfig(ConfigFileName, ParentConfig, Level);
             }
             catch (Exception e) {
                 if (!Branetec.Standalone.Formatter.Standalone.silent) {

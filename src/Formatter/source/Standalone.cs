@@ -253,7 +253,7 @@ namespace Branetec.Standalone.Formatter
                     string arg = "";
                     if (token.Length > 0)
                         arg = args[i].Substring(1);
-                    if ((fileInfo != null) || !((args[i].StartsWith("-") || args[i].StartsWith("/"))))
+                    if ((fileInfo != null) || !(args[i].StartsWith("-") || args[i].StartsWith("/")))
                         arg = "";
                     if (arg.Equals(CPP, IGNORE_CASE)
                         || arg.Equals(DELPHI, IGNORE_CASE)
@@ -284,7 +284,7 @@ namespace Branetec.Standalone.Formatter
                         cleanLog();
                         continue;
                     }
-                    if (arg.StartsWith(LOG, StringComparison.OrdinalIgnoreCase))
+                    if (arg.StartsWith(LOG, IGNORE_CASE))
                     {
                         if (logFile != null)
                             continue;
@@ -342,7 +342,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (language != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         language = CPP;
@@ -352,7 +352,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (language != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         language = DELPHI;
@@ -362,7 +362,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (recursive)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         recursive = true;
@@ -372,7 +372,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (backup)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         backup = true;
@@ -401,7 +401,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (configPath != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         i++;
@@ -413,7 +413,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (configPath != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         loadConfig(arg.Substring(CONFIG.Length), true);
@@ -424,7 +424,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (dirInfo != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         i++;
@@ -437,7 +437,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (dirInfo != null)
                         {
-                            callMessageBox((getFormatString("$optionAlreadyDefined", args[i])));
+                            callMessageBox(getFormatString("$optionAlreadyDefined", args[i]));
                             Environment.Exit(1);
                         }
                         setDirectory(arg.Substring(DIRECTORY.Length), args, i);
@@ -465,21 +465,20 @@ namespace Branetec.Standalone.Formatter
                     {
                         formatFiles(dirInfo, args[i]);
                         if (!formatted && dirInfo != null)
-                            callMessageBox((getFormatString("$noFilesFormatted", dirInfo.FullName, args[i])));
+                            callMessageBox(getFormatString("$noFilesFormatted", dirInfo.FullName, args[i]));
                     }
                     catch (Exception e)
                     {
-                        FileInfo fi = fileInfo;
-                        if (fi == null)
-                            callMessageBox((getFormatString("$formattingException1", e.Message)));
+                        if (fileInfo == null)
+                            callMessageBox(getFormatString("$formattingException1", e.Message));
                         else  
-                            callMessageBox((getFormatString("$formattingException", fi.FullName, e.Message)));
+                            callMessageBox(getFormatString("$formattingException", fileInfo.FullName, e.Message));
                         Environment.Exit(1);
                     }
                 }
                 catch (Exception e)
                 {
-                    callMessageBox((getFormatString("$formattingException1", e.Message)));
+                    callMessageBox(getFormatString("$formattingException1", e.Message));
                 }
             }
             if (dirInfo != null && !templateUsed) {
@@ -488,15 +487,14 @@ namespace Branetec.Standalone.Formatter
                     openUsage = false;
                     formatFiles(dirInfo, "*.*");
                     if (!formatted && dirInfo != null)
-                        callMessageBox((getFormatString("$noFilesFormatted", dirInfo.FullName, "*.*")));
+                        callMessageBox(getFormatString("$noFilesFormatted", dirInfo.FullName, "*.*"));
                 }
                 catch (Exception e)
                 {
-                    FileInfo fi = fileInfo;
-                    if (fi == null)
-                        callMessageBox((getFormatString("$formattingException1", e.Message)));
+                    if (fileInfo == null)
+                        callMessageBox(getFormatString("$formattingException1", e.Message));
                     else
-                        callMessageBox((getFormatString("$formattingException", fi.FullName, e.Message)));
+                        callMessageBox(getFormatString("$formattingException", fileInfo.FullName, e.Message));
                     Environment.Exit(1);
                 }
             }
@@ -614,8 +612,7 @@ namespace Branetec.Standalone.Formatter
         public static String getAppDataDir()
         {
             string platform = "BDS";
-            string path = Environment.GetEnvironmentVariable("APPDATA") + @"\" + ConfigRes.CompanyName + @"\" + platform + @"\" + ConfigRes.InstalledBaseVersion;
-            return path;
+            return Environment.GetEnvironmentVariable("APPDATA") + @"\" + ConfigRes.CompanyName + @"\" + platform + @"\" + ConfigRes.InstalledBaseVersion;
         }
 
         public static DirectoryInfo getAppDataDirInfo()
@@ -632,8 +629,7 @@ namespace Branetec.Standalone.Formatter
 
         public static String getConfigDir()
         {
-            String s = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\config";
-            return s;
+            return System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\config";
         }
 
         private static DirectoryInfo getConfigDirInfo()
@@ -766,14 +762,14 @@ namespace Branetec.Standalone.Formatter
                 DirectoryInfo dirInfo = new DirectoryInfo(path);
                 if (!dirInfo.Exists)
                 {
-                    callMessageBox((getFormatString("$directoryNotExist", path)));
+                    callMessageBox(getFormatString("$directoryNotExist", path));
                     Environment.Exit(1);
                 }
                 Standalone.dirInfo = dirInfo;
             }
             catch
             {
-                callMessageBox((getFormatString("$directoryNotExist", path)));
+                callMessageBox(getFormatString("$directoryNotExist", path));
                 Environment.Exit(1);
             }
         }
@@ -784,14 +780,14 @@ namespace Branetec.Standalone.Formatter
             if (isFqPath(path)) {
                 if (template)
                 {
-                    int starPosition = path.IndexOf('*');
+                    int wildcardPosition = path.IndexOf('*');
                     int questionPosition = path.IndexOf('?');
-                    if (questionPosition != -1 && (starPosition == -1 || questionPosition < starPosition))
-                        starPosition = questionPosition;
-                    int lastBackslash = path.Substring(0, starPosition).LastIndexOf('\\');
-                    String _dirInfo = path.Substring(0, lastBackslash);
-                    String _path = path.Substring(lastBackslash + 1);
-                    formatTemplate(_dirInfo, _path);
+                    if (questionPosition != -1 && (wildcardPosition == -1 || questionPosition < wildcardPosition))
+                        wildcardPosition = questionPosition;
+                    int lastBackslash = path.Substring(0, wildcardPosition).LastIndexOf('\\');
+                    String dirName = path.Substring(0, lastBackslash);
+                    String fileName = path.Substring(lastBackslash + 1);
+                    formatTemplate(dirName, fileName);
                 }
                 else
                     formatFile(new FileInfo(path), path);
@@ -821,19 +817,19 @@ namespace Branetec.Standalone.Formatter
         {
             if (dirName.IndexOf('*') != -1 || dirName.IndexOf('?') != -1)
             {
-                callMessageBox((getFormatString("$unsupportedTemplate", dirName)));
+                callMessageBox(getFormatString("$unsupportedTemplate", dirName));
                 Environment.Exit(1);
             }
             DirectoryInfo dir = new DirectoryInfo(dirName);
             if (!dir.Exists)
             {
-                callMessageBox((getFormatString("$directoryNotExist", dirName)));
+                callMessageBox(getFormatString("$directoryNotExist", dirName));
                 Environment.Exit(1);
             }
             FileInfo[] files = dir.GetFiles(fileName);
             if (files.Length == 0)
             {
-                callMessageBox((getFormatString("$noFilesFormatted", dirName, fileName)));
+                callMessageBox(getFormatString("$noFilesFormatted", dirName, fileName));
                 formatted = true;
                 fileInfo = new FileInfo(dir.FullName);
                 return;
@@ -866,7 +862,7 @@ namespace Branetec.Standalone.Formatter
                     {
                         if (backup)
                             fileInfo.CopyTo(fileInfo.FullName + BACKUP_EXTENSION, true);
-                        writeLog((getFormatString("$formattingFile", fileInfo.FullName)));
+                        writeLog(getFormatString("$formattingFile", fileInfo.FullName));
                         String source = readFile(fileInfo.FullName);
                         source = formatter.formatSource(source, false);
                         formatted = true;
@@ -875,13 +871,13 @@ namespace Branetec.Standalone.Formatter
                 }
                 else
                 {
-                    callMessageBox((getFormatString("$fileNotExist", fileInfo.FullName)));
+                    callMessageBox(getFormatString("$fileNotExist", fileInfo.FullName));
                     Environment.Exit(1);
                 }
             }
             catch (Exception e)
             {
-                callMessageBox((getFormatString("$formattingException", fileInfo.FullName, e.Message)));
+                callMessageBox(getFormatString("$formattingException", fileInfo.FullName, e.Message));
                 Environment.Exit(1);
             }
         }
@@ -890,7 +886,7 @@ namespace Branetec.Standalone.Formatter
         {
             String usage = getString("$usageText");
             caption = getString("$caption");
-            MessageBoxEx messageBox = new MessageBoxEx(usage, caption);
+            new MessageBoxEx(usage, caption);
         }
 
         #endregion
@@ -984,11 +980,11 @@ namespace Branetec.Standalone.Formatter
             {
                 if (fInfo != null)
                 {
-                    callMessageBox((getFormatString("$ioException", fInfo.FullName, e.Message)));
+                    callMessageBox(getFormatString("$ioException", fInfo.FullName, e.Message));
                 }
                 else
                 {
-                    callMessageBox((getFormatString("$ioException", e.Message)));
+                    callMessageBox(getFormatString("$ioException", e.Message));
                 }
                 System.Environment.Exit(1);
             }
@@ -1019,11 +1015,11 @@ namespace Branetec.Standalone.Formatter
             {
                 if (fInfo != null)
                 {
-                    callMessageBox((getFormatString("$ioException", fInfo.FullName, e.Message)));
+                    callMessageBox(getFormatString("$ioException", fInfo.FullName, e.Message));
                 }
                 else
                 {
-                    callMessageBox((getFormatString("$ioException", fileName, e.Message)));
+                    callMessageBox(getFormatString("$ioException", fileName, e.Message));
                 }
             }
             System.Environment.Exit(1);
@@ -1042,11 +1038,11 @@ namespace Branetec.Standalone.Formatter
             {
                 if (fInfo != null)
                 {
-                    callMessageBox((getFormatString("$ioException", fInfo.FullName, e.Message)));
+                    callMessageBox(getFormatString("$ioException", fInfo.FullName, e.Message));
                 }
                 else
                 {
-                    callMessageBox((getFormatString("$ioException", fileName, e.Message)));
+                    callMessageBox(getFormatString("$ioException", fileName, e.Message));
                 }
                 System.Environment.Exit(1);
             }
