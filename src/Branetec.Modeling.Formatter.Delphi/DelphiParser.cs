@@ -391,7 +391,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             semicolon(d);
         }
 
-        private void typeName(Tok colon)
+        private void alignTypeName(Tok colon)
         {
             if (Options.AlignTypeNames)
                 (Options.AlignTypeColon ? colon : peek(1)).align = AL_TYPENAME;
@@ -405,7 +405,7 @@ namespace Branetec.Modeling.Formatter.Delphi
             bool typed = colon != null, array = typed && isWord(peek(1), "array");
             if (typed)
             {
-                typeName(cur);
+                alignTypeName(cur);
                 take();
                 typeExpr(d, false);
             }
@@ -533,7 +533,7 @@ namespace Branetec.Modeling.Formatter.Delphi
 
         private void classType(int d)
         {
-            Tok k = kw();
+            kw();
             helper();
             if (isType(TokenType.OPENING_BRACKET))
             {
