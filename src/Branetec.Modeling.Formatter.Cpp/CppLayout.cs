@@ -328,7 +328,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 					b.wsBefore = ws;
 					int end = c[k - 1] + len (a);
 					if (k == 1 && isCaps (a.text) || b.keepJoined)
-						pr = 0;		// would read as a macro alone on its line
+						pr = 0;		// would read as a macro alone on its line, or is kept on the line
 					if (pr <= 0 || end - l.ind < Options.MinPartForLineBreak || c[n] - c[k] < Options.MinPartToWrap)
 						continue;
 					if (end <= Options.RightMargin) {

@@ -28,7 +28,7 @@ namespace Branetec.Modeling.Formatter.Cpp {
 		public int align;			// alignment point kind
 		public bool blockBrace;		// a brace of statements or members
 		public bool startsStmt;		// the first token of a statement
-		public bool keepJoined;		// an AsIs option keeps it on the line
+		public bool keepJoined;		// kept on the line it joins (an AsIs option, code after a comment that starts its line)
 
 		public Tok (TokenType type, string text) {
 			this.type = type;
